@@ -1,0 +1,6 @@
+namespace Quadaria.Exporters.GUI
+{
+  internal class NamespaceDoc
+  {
+  }
+}

@@ -1,0 +1,9 @@
+namespace Quadaria.Loads
+{
+  /// <summary>
+  /// Empty placeholder type holding no members.
+  /// </summary>
+  class NamespaceDoc
+  {
+  }
+}

@@ -1,0 +1,7 @@
+namespace Quadaria.Materials {
+  /// <summary>
+  /// The <c>Quadaria.Materials</c> namespace contains material definitions.
+  /// </summary>
+  class NamespaceDoc {
+  }
+}
