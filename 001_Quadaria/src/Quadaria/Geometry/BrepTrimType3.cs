@@ -1,0 +1,15 @@
+// Type of a Brep trim; values match the host's BrepTrimType.
+namespace Quadaria.Geometry
+{
+    public enum BrepTrimType3 : int
+    {
+        Unknown = 0,
+        Boundary = 1,
+        Mated = 2,
+        Seam = 3,
+        Singular = 4,
+        CurveOnSurface = 5,
+        PointOnSurface = 6,
+        Slit = 7
+    }
+}
