@@ -52,7 +52,11 @@ namespace Rhino.Geometry
         public static Vector3d YAxis => new Vector3d(0, 1, 0);
         public static Vector3d ZAxis => new Vector3d(0, 0, 1);
         public static Vector3d Unset => new Vector3d(RhinoMath.UnsetValue, RhinoMath.UnsetValue, RhinoMath.UnsetValue);
-        public double this[int i] => i == 0 ? X : i == 1 ? Y : Z;
+        public double this[int i]
+        {
+            get => i == 0 ? X : i == 1 ? Y : Z;
+            set { if (i == 0) X = value; else if (i == 1) Y = value; else Z = value; }
+        }
         public double Length => Math.Sqrt(SquareLength);
         public double SquareLength => X * X + Y * Y + Z * Z;
         public bool IsZero => X == 0 && Y == 0 && Z == 0;

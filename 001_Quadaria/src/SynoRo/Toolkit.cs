@@ -1,7 +1,5 @@
 using Quadaria.Factories;
-using Quadaria.Global;
 using Quadaria.Algorithms;
-using Quadaria.Discretization;
 using Quadaria.Geometry;
 using Quadaria.Elements;
 using Quadaria.Loads;

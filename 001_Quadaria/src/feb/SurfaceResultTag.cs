@@ -35,6 +35,8 @@ namespace feb
     /// The signed variants keep the sign of the value instead of its magnitude.
     /// </summary>
     sigV_signed,
-    util_signed
+    util_signed,
+    // Other names of the same results.
+    SIG1 = sig1, SIG2 = sig2, UTIL = util, DISP = disp, THICK = thickness, M1 = m1, M2 = m2
   };
 }

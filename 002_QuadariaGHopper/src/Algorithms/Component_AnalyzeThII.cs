@@ -9,7 +9,6 @@ using Rhino.Geometry;
 
 using SynoRo;
 using SynoRo.Utilities;
-using SynoRo.Results;
 
 using Quadaria.Utilities;
 using Quadaria.Models;
@@ -134,7 +133,7 @@ namespace Quadaria.GHopper.Algorithms
             DA.GetData(4, ref _nii_lt0);
 
             string license_msg;
-            if (!Licenses.License.license_is_valid(model, out license_msg))
+            if (!Quadaria.Licenses.License.license_is_valid(model, out license_msg))
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Error, license_msg);
                 return;

@@ -14,7 +14,6 @@ using Quadaria.Algorithms;
 using Quadaria.GHopper.Models;
 using Quadaria.GHopper.Utilities;
 using Quadaria.Models;
-using SynoRo.Results;
 
 using Quadaria.GHopper.Utilities.UIWidgets;
 using Grasshopper.Kernel.Special;
@@ -135,7 +134,7 @@ namespace Quadaria.GHopper.Algorithms
             Quadaria.Models.Model model = ghmodel.Value;
 
             string license_msg;
-            if (!Licenses.License.license_is_valid(model, out license_msg))
+            if (!Quadaria.Licenses.License.license_is_valid(model, out license_msg))
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Error, license_msg);
                 return;

@@ -4,7 +4,6 @@ using System.Linq;
 using Quadaria.GHopper.Utilities;
 using Quadaria.Utilities;
 using Quadaria.CrossSections;
-using Quadaria.Utilities.BisectionMethod;
 
 using Quadaria.GHopper.Models;
 using Grasshopper.Kernel;
@@ -287,7 +286,7 @@ namespace Quadaria.GHopper.Algorithms
                     rexp.Value,
                     killthickfactor.Value,
                     lcases_str,
-                    out info, out model, out models, out vvecNodes, out C);
+                    ref info, out model, out models, out vvecNodes, out C);
             }
             catch (Exception ex)
             {

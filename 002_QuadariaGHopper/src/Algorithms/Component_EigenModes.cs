@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Quadaria.GHopper.Utilities;
 using Quadaria.CrossSections;
-using Quadaria.Utilities.BisectionMethod;
 using Quadaria.Utilities;
 using Quadaria.Licenses;
 
@@ -126,7 +125,7 @@ namespace Quadaria.GHopper.Algorithms
                     lcaseIndex,
                     out eigenValues,
                     out model,
-                    ref warn);
+                    out warn);
             }
             catch (Exception ex)
             {

@@ -19,7 +19,7 @@ using Quadaria.Supports;
 using Quadaria.Materials;
 using Quadaria.Models;
 using Quadaria.Utilities;
-using Quadaria.Utilities.MacSys;
+using Model = Quadaria.Models.Model;
 
 namespace Quadaria.GHopper.Algorithms
 {
@@ -287,7 +287,7 @@ namespace Quadaria.GHopper.Algorithms
           out Epot,
           out Lambdas,
           out info,
-          ref model);
+          out model);
       }
       catch (Exception e)
       {
@@ -465,7 +465,7 @@ namespace Quadaria.GHopper.Algorithms
           out Epot,
           out lambdas,
           out info,
-          ref model);
+          out model);
       }
       catch (Exception e)
       {

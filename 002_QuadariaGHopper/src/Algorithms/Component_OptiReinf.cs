@@ -14,7 +14,6 @@ using Quadaria.GHopper.Models;
 using SynoRo.Utilities;
 
 using Quadaria.Algorithms;
-using Quadaria.GHopper.GUI;
 using Quadaria.GHopper.Utilities;
 using Quadaria.GHopper.Utilities.UIWidgets;
 using Grasshopper.GUI.Canvas.Snapping;
@@ -156,7 +155,7 @@ namespace Quadaria.GHopper.Algorithms
             string license_msg;
             // The license is checked before the model is validated, so an unlicensed model never
             // reaches the solver.
-            if (!Licenses.License.license_is_valid(model, out license_msg))
+            if (!Quadaria.Licenses.License.license_is_valid(model, out license_msg))
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Error, license_msg);
                 return;

@@ -133,7 +133,7 @@ namespace Quadaria.GHopper.Algorithms
             Quadaria.Models.Model model = ghmodel.Value;
 
             string license_msg;
-            if (!Licenses.License.license_is_valid(model, out license_msg))
+            if (!Quadaria.Licenses.License.license_is_valid(model, out license_msg))
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Error, license_msg);
                 return;

@@ -13,6 +13,7 @@ using Quadaria.GHopper.Utilities;
 using Quadaria.GHopper.Materials;
 using Quadaria.GHopper.Utilities.UIWidgets;
 using Quadaria.GHopper.Geometry;
+using ToSynoRo = Quadaria.GHopper.Geometry.ToSynoRo;
 using Quadaria.Geometry;
 
 namespace Quadaria.GHopper.CrossSections {

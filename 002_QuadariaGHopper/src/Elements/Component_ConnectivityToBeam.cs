@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 using System.Linq;
 using System.Drawing;
+using Grasshopper;
 using Grasshopper.Kernel;
 using Quadaria.GHopper.CrossSections;
 using Quadaria.GHopper.Utilities;
@@ -16,9 +17,8 @@ using Quadaria.Algorithms;
 using Quadaria.Elements;
 using Quadaria.Geometry;
 using Quadaria.GHopper.Geometry;
-using Quadaria.GHopper.GUI.UserText;
+using ToSynoRo = Quadaria.GHopper.Geometry.ToSynoRo;
 using Quadaria.GHopper.Materials;
-using Quadaria.GHopper.Misc;
 
 namespace Quadaria.GHopper.Elements
 {

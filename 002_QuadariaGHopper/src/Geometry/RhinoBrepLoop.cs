@@ -49,7 +49,7 @@ namespace Quadaria.GHopper.Geometry
         /// The type of this loop.
         /// </para>
         /// </summary>
-        public BrepLoopType3 LoopType { get => loop.LoopType; }
+        public BrepLoopType3 LoopType { get => (BrepLoopType3)loop.LoopType; }
 
         /// <summary>
         /// <para>

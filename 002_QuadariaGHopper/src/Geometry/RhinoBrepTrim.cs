@@ -51,7 +51,7 @@ namespace Quadaria.GHopper.Geometry
         /// The type of this BrepTrim.
         /// </para>
         /// </summary>
-        public BrepTrimType3 TrimType { get => trim.TrimType; }
+        public BrepTrimType3 TrimType { get => (BrepTrimType3)trim.TrimType; }
 
         /// <summary>
         /// <para>

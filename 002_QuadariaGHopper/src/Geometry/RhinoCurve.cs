@@ -92,7 +92,7 @@ namespace Quadaria.GHopper.Geometry
         {
             // t0 and t1 are passed on in the given order. t is only meaningful when true is
             // returned.
-            return curve.GetNextDiscontinuity(continuityType, t0, t1, out t);
+            return curve.GetNextDiscontinuity((Rhino.Geometry.Continuity)continuityType, t0, t1, out t);
         }
 
         /// <summary>
@@ -142,7 +142,7 @@ namespace Quadaria.GHopper.Geometry
         {
             // Both the point and the plane are converted to Rhino types. Inside and outside only
             // mean something for a closed curve, so IsClosed can be checked first.
-            return this.curve.Contains(ToRhino.Convert(testPoint), ToRhino.Convert(plane), tolerance);
+            return (PointContainment3)this.curve.Contains(ToRhino.Convert(testPoint), ToRhino.Convert(plane), tolerance);
         }
 
         /// <summary>

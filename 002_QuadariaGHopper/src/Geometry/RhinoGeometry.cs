@@ -165,7 +165,7 @@ namespace Quadaria.GHopper.Geometry
 
       closestPoint = closestPoint3d.Convert();
       // The component index keeps Rhino's type and index values unchanged.
-      ci = new ComponentIndex3(componentIndex3d.ComponentIndexType, componentIndex3d.Index);
+      ci = new ComponentIndex3((ComponentIndexType3)componentIndex3d.ComponentIndexType, componentIndex3d.Index);
       normal = normal3d.Convert();
       return result;
     }

@@ -12,6 +12,7 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Special;
 using Grasshopper.Kernel.Types;
 using Quadaria.GHopper.Geometry;
+using ToSynoRo = Quadaria.GHopper.Geometry.ToSynoRo;
 using Quadaria.GHopper.Loads;
 using Grasshopper.Kernel.Types.Transforms;
 
@@ -25,11 +26,8 @@ using Quadaria.CrossSections;
 
 using Quadaria.GHopper.Utilities.UIWidgets;
 using Quadaria.Loads;
-using Quadaria.Loads.FemLoads;
 using feb;
 using Quadaria.Models;
-using Quadaria.Utilities.MathSupport;
-using Quadaria.Loads.Eccentricity;
 using Grasshopper.GUI.Canvas;
 using Grasshopper.GUI;
 using Grasshopper;
@@ -169,12 +167,12 @@ namespace Quadaria.GHopper.Joints
         {
             string errMsg = String.Empty;
 
-            var license = Licenses.License.getLicense("", "");
+            var license = Quadaria.Licenses.License.getLicense("", "");
             if (license.error_flg())
             {
                 throw new Exception(license.error_msg());
             }
-            if (license.supportHasExpired(feb.Module.QuadariaFull))
+            if (license.supportHasExpired(2))
             {
                 errMsg = "The 'Line-Joint (CyveBex)'-feature is not covered by your license's support period. " +
                     "For information" +

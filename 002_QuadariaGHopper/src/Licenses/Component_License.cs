@@ -85,14 +85,14 @@ namespace Quadaria.GHopper.Licenses {
             string uemail = lic_val.license_info().user_email();
             LicenseType lictype = lic_val.license_info().license_type();
             string slictype = LicenseInfo.license_type_as_string(lictype);
-            if (lictype == feb.LicenseType.EDUCATIONAL) { slictype = "Educational"; }
+            if (lictype == feb.LicenseType.lic_student) { slictype = "Educational"; }
 
-            if ((lictype == feb.LicenseType.MACHINE_ID) && lic_val.license_info().for_commercial_use()) {
+            if ((lictype == feb.LicenseType.lic_not_required) && lic_val.license_info().for_commercial_use()) {
                 slictype = "Cloud";
             }
             string sexpir_date = lic_val.license_info().expir_date_as_string();
             string sissue_date = lic_val.license_info().issue_date_as_string();
-            bool for_commercial_use = (lictype == feb.LicenseType.PROFESSIONAL) || lic_val.license_info().for_commercial_use();
+            bool for_commercial_use = (lictype == feb.LicenseType.lic_pro) || lic_val.license_info().for_commercial_use();
 
             result.Add(new GH_String("License type: " + slictype));
             if (!for_commercial_use) {
@@ -107,7 +107,7 @@ namespace Quadaria.GHopper.Licenses {
             }
             result.Add(new GH_String("-----------"));
 
-            if ((lictype == feb.LicenseType.FULLY_RESTRICTED) || (lictype == feb.LicenseType.LIGHTLY_RESTRICTED)) {
+            if ((lictype == feb.LicenseType.lic_free) || (lictype == feb.LicenseType.lic_trial)) {
                 string purchase_line = "In order to purchase a CyveBex license visit 'http://www.cyvebex.com'.";
                 result.Add(new GH_String(purchase_line));
                 result.Add(new GH_String("-----------"));

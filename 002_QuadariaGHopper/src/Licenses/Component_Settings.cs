@@ -150,7 +150,7 @@ namespace Quadaria.GHopper.Licenses {
             INIReader.ClearSingleton(); UnitsConversionFactory.ClearSingleton();
             Quadaria.Materials.Material_Default.ClearSingleton();
             Quadaria.CrossSections.CroSec_Default.ClearSingleton();
-            Materials.Default_Material_Table_220.ClearSingleton();
+            Materials.Default_Material_Table.ClearSingleton();
             Materials.Default_Material_Table.ClearSingleton();
             CrossSections.Default_CroSec_Table.ClearSingleton();
 
@@ -190,7 +190,7 @@ namespace Quadaria.GHopper.Licenses {
             // include the text input and the drop-down unit.
             Quadaria.Materials.Material_Default.ClearSingleton();
             Quadaria.CrossSections.CroSec_Default.ClearSingleton();
-            Materials.Default_Material_Table_220.ClearSingleton();
+            Materials.Default_Material_Table.ClearSingleton();
             Materials.Default_Material_Table.ClearSingleton();
             CrossSections.Default_CroSec_Table.ClearSingleton();
             UnitsConversionFactory.ClearSingleton();

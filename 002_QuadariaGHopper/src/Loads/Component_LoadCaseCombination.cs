@@ -6,8 +6,6 @@ using Quadaria.GHopper.Utilities;
 using Quadaria.GHopper.Geometry;
 using Quadaria.Loads;
 using Quadaria.Licenses;
-using Quadaria.Loads.LoadCaseCombinationParserAST.Semantics;
-using Quadaria.Loads.Eval;
 using Quadaria.Properties;
 
 namespace Quadaria.GHopper.Loads

@@ -4,6 +4,7 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
 using Quadaria.GHopper.Geometry;
+using ToSynoRo = Quadaria.GHopper.Geometry.ToSynoRo;
 using Quadaria.GHopper.Utilities;
 using Quadaria.GHopper.Utilities.UIWidgets;
 using Quadaria.Loads;
@@ -202,15 +203,15 @@ namespace Quadaria.GHopper.Loads
 			// final else covers local.
 			if (loadOrientation_[1])
 			{
-				orient = LoadOrientation.globalOrientation;
+				orient = LoadOrientation.@global;
 			}
 			else if (loadOrientation_[2])
 			{
-				orient = LoadOrientation.globalProjected;
+				orient = LoadOrientation.proj;
 			}
 			else
 			{
-				orient = LoadOrientation.localOrientation;
+				orient = LoadOrientation.local;
 			}
 			MeshLoad meshLoad = new MeshLoadNew(forces, loadCase.Value);
 

@@ -3,6 +3,7 @@ using Rhino.Geometry;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 using Quadaria.GHopper.Geometry;
+using ToSynoRo = Quadaria.GHopper.Geometry.ToSynoRo;
 using Quadaria.GHopper.Utilities;
 using Quadaria.GHopper.Utilities.UIWidgets;
 using Quadaria.Loads;
@@ -106,11 +107,11 @@ namespace Quadaria.GHopper.Loads
       Point3 point = new Point3();
       // Integer conversion is tried first, so an input that converts to an integer is treated as a
       // node index, not a coordinate.
-      if (GHUtils.convert(gh_index, out index))
+      if (GHUtils.convert(gh_index, ref index))
       {
         load = new PointLoad(index, forces, moments, cName, local.Value);
       }
-      else if (GHUtils.convert(gh_index, out point))
+      else if (GHUtils.convert(gh_index, ref point))
       {
         load = new PointLoad(point, forces, moments, cName, local.Value);
       }

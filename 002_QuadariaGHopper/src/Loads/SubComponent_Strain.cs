@@ -3,6 +3,7 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 
 using Quadaria.GHopper.Geometry;
+using ToSynoRo = Quadaria.GHopper.Geometry.ToSynoRo;
 using Quadaria.GHopper.Utilities;
 using Quadaria.GHopper.Utilities.UIWidgets;
 using Quadaria.Loads;
@@ -94,9 +95,9 @@ namespace Quadaria.GHopper.Loads
         double val = 0;
         // A scalar becomes equal X and Y strains with zero Z. For example, 100 in the input unit
         // gives (100, 100, 0) before conversion to base units.
-        if (GHUtils.convert(gh_eps0, out val))
+        if (GHUtils.convert(gh_eps0, ref val))
           eps0 = new Vector3(val, val, 0);
-        else if (GHUtils.convert(gh_eps0, out eps0))
+        else if (GHUtils.convert(gh_eps0, ref eps0))
         { }
         else
         {

@@ -3,6 +3,7 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 
 using Quadaria.GHopper.Geometry;
+using ToSynoRo = Quadaria.GHopper.Geometry.ToSynoRo;
 using Quadaria.GHopper.Utilities;
 using Quadaria.GHopper.Utilities.UIWidgets;
 using Quadaria.Loads;

@@ -1,6 +1,5 @@
 using Grasshopper.Kernel.Types;
 using Quadaria.GHopper.Utilities;
-using Quadaria.GHopper.Utilities.GUI;
 using Quadaria.GHopper.Utilities.UIWidgets;
 using Quadaria.GHopper.Geometry;
 using Quadaria.Utilities;
@@ -157,7 +156,7 @@ namespace Quadaria.GHopper.Materials
             // If input 0 has no data, the selection runs on the shared default table. Matches are
             // cloned below so that table is not modified.
             if (!DA.GetDataList(0, tbl))
-                table = FromGH.Values(Default_Material_Table_220.Instance.gh_materials);
+                table = FromGH.Values(Default_Material_Table.Instance.gh_materials);
             else
                 table = FromGH.Values(tbl);
 

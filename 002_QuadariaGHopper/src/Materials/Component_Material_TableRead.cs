@@ -162,7 +162,7 @@ namespace Quadaria.GHopper.Materials
             // An empty path selects the shared default table instead of reading a file.
             if (ghTablePath.Value == string.Empty)
             {
-                materials = Default_Material_Table_220.Instance.gh_materials;
+                materials = Default_Material_Table.Instance.gh_materials;
             }
             else
             {

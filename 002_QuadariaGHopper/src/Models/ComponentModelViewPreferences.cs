@@ -197,7 +197,7 @@ namespace Quadaria.GHopper.Models {
         /// This constant is not used as an initializer. StructureColorType starts as the enum's
         /// zero value instead.
         /// </summary>
-        public const StructureColorType DefaultCrossSectionColorsPatterns = None;
+        public const StructureColorType DefaultCrossSectionColorsPatterns = StructureColorType.ColorNone;
 
         public const double DefaultScalingFactorDisplacements = 50.0;
         public const double DefaultScalingFactorLoads = 0.2;

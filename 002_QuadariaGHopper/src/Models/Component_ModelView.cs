@@ -614,18 +614,18 @@ namespace Quadaria.GHopper.Models
             // selected.
             if (_crossSectionsColorsButtonGroup.GetPattern()[0])
             {
-                _preferences.StructureColorType = StructureColorType.cross_section_color;
+                _preferences.StructureColorType = StructureColorType.ColorElements;
             }
             else if (_crossSectionsColorsButtonGroup.GetPattern()[1])
             {
-                _preferences.StructureColorType = StructureColorType.cross_section_mat_color;
+                _preferences.StructureColorType = StructureColorType.ColorCrossSection;
             }
             else if (_crossSectionsColorsButtonGroup.GetPattern()[2])
             {
-                _preferences.StructureColorType = StructureColorType.material_color;
+                _preferences.StructureColorType = StructureColorType.ColorMaterials;
             }
             else
-                _preferences.StructureColorType = StructureColorType.element_color;
+                _preferences.StructureColorType = StructureColorType.ColorNone;
         }
 
         protected override void BeforeSolveInstance()
@@ -746,7 +746,7 @@ namespace Quadaria.GHopper.Models
                         if (elemId != string.Empty)
                             bdp.visible_elem_ids.Add(elemId);
                     }
-                    else if (GHUtils.convert(goo, ref brep))
+                    else if (goo.CastTo(out brep))
                         breps.Add(brep);
                     else
                     {
@@ -816,8 +816,8 @@ namespace Quadaria.GHopper.Models
             // last output.
             var ghDeformedModel = new GH_Model(model);
 
-            List<GH_Mesh> ghMeshes = Values(meshes);
-            List<GH_Curve> ghPolyCurves = Values(polyLines3);
+            List<GH_Mesh> ghMeshes = ToGH.Values(meshes);
+            List<GH_Curve> ghPolyCurves = ToGH.Values(polyLines3);
 
             // The stored box extends ClippingBox so the viewport does not clip the model, meshes
             // or curves produced here.

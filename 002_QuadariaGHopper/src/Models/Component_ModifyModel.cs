@@ -58,7 +58,7 @@ namespace Quadaria.GHopper.Models
 
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
-            double lenFact = UnitsConversionFactory.Conv().m();
+            var lenFact = UnitsConversionFactory.Conv().m();
             pManager.AddParameter(new Param_Model(), "Model", "Model", "Model which to modify", GH_ParamAccess.item);
             pManager.AddPointParameter("Point", "Pt", "List of points which overwrites the model's node positions.", GH_ParamAccess.list);
             // The point list is optional, so the component still solves without points. An empty
@@ -68,7 +68,7 @@ namespace Quadaria.GHopper.Models
 
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
         {
-            double forceUnit = UnitsConversionFactory.Conv().kg();
+            var forceUnit = UnitsConversionFactory.Conv().kg();
             pManager.RegisterParam(new Param_Model(), "Model", "Model", "Model based on inputs");
         }
 

@@ -37,7 +37,7 @@ namespace Quadaria.GHopper.Models
 
         public void AddAnnotation(Point3 position, string text, Color color, int textHeight, TextAlignment textAlignment, double offsetY = 0.0, double offsetX = 0.0)
         {
-            bool middleJustified = textAlignment == TextAlignment.Center;
+            bool middleJustified = textAlignment == TextAlignment.MiddleJustified;
             Annotations.Add(new GH_AnnotationPreviewData(text, color, Geometry.ToRhino.Convert(position), offsetX, offsetY, textHeight, middleJustified));
         }
 

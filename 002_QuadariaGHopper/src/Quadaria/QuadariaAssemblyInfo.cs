@@ -28,7 +28,7 @@ namespace Quadaria
         if (info.for_commercial_use()) {
           return GH_LibraryLicense.commercial;
         }
-        if (info.license_type() == LicenseType.evaluation) {
+        if (info.license_type() == LicenseType.lic_trial) {
           return GH_LibraryLicense.trial;
         }
         return GH_LibraryLicense.opensource;

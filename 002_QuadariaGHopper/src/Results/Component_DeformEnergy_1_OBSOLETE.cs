@@ -194,19 +194,19 @@ namespace Quadaria.GHopper.Results
             // An empty default id stands for all elements, as the input description states; ids
             // and guids are returned separately so both kinds of input can be mixed.
             GHUtils.ReadGenericElemIDInputList(
-                input: 1,
+                plugInd: 1,
                 DA: DA,
                 elemIds: out elemIDs,
                 elemGuids: out guids,
-                defaultElemId: default_elemId);
+                default_id: default_elemId);
 
             // Accepts a load-case name or index; default_offset 0 selects load case 0 when the
             // input is empty.
             string load_case = GHUtils.ReadLCInput(
-                input: 2,
+                plugInd: 2,
                 DA: DA,
-                load_case_options: gh_mdl.Value.lc_combinator,
-                default_offset: 0);
+                lccombi: gh_mdl.Value.lc_combinator,
+                lcIndDefault: 0);
 
             List<List<List<double>>> Eax;
             List<List<List<double>>> Eb;

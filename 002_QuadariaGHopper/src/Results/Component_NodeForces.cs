@@ -17,6 +17,7 @@ using Quadaria.Supports;
 using Grasshopper.Kernel.Types;
 using Quadaria.GHopper.Elements;
 using Quadaria.GHopper.Geometry;
+using ToSynoRo = Quadaria.GHopper.Geometry.ToSynoRo;
 using Quadaria.Geometry;
 using Quadaria.Utilities;
 using Rhino.Geometry;
@@ -127,7 +128,7 @@ namespace Quadaria.GHopper.Results
       }
 
       // Throwing here aborts the solve, and Grasshopper shows the message on the component.
-      feb.LicenseValidation lv = Licenses.License.getLicense("", "");
+      feb.LicenseValidation lv = Quadaria.Licenses.License.getLicense("", "");
       if (lv.error_flg())
       {
         throw new Exception(lv.error_msg());

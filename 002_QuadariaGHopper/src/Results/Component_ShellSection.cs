@@ -267,7 +267,7 @@ namespace Quadaria.GHopper.Results
     protected override void
       SolveInstance(IGH_DataAccess DA, EvaluationUnit unit)
     {
-      feb.LicenseValidation license_validation = Licenses.License.getLicense("", "");
+      feb.LicenseValidation license_validation = Quadaria.Licenses.License.getLicense("", "");
       if (license_validation.error_flg())
         throw new Exception(license_validation.error_msg());
 

@@ -346,7 +346,7 @@ namespace Quadaria.GHopper.Results
             {
                 Utilization_Beam.solve(mdl, elemIds, elemGuids, lc_id,
                     gh_nsamples.Value, gh_elae.Value,
-                    gammaM0, gammaM1, frameSway, with_details, ref res, ref msg);
+                    gammaM0, gammaM1, frameSway, with_details, out res, out msg);
 
                 // The solver reports non-fatal problems through msg. Any text there turns into a
                 // warning while the results are still output.
@@ -457,7 +457,7 @@ namespace Quadaria.GHopper.Results
             UtilizationResults_Shell res = new UtilizationResults_Shell();
             try
             {
-                Utilization_Shell.solve(mdl, elemIds, elemGuids, lc_id, ref res, ref msg);
+                Utilization_Shell.solve(mdl, elemIds, elemGuids, lc_id, out res, out msg);
 
                 if (msg != string.Empty)
                     level = GH_RuntimeMessageLevel.Warning;

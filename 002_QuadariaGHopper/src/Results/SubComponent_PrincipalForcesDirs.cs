@@ -12,7 +12,7 @@ using Quadaria.Loads.Combinations;
 using Quadaria.GHopper.Geometry;
 using Quadaria.Geometry;
 using Quadaria.Utilities;
-using Quadaria.GHopper.Components;
+using Grasshopper.Kernel.Special;
 using Quadaria.Properties;
 using System.Linq;
 
@@ -213,17 +213,17 @@ namespace Quadaria.GHopper.Results
                   model,
                   eid,
                   new LCSuperPosition(lcName, 1.0),
-                  ref pos,
-                  ref n1Vec,
-                  ref n2Vec,
-                  ref m1Vec,
-                  ref m2Vec,
-                  ref n1Dir,
-                  ref n2Dir,
-                  ref n1Val,
-                  ref n2Val,
-                  ref m1Val,
-                  ref m2Val
+                  out pos,
+                  out n1Vec,
+                  out n2Vec,
+                  out m1Vec,
+                  out m2Vec,
+                  out n1Dir,
+                  out n2Dir,
+                  out n1Val,
+                  out n2Val,
+                  out m1Val,
+                  out m2Val
                 );
             }
             catch (System.Exception ex)

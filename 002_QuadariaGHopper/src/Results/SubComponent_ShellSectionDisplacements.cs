@@ -59,14 +59,14 @@ namespace Quadaria.GHopper.Results
       _displayArg.TextHeight = (int) _displaySlider_NumbersHeight.Value;
       // A single slider sets the scale for all four displacement results. These four lines must
       // stay in step with the slider handler below.
-      _displayArg.ScaleResults[ShellSecResult.MESH_TRANS_X] = _displaySlider_DisplacementScale.Value;
-      _displayArg.ScaleResults[ShellSecResult.MESH_TRANS_Y] = _displaySlider_DisplacementScale.Value;
-      _displayArg.ScaleResults[ShellSecResult.MESH_TRANS_Z] = _displaySlider_DisplacementScale.Value;
-      _displayArg.ScaleResults[ShellSecResult.MESH_TRANS_LENGTH] = _displaySlider_DisplacementScale.Value;
-      _displayArg.DisplayResults[ShellSecResult.MESH_TRANS_X] = _displayCheck_X.Active;
-      _displayArg.DisplayResults[ShellSecResult.MESH_TRANS_Y] = _displayCheck_Y.Active;
-      _displayArg.DisplayResults[ShellSecResult.MESH_TRANS_Z] = _displayCheck_Z.Active;
-      _displayArg.DisplayResults[ShellSecResult.MESH_TRANS_LENGTH] = _displayCheck_DispLength.Active;
+      _displayArg.ScaleResults[ShellSecResult.X] = _displaySlider_DisplacementScale.Value;
+      _displayArg.ScaleResults[ShellSecResult.Y] = _displaySlider_DisplacementScale.Value;
+      _displayArg.ScaleResults[ShellSecResult.Z] = _displaySlider_DisplacementScale.Value;
+      _displayArg.ScaleResults[ShellSecResult.DispLen] = _displaySlider_DisplacementScale.Value;
+      _displayArg.DisplayResults[ShellSecResult.X] = _displayCheck_X.Active;
+      _displayArg.DisplayResults[ShellSecResult.Y] = _displayCheck_Y.Active;
+      _displayArg.DisplayResults[ShellSecResult.Z] = _displayCheck_Z.Active;
+      _displayArg.DisplayResults[ShellSecResult.DispLen] = _displayCheck_DispLength.Active;
       _displayArg.DisplayAxes = _displayCheck_LocalAxes.Active;
       _displayArg.ScaleAxes = _displaySlider_LocalAxesScale.Value;
     }
@@ -206,10 +206,10 @@ namespace Quadaria.GHopper.Results
     {
       // The four result sets are indexed in the same [i][j][k] shape. The loops below walk Dx's
       // bounds only, so Dy, Dz and Dl must have at least as many entries at every level.
-      List <List<List<double>>> Dx = state.Results[ShellSecResult.MESH_TRANS_X];
-      List <List<List<double>>> Dy = state.Results[ShellSecResult.MESH_TRANS_Y];
-      List <List<List<double>>> Dz = state.Results[ShellSecResult.MESH_TRANS_Z];
-      List <List<List<double>>> Dl = state.Results[ShellSecResult.MESH_TRANS_LENGTH];
+      List <List<List<double>>> Dx = state.Results[ShellSecResult.X];
+      List <List<List<double>>> Dy = state.Results[ShellSecResult.Y];
+      List <List<List<double>>> Dz = state.Results[ShellSecResult.Z];
+      List <List<List<double>>> Dl = state.Results[ShellSecResult.DispLen];
 
       var DxOutput = new DataTree<double>();
       var DyOutput = new DataTree<double>();
@@ -285,10 +285,10 @@ namespace Quadaria.GHopper.Results
     {
       var slider = sender as MenuSlider;
       double val = slider.Value;
-      _displayArg.ScaleResults[ShellSecResult.MESH_TRANS_X] = val;
-      _displayArg.ScaleResults[ShellSecResult.MESH_TRANS_Y] = val;
-      _displayArg.ScaleResults[ShellSecResult.MESH_TRANS_Z] = val;
-      _displayArg.ScaleResults[ShellSecResult.MESH_TRANS_LENGTH] = val;
+      _displayArg.ScaleResults[ShellSecResult.X] = val;
+      _displayArg.ScaleResults[ShellSecResult.Y] = val;
+      _displayArg.ScaleResults[ShellSecResult.Z] = val;
+      _displayArg.ScaleResults[ShellSecResult.DispLen] = val;
       // Each handler updates _displayArg and then calls setModelProps, so the new display setting
       // takes effect.
       setModelProps();
@@ -296,25 +296,25 @@ namespace Quadaria.GHopper.Results
 
     private void _displayCheck_X_ValueChanged(object sender, EventArgs e)
     {
-      _displayArg.DisplayResults[ShellSecResult.MESH_TRANS_X] = ((MenuCheckBox) sender).Active;
+      _displayArg.DisplayResults[ShellSecResult.X] = ((MenuCheckBox) sender).Active;
       setModelProps();
     }
 
     private void _displayCheck_Y_ValueChanged(object sender, EventArgs e)
     {
-      _displayArg.DisplayResults[ShellSecResult.MESH_TRANS_Y] = ((MenuCheckBox) sender).Active;
+      _displayArg.DisplayResults[ShellSecResult.Y] = ((MenuCheckBox) sender).Active;
       setModelProps();
     }
 
     private void _displayCheck_Z_ValueChanged(object sender, EventArgs e)
     {
-      _displayArg.DisplayResults[ShellSecResult.MESH_TRANS_Z] = ((MenuCheckBox) sender).Active;
+      _displayArg.DisplayResults[ShellSecResult.Z] = ((MenuCheckBox) sender).Active;
       setModelProps();
     }
 
     private void _displayCheck_DispLength_ValueChanged(object sender, EventArgs e)
     {
-      _displayArg.DisplayResults[ShellSecResult.MESH_TRANS_LENGTH] = ((MenuCheckBox) sender).Active;
+      _displayArg.DisplayResults[ShellSecResult.DispLen] = ((MenuCheckBox) sender).Active;
       setModelProps();
     }
 

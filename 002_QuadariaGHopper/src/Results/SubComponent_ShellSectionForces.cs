@@ -2,6 +2,7 @@ namespace Quadaria.GHopper.Results
 {
   using System;
   using System.Collections.Generic;
+  using Grasshopper;
   using Grasshopper.Kernel;
   using Grasshopper.Kernel.Data;
   using Grasshopper.Kernel.Parameters;
@@ -115,26 +116,26 @@ namespace Quadaria.GHopper.Results
       // moments share the moment slider.
       this._displayArg.ScaleResults = new Dictionary<ShellSecResult, double>()
       { 
-        { ShellSecResult.Ntt, this._displaySlider_ForcesScale.Value },
-        { ShellSecResult.Nnn, this._displaySlider_ForcesScale.Value },
-        { ShellSecResult.Ntn, this._displaySlider_ForcesScale.Value },
-        { ShellSecResult.Mtt, this._displaySlider_MomentScale.Value },
-        { ShellSecResult.Mnn, this._displaySlider_MomentScale.Value },
-        { ShellSecResult.Mtn, this._displaySlider_MomentScale.Value },
-        { ShellSecResult.Vt, this._displaySlider_ForcesScale.Value },
-        { ShellSecResult.Vn, this._displaySlider_ForcesScale.Value }
+        { ShellSecResult.N_tt, this._displaySlider_ForcesScale.Value },
+        { ShellSecResult.N_nn, this._displaySlider_ForcesScale.Value },
+        { ShellSecResult.N_tn, this._displaySlider_ForcesScale.Value },
+        { ShellSecResult.M_tt, this._displaySlider_MomentScale.Value },
+        { ShellSecResult.M_nn, this._displaySlider_MomentScale.Value },
+        { ShellSecResult.M_tn, this._displaySlider_MomentScale.Value },
+        { ShellSecResult.V_t, this._displaySlider_ForcesScale.Value },
+        { ShellSecResult.V_n, this._displaySlider_ForcesScale.Value }
       };
 
       this._displayArg.DisplayResults = new Dictionary<ShellSecResult, bool>()
       { 
-        { ShellSecResult.Ntt, this._displayCheck_Ntt.Active },
-        { ShellSecResult.Nnn, this._displayCheck_Nnn.Active },
-        { ShellSecResult.Ntn, this._displayCheck_Ntn.Active },
-        { ShellSecResult.Mtt, this._displayCheck_Mtt.Active },
-        { ShellSecResult.Mnn, this._displayCheck_Mnn.Active },
-        { ShellSecResult.Mtn, this._displayCheck_Mtn.Active },
-        { ShellSecResult.Vt, this._displayCheck_Vt.Active },
-        { ShellSecResult.Vn, this._displayCheck_Vn.Active }
+        { ShellSecResult.N_tt, this._displayCheck_Ntt.Active },
+        { ShellSecResult.N_nn, this._displayCheck_Nnn.Active },
+        { ShellSecResult.N_tn, this._displayCheck_Ntn.Active },
+        { ShellSecResult.M_tt, this._displayCheck_Mtt.Active },
+        { ShellSecResult.M_nn, this._displayCheck_Mnn.Active },
+        { ShellSecResult.M_tn, this._displayCheck_Mtn.Active },
+        { ShellSecResult.V_t, this._displayCheck_Vt.Active },
+        { ShellSecResult.V_n, this._displayCheck_Vn.Active }
       };
 
       this._displayArg.DisplayAxes = this._displayCheck_LocalAxes.Active;
@@ -397,14 +398,14 @@ namespace Quadaria.GHopper.Results
     /// <param name="state"></param>
     protected override void GetSubCompOutput(IGH_DataAccess DA, ShellSectionState state)
     {
-      List<List<List<double>>> Ntt = state.Results[ShellSecResult.Ntt];
-      List<List<List<double>>> Nnn = state.Results[ShellSecResult.Nnn];
-      List<List<List<double>>> Ntn = state.Results[ShellSecResult.Ntn];
-      List<List<List<double>>> Mtt = state.Results[ShellSecResult.Mtt];
-      List<List<List<double>>> Mnn = state.Results[ShellSecResult.Mnn];
-      List<List<List<double>>> Mtn = state.Results[ShellSecResult.Mtn];
-      List<List<List<double>>> Vt = state.Results[ShellSecResult.Vt];
-      List<List<List<double>>> Vn = state.Results[ShellSecResult.Vn];
+      List<List<List<double>>> Ntt = state.Results[ShellSecResult.N_tt];
+      List<List<List<double>>> Nnn = state.Results[ShellSecResult.N_nn];
+      List<List<List<double>>> Ntn = state.Results[ShellSecResult.N_tn];
+      List<List<List<double>>> Mtt = state.Results[ShellSecResult.M_tt];
+      List<List<List<double>>> Mnn = state.Results[ShellSecResult.M_nn];
+      List<List<List<double>>> Mtn = state.Results[ShellSecResult.M_tn];
+      List<List<List<double>>> Vt = state.Results[ShellSecResult.V_t];
+      List<List<List<double>>> Vn = state.Results[ShellSecResult.V_n];
 
       DataTree<double> _Ntt = new DataTree<double>();
       DataTree<double> _Nnn = new DataTree<double>();
@@ -511,11 +512,11 @@ namespace Quadaria.GHopper.Results
 
       // Only the five force-type keys change here. The three moment keys keep the value from the
       // moment slider.
-      this._displayArg.ScaleResults[ShellSecResult.Ntt] = scale;
-      this._displayArg.ScaleResults[ShellSecResult.Nnn] = scale;
-      this._displayArg.ScaleResults[ShellSecResult.Ntn] = scale;
-      this._displayArg.ScaleResults[ShellSecResult.Vt] = scale;
-      this._displayArg.ScaleResults[ShellSecResult.Vn] = scale;
+      this._displayArg.ScaleResults[ShellSecResult.N_tt] = scale;
+      this._displayArg.ScaleResults[ShellSecResult.N_nn] = scale;
+      this._displayArg.ScaleResults[ShellSecResult.N_tn] = scale;
+      this._displayArg.ScaleResults[ShellSecResult.V_t] = scale;
+      this._displayArg.ScaleResults[ShellSecResult.V_n] = scale;
 
       // Each handler pushes the changed display settings on through setModelProps after updating
       // the shared arguments.
@@ -530,9 +531,9 @@ namespace Quadaria.GHopper.Results
       var sl = (MenuSlider)sender;
       var scale = sl.Value;
 
-      this._displayArg.ScaleResults[ShellSecResult.Mtt] = scale;
-      this._displayArg.ScaleResults[ShellSecResult.Mnn] = scale;
-      this._displayArg.ScaleResults[ShellSecResult.Mtn] = scale;
+      this._displayArg.ScaleResults[ShellSecResult.M_tt] = scale;
+      this._displayArg.ScaleResults[ShellSecResult.M_nn] = scale;
+      this._displayArg.ScaleResults[ShellSecResult.M_tn] = scale;
 
       this.setModelProps();
     }
@@ -548,7 +549,7 @@ namespace Quadaria.GHopper.Results
       // toggles exactly one key in DisplayResults.
       var sl = (MenuCheckBox)sender;
 
-      this._displayArg.DisplayResults[ShellSecResult.Ntt] = sl.Active;
+      this._displayArg.DisplayResults[ShellSecResult.N_tt] = sl.Active;
 
       this.setModelProps();
     }
@@ -560,7 +561,7 @@ namespace Quadaria.GHopper.Results
     {
       var sl = (MenuCheckBox)sender;
 
-      this._displayArg.DisplayResults[ShellSecResult.Nnn] = sl.Active;
+      this._displayArg.DisplayResults[ShellSecResult.N_nn] = sl.Active;
 
       this.setModelProps();
     }
@@ -572,7 +573,7 @@ namespace Quadaria.GHopper.Results
     {
       var sl = (MenuCheckBox)sender;
 
-      this._displayArg.DisplayResults[ShellSecResult.Ntn] = sl.Active;
+      this._displayArg.DisplayResults[ShellSecResult.N_tn] = sl.Active;
 
       this.setModelProps();
     }
@@ -584,7 +585,7 @@ namespace Quadaria.GHopper.Results
     {
       var sl = (MenuCheckBox)sender;
 
-      this._displayArg.DisplayResults[ShellSecResult.Mtt] = sl.Active;
+      this._displayArg.DisplayResults[ShellSecResult.M_tt] = sl.Active;
 
       this.setModelProps();
     }
@@ -596,7 +597,7 @@ namespace Quadaria.GHopper.Results
     {
       var sl = (MenuCheckBox)sender;
 
-      this._displayArg.DisplayResults[ShellSecResult.Mnn] = sl.Active;
+      this._displayArg.DisplayResults[ShellSecResult.M_nn] = sl.Active;
 
       this.setModelProps();
     }
@@ -608,7 +609,7 @@ namespace Quadaria.GHopper.Results
     {
       var sl = (MenuCheckBox)sender;
 
-      this._displayArg.DisplayResults[ShellSecResult.Mtn] = sl.Active;
+      this._displayArg.DisplayResults[ShellSecResult.M_tn] = sl.Active;
 
       this.setModelProps();
     }
@@ -620,7 +621,7 @@ namespace Quadaria.GHopper.Results
     {
       var sl = (MenuCheckBox)sender;
 
-      this._displayArg.DisplayResults[ShellSecResult.Vt] = sl.Active;
+      this._displayArg.DisplayResults[ShellSecResult.V_t] = sl.Active;
 
       this.setModelProps();
     }
@@ -632,7 +633,7 @@ namespace Quadaria.GHopper.Results
     {
       var sl = (MenuCheckBox)sender;
 
-      this._displayArg.DisplayResults[ShellSecResult.Vn] = sl.Active;
+      this._displayArg.DisplayResults[ShellSecResult.V_n] = sl.Active;
 
       this.setModelProps();
     }

@@ -57,18 +57,18 @@ namespace Quadaria.GHopper.Results
 			_displayArg.TextHeight = (int)_displaySlider_NumbersHeight.Value;
 			// One stress slider drives all three stress results and one strain slider drives all
 			// three strain results, so the scales within each group always stay equal.
-			_displayArg.ScaleResults[Quadaria.Results.ShellSection.ShellSecResult.StressTangential] = _displaySlider_StressScale.Value;
-			_displayArg.ScaleResults[Quadaria.Results.ShellSection.ShellSecResult.StressNormal] = _displaySlider_StressScale.Value;
-			_displayArg.ScaleResults[Quadaria.Results.ShellSection.ShellSecResult.StressInPlaneShear] = _displaySlider_StressScale.Value;
-			_displayArg.ScaleResults[Quadaria.Results.ShellSection.ShellSecResult.StrainTangential] = _displaySlider_StrainScale.Value;
-			_displayArg.ScaleResults[Quadaria.Results.ShellSection.ShellSecResult.StrainNormal] = _displaySlider_StrainScale.Value;
-			_displayArg.ScaleResults[Quadaria.Results.ShellSection.ShellSecResult.StrainEngInPlaneShear] = _displaySlider_StrainScale.Value;
-			_displayArg.DisplayResults[Quadaria.Results.ShellSection.ShellSecResult.StressTangential] = _displayCheck_Sigtt.Active;
-			_displayArg.DisplayResults[Quadaria.Results.ShellSection.ShellSecResult.StressNormal] = _displayCheck_Signn.Active;
-			_displayArg.DisplayResults[Quadaria.Results.ShellSection.ShellSecResult.StressInPlaneShear] = _displayCheck_Sigtn.Active;
-			_displayArg.DisplayResults[Quadaria.Results.ShellSection.ShellSecResult.StrainTangential] = _displayCheck_Epstt.Active;
-			_displayArg.DisplayResults[Quadaria.Results.ShellSection.ShellSecResult.StrainNormal] = _displayCheck_Epsnn.Active;
-			_displayArg.DisplayResults[Quadaria.Results.ShellSection.ShellSecResult.StrainEngInPlaneShear] = _displayCheck_Epstn.Active;
+			_displayArg.ScaleResults[Quadaria.Results.ShellSection.ShellSecResult.Sig_tt] = _displaySlider_StressScale.Value;
+			_displayArg.ScaleResults[Quadaria.Results.ShellSection.ShellSecResult.Sig_nn] = _displaySlider_StressScale.Value;
+			_displayArg.ScaleResults[Quadaria.Results.ShellSection.ShellSecResult.Sig_tn] = _displaySlider_StressScale.Value;
+			_displayArg.ScaleResults[Quadaria.Results.ShellSection.ShellSecResult.Eps_tt] = _displaySlider_StrainScale.Value;
+			_displayArg.ScaleResults[Quadaria.Results.ShellSection.ShellSecResult.Eps_nn] = _displaySlider_StrainScale.Value;
+			_displayArg.ScaleResults[Quadaria.Results.ShellSection.ShellSecResult.Eps_tn] = _displaySlider_StrainScale.Value;
+			_displayArg.DisplayResults[Quadaria.Results.ShellSection.ShellSecResult.Sig_tt] = _displayCheck_Sigtt.Active;
+			_displayArg.DisplayResults[Quadaria.Results.ShellSection.ShellSecResult.Sig_nn] = _displayCheck_Signn.Active;
+			_displayArg.DisplayResults[Quadaria.Results.ShellSection.ShellSecResult.Sig_tn] = _displayCheck_Sigtn.Active;
+			_displayArg.DisplayResults[Quadaria.Results.ShellSection.ShellSecResult.Eps_tt] = _displayCheck_Epstt.Active;
+			_displayArg.DisplayResults[Quadaria.Results.ShellSection.ShellSecResult.Eps_nn] = _displayCheck_Epsnn.Active;
+			_displayArg.DisplayResults[Quadaria.Results.ShellSection.ShellSecResult.Eps_tn] = _displayCheck_Epstn.Active;
 			_displayArg.DisplayAxes = _displayCheck_LocalAxes.Active;
 			_displayArg.ScaleAxes = _displaySlider_LocalAxesScale.Value;
 		}
@@ -253,12 +253,12 @@ namespace Quadaria.GHopper.Results
 		{
 			// Results are nested as [j][layer][f]. The names end in MPa, but the values carry
 			// whatever unit stressFactor produced.
-			System.Collections.Generic.List<System.Collections.Generic.List<System.Collections.Generic.List<double>>> sigTT_MPa_list = state.Results[Quadaria.Results.ShellSection.ShellSecResult.StressTangential];
-			System.Collections.Generic.List<System.Collections.Generic.List<System.Collections.Generic.List<double>>> sigNN_MPa_list = state.Results[Quadaria.Results.ShellSection.ShellSecResult.StressNormal];
-			System.Collections.Generic.List<System.Collections.Generic.List<System.Collections.Generic.List<double>>> sigTN_MPa_list = state.Results[Quadaria.Results.ShellSection.ShellSecResult.StressInPlaneShear];
-			System.Collections.Generic.List<System.Collections.Generic.List<System.Collections.Generic.List<double>>> epsTT_list = state.Results[Quadaria.Results.ShellSection.ShellSecResult.StrainTangential];
-			System.Collections.Generic.List<System.Collections.Generic.List<System.Collections.Generic.List<double>>> epsNN_list = state.Results[Quadaria.Results.ShellSection.ShellSecResult.StrainNormal];
-			System.Collections.Generic.List<System.Collections.Generic.List<System.Collections.Generic.List<double>>> epsEngTN_list = state.Results[Quadaria.Results.ShellSection.ShellSecResult.StrainEngInPlaneShear];
+			System.Collections.Generic.List<System.Collections.Generic.List<System.Collections.Generic.List<double>>> sigTT_MPa_list = state.Results[Quadaria.Results.ShellSection.ShellSecResult.Sig_tt];
+			System.Collections.Generic.List<System.Collections.Generic.List<System.Collections.Generic.List<double>>> sigNN_MPa_list = state.Results[Quadaria.Results.ShellSection.ShellSecResult.Sig_nn];
+			System.Collections.Generic.List<System.Collections.Generic.List<System.Collections.Generic.List<double>>> sigTN_MPa_list = state.Results[Quadaria.Results.ShellSection.ShellSecResult.Sig_tn];
+			System.Collections.Generic.List<System.Collections.Generic.List<System.Collections.Generic.List<double>>> epsTT_list = state.Results[Quadaria.Results.ShellSection.ShellSecResult.Eps_tt];
+			System.Collections.Generic.List<System.Collections.Generic.List<System.Collections.Generic.List<double>>> epsNN_list = state.Results[Quadaria.Results.ShellSection.ShellSecResult.Eps_nn];
+			System.Collections.Generic.List<System.Collections.Generic.List<System.Collections.Generic.List<double>>> epsEngTN_list = state.Results[Quadaria.Results.ShellSection.ShellSecResult.Eps_tn];
 			Grasshopper.DataTree<double> sigTT_tree = new Grasshopper.DataTree<double>();
 			Grasshopper.DataTree<double> sigNN_tree = new Grasshopper.DataTree<double>();
 			Grasshopper.DataTree<double> sigTN_tree = new Grasshopper.DataTree<double>();
@@ -348,9 +348,9 @@ namespace Quadaria.GHopper.Results
 			// raises this event.
 			double stress_scale = ((Quadaria.GHopper.Utilities.UIWidgets.MenuSlider)sender).Value;
 			// All three stress results share one scale, matching how OnComponentLoaded sets them.
-			_displayArg.ScaleResults[Quadaria.Results.ShellSection.ShellSecResult.StressTangential] = stress_scale;
-			_displayArg.ScaleResults[Quadaria.Results.ShellSection.ShellSecResult.StressNormal] = stress_scale;
-			_displayArg.ScaleResults[Quadaria.Results.ShellSection.ShellSecResult.StressInPlaneShear] = stress_scale;
+			_displayArg.ScaleResults[Quadaria.Results.ShellSection.ShellSecResult.Sig_tt] = stress_scale;
+			_displayArg.ScaleResults[Quadaria.Results.ShellSection.ShellSecResult.Sig_nn] = stress_scale;
+			_displayArg.ScaleResults[Quadaria.Results.ShellSection.ShellSecResult.Sig_tn] = stress_scale;
 			setModelProps();
 		}
 
@@ -358,9 +358,9 @@ namespace Quadaria.GHopper.Results
 		{
 			double strain_scale = ((Quadaria.GHopper.Utilities.UIWidgets.MenuSlider)sender).Value;
 			// All three strain results share one scale.
-			_displayArg.ScaleResults[Quadaria.Results.ShellSection.ShellSecResult.StrainTangential] = strain_scale;
-			_displayArg.ScaleResults[Quadaria.Results.ShellSection.ShellSecResult.StrainNormal] = strain_scale;
-			_displayArg.ScaleResults[Quadaria.Results.ShellSection.ShellSecResult.StrainEngInPlaneShear] = strain_scale;
+			_displayArg.ScaleResults[Quadaria.Results.ShellSection.ShellSecResult.Eps_tt] = strain_scale;
+			_displayArg.ScaleResults[Quadaria.Results.ShellSection.ShellSecResult.Eps_nn] = strain_scale;
+			_displayArg.ScaleResults[Quadaria.Results.ShellSection.ShellSecResult.Eps_tn] = strain_scale;
 			setModelProps();
 		}
 
@@ -369,42 +369,42 @@ namespace Quadaria.GHopper.Results
 			// Each checkbox controls the visibility of exactly one result. The scales are left
 			// unchanged.
 			bool display_stress = ((Quadaria.GHopper.Utilities.UIWidgets.MenuCheckBox)sender).Active;
-			_displayArg.DisplayResults[Quadaria.Results.ShellSection.ShellSecResult.StressTangential] = display_stress;
+			_displayArg.DisplayResults[Quadaria.Results.ShellSection.ShellSecResult.Sig_tt] = display_stress;
 			setModelProps();
 		}
 
 		private void _displayCheck_Signn_ValueChanged(object sender, System.EventArgs e)
 		{
 			bool display_stress = ((Quadaria.GHopper.Utilities.UIWidgets.MenuCheckBox)sender).Active;
-			_displayArg.DisplayResults[Quadaria.Results.ShellSection.ShellSecResult.StressNormal] = display_stress;
+			_displayArg.DisplayResults[Quadaria.Results.ShellSection.ShellSecResult.Sig_nn] = display_stress;
 			setModelProps();
 		}
 
 		private void _displayCheck_Sigtn_ValueChanged(object sender, System.EventArgs e)
 		{
 			bool display_stress = ((Quadaria.GHopper.Utilities.UIWidgets.MenuCheckBox)sender).Active;
-			_displayArg.DisplayResults[Quadaria.Results.ShellSection.ShellSecResult.StressInPlaneShear] = display_stress;
+			_displayArg.DisplayResults[Quadaria.Results.ShellSection.ShellSecResult.Sig_tn] = display_stress;
 			setModelProps();
 		}
 
 		private void _displayCheck_Epstt_ValueChanged(object sender, System.EventArgs e)
 		{
 			bool display_strain = ((Quadaria.GHopper.Utilities.UIWidgets.MenuCheckBox)sender).Active;
-			_displayArg.DisplayResults[Quadaria.Results.ShellSection.ShellSecResult.StrainTangential] = display_strain;
+			_displayArg.DisplayResults[Quadaria.Results.ShellSection.ShellSecResult.Eps_tt] = display_strain;
 			setModelProps();
 		}
 
 		private void _displayCheck_Epsnn_ValueChanged(object sender, System.EventArgs e)
 		{
 			bool display_strain = ((Quadaria.GHopper.Utilities.UIWidgets.MenuCheckBox)sender).Active;
-			_displayArg.DisplayResults[Quadaria.Results.ShellSection.ShellSecResult.StrainNormal] = display_strain;
+			_displayArg.DisplayResults[Quadaria.Results.ShellSection.ShellSecResult.Eps_nn] = display_strain;
 			setModelProps();
 		}
 
 		private void _displayCheck_Epstn_ValueChanged(object sender, System.EventArgs e)
 		{
 			bool display_strain = ((Quadaria.GHopper.Utilities.UIWidgets.MenuCheckBox)sender).Active;
-			_displayArg.DisplayResults[Quadaria.Results.ShellSection.ShellSecResult.StrainEngInPlaneShear] = display_strain;
+			_displayArg.DisplayResults[Quadaria.Results.ShellSection.ShellSecResult.Eps_tn] = display_strain;
 			setModelProps();
 		}
 	}

@@ -232,10 +232,10 @@ namespace Quadaria.GHopper.Results
             List<string> elemIDs = GHUtils.ReadElemIDInput(1, DA, string.Empty);
 
             string load_case = GHUtils.ReadLCInput(
-                input: 2,
+                plugInd: 2,
                 DA: DA,
-                load_case_options: gh_mdl.Value.lc_combinator,
-                default_offset: 0);
+                lccombi: gh_mdl.Value.lc_combinator,
+                lcIndDefault: 0);
 
             // retrieve rest of the input
             GH_Integer n_samples = new GH_Integer(default_n_samples);

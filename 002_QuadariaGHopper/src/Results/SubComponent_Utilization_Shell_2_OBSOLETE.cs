@@ -86,10 +86,10 @@ namespace Quadaria.GHopper.Results
             List<string> elemIDs = GHUtils.ReadElemIDInput(1, DA, string.Empty);
 
             string load_case = GHUtils.ReadLCInput(
-                input: 2,
+                plugInd: 2,
                 DA: DA,
-                load_case_options: gh_mdl.Value.lc_combinator,
-                default_offset: 0);
+                lccombi: gh_mdl.Value.lc_combinator,
+                lcIndDefault: 0);
 
             // workaround for destroyed state of structural element in model with analysis-results
             Quadaria.Models.Model gh_model_clone = gh_mdl.Value.Clone();

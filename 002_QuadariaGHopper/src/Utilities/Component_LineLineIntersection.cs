@@ -5,7 +5,6 @@ using System.Drawing;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 
-using Quadaria.CatalogNames;
 using Quadaria.Geometry;
 using Quadaria.Utilities;
 

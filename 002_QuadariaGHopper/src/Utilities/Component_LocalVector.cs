@@ -1,5 +1,4 @@
 using System;
-using Quadaria.CatalogNames;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 using Grasshopper.Kernel.Parameters;

@@ -5,7 +5,6 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
 
-using Quadaria.CatalogNames;
 using Quadaria.Utilities;
 
 namespace Quadaria.GHopper.Utilities

@@ -4,6 +4,7 @@ using Grasshopper.Kernel.Types;
 using Quadaria.Elements;
 using Quadaria.GHopper.Models;
 using Quadaria.Models;
+using Model = Quadaria.Models.Model;
 using Quadaria.Utilities;
 using Rhino.Geometry;
 using System;

@@ -19,6 +19,7 @@ using Quadaria.Results;
 using Quadaria.Supports;
 using Quadaria.Utilities;
 using Rhino.Geometry;
+using Model = Quadaria.Models.Model;
 
 namespace Quadaria.GHopper.Utilities
 {

@@ -6,7 +6,6 @@ using System.Drawing;
 using Grasshopper;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Types;
-using Quadaria.CatalogNames;
 using Rhino.Geometry;
 
 namespace Quadaria.GHopper.Utilities

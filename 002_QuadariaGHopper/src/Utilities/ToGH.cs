@@ -29,8 +29,8 @@ namespace Quadaria.GHopper.Utilities {
     /// list overload keeps input order; whether null entries are dropped or kept varies per
     /// overload, so callers that match outputs by index must check which rule applies.
     /// </summary>
-    public class ToGH {
-        public static List<Grasshopper.Kernel.Types.GH_Number> Values(IReadOnlyList<double> in_list) {
+    public static class ToGH {
+        public static List<Grasshopper.Kernel.Types.GH_Number> Values(this IReadOnlyList<double> in_list) {
             List<Grasshopper.Kernel.Types.GH_Number> out_list =
                 new List<Grasshopper.Kernel.Types.GH_Number>(in_list.Count);
             // No null check is needed here because double is a value type; an empty input gives an
@@ -41,7 +41,7 @@ namespace Quadaria.GHopper.Utilities {
             return out_list;
         }
 
-        public static List<Grasshopper.Kernel.Types.GH_String> Values(IReadOnlyList<string> in_list) {
+        public static List<Grasshopper.Kernel.Types.GH_String> Values(this IReadOnlyList<string> in_list) {
             List<Grasshopper.Kernel.Types.GH_String> out_list =
                 new List<Grasshopper.Kernel.Types.GH_String>(in_list.Count);
             foreach (string str in in_list) {
@@ -50,7 +50,7 @@ namespace Quadaria.GHopper.Utilities {
             return out_list;
         }
 
-        public static List<Grasshopper.Kernel.Types.GH_Vector> Values(IReadOnlyList<Vector3> in_list) {
+        public static List<Grasshopper.Kernel.Types.GH_Vector> Values(this IReadOnlyList<Vector3> in_list) {
             List<Grasshopper.Kernel.Types.GH_Vector> out_list =
                 new List<Grasshopper.Kernel.Types.GH_Vector>(in_list.Count);
             foreach (Vector3 vec in in_list) {
@@ -64,7 +64,7 @@ namespace Quadaria.GHopper.Utilities {
         /// Null planes are skipped; with two nulls in a list of five, three planes come out and
         /// later items shift down.
         /// </summary>
-        public static List<Grasshopper.Kernel.Types.GH_Plane> Values(IReadOnlyList<Plane3> in_list) {
+        public static List<Grasshopper.Kernel.Types.GH_Plane> Values(this IReadOnlyList<Plane3> in_list) {
             List<Grasshopper.Kernel.Types.GH_Plane> out_list =
                 new List<Grasshopper.Kernel.Types.GH_Plane>(in_list.Count);
             foreach (Plane3 pln in in_list) {
@@ -75,7 +75,7 @@ namespace Quadaria.GHopper.Utilities {
             return out_list;
         }
 
-        public static List<Grasshopper.Kernel.Types.GH_Point> Values(IReadOnlyList<Point3> in_list) {
+        public static List<Grasshopper.Kernel.Types.GH_Point> Values(this IReadOnlyList<Point3> in_list) {
             List<Grasshopper.Kernel.Types.GH_Point> out_list =
                 new List<Grasshopper.Kernel.Types.GH_Point>(in_list.Count);
             foreach (Point3 pt in in_list) {
@@ -89,7 +89,7 @@ namespace Quadaria.GHopper.Utilities {
         /// Unlike the other element overloads, a null beam is kept as a null entry, so the output
         /// always has the same count and indices as the input.
         /// </summary>
-        public static List<GH_Element> Values(IReadOnlyList<BuilderBeam> in_list) {
+        public static List<GH_Element> Values(this IReadOnlyList<BuilderBeam> in_list) {
             List<GH_Element> out_list =
                 new List<GH_Element>(in_list.Count);
             foreach (BuilderBeam el in in_list) {
@@ -105,7 +105,7 @@ namespace Quadaria.GHopper.Utilities {
         /// Null shells are skipped, so the output can be shorter than the input and indices need
         /// not line up.
         /// </summary>
-        public static List<GH_Element> Values(IReadOnlyList<BuilderShell> in_list) {
+        public static List<GH_Element> Values(this IReadOnlyList<BuilderShell> in_list) {
             List<GH_Element> out_list =
                 new List<GH_Element>(in_list.Count);
             foreach (BuilderShell el in in_list) {
@@ -115,7 +115,7 @@ namespace Quadaria.GHopper.Utilities {
             return out_list;
         }
 
-        public static List<GH_Support> Values(IReadOnlyList<Support> in_list) {
+        public static List<GH_Support> Values(this IReadOnlyList<Support> in_list) {
             List<GH_Support> out_list =
                 new List<GH_Support>(in_list.Count);
             foreach (Support s in in_list) {
@@ -125,7 +125,7 @@ namespace Quadaria.GHopper.Utilities {
             return out_list;
         }
 
-        public static List<GH_CrossSection> Values(IReadOnlyList<CroSec> in_list) {
+        public static List<GH_CrossSection> Values(this IReadOnlyList<CroSec> in_list) {
             List<GH_CrossSection> out_list =
                 new List<GH_CrossSection>(in_list.Count);
             foreach (CroSec cs in in_list) {
@@ -135,7 +135,7 @@ namespace Quadaria.GHopper.Utilities {
             return out_list;
         }
 
-        public static List<GH_Joint> Values(IReadOnlyList<Joint> in_list) {
+        public static List<GH_Joint> Values(this IReadOnlyList<Joint> in_list) {
             List<GH_Joint> out_list =
                 new List<GH_Joint>(in_list.Count);
             foreach (Joint j in in_list) {
@@ -145,7 +145,7 @@ namespace Quadaria.GHopper.Utilities {
             return out_list;
         }
 
-        public static List<GH_Load> Values(IReadOnlyList<Load> in_list) {
+        public static List<GH_Load> Values(this IReadOnlyList<Load> in_list) {
             List<GH_Load> out_list =
                 new List<GH_Load>(in_list.Count);
             foreach (Load l in in_list) {
@@ -155,7 +155,7 @@ namespace Quadaria.GHopper.Utilities {
             return out_list;
         }
 
-        public static List<Grasshopper.Kernel.Types.GH_Mesh> Values(IReadOnlyList<Mesh3> in_list) {
+        public static List<Grasshopper.Kernel.Types.GH_Mesh> Values(this IReadOnlyList<Mesh3> in_list) {
             List<Grasshopper.Kernel.Types.GH_Mesh> out_list =
                 new List<Grasshopper.Kernel.Types.GH_Mesh>(in_list.Count);
             foreach(Mesh3 m in in_list) {
@@ -169,7 +169,7 @@ namespace Quadaria.GHopper.Utilities {
         /// Only Mesh3 and RhinoMesh are handled; a non-null mesh of any other IMesh type is
         /// silently dropped, as are nulls.
         /// </summary>
-        public static List<Grasshopper.Kernel.Types.GH_Mesh> Values(IReadOnlyList<IMesh> in_list) {
+        public static List<Grasshopper.Kernel.Types.GH_Mesh> Values(this IReadOnlyList<IMesh> in_list) {
             List<Grasshopper.Kernel.Types.GH_Mesh> out_list =
                 new List<Grasshopper.Kernel.Types.GH_Mesh>(in_list.Count);
             foreach (IMesh i_m in in_list) {
@@ -183,7 +183,7 @@ namespace Quadaria.GHopper.Utilities {
             return out_list;
         }
 
-        public static List<Grasshopper.Kernel.Types.GH_Curve> Values(IReadOnlyList<Curve> in_list) {
+        public static List<Grasshopper.Kernel.Types.GH_Curve> Values(this IReadOnlyList<Curve> in_list) {
             List<Grasshopper.Kernel.Types.GH_Curve> out_list =
                 new List<Grasshopper.Kernel.Types.GH_Curve>(in_list.Count);
             foreach (Curve c in in_list) {
@@ -197,7 +197,7 @@ namespace Quadaria.GHopper.Utilities {
         /// Line is a Rhino struct, so every entry is converted and the output count always equals
         /// the input count.
         /// </summary>
-        public static List<Grasshopper.Kernel.Types.GH_Line> Values(IReadOnlyList<Line> in_list) {
+        public static List<Grasshopper.Kernel.Types.GH_Line> Values(this IReadOnlyList<Line> in_list) {
             List<Grasshopper.Kernel.Types.GH_Line> out_list =
                 new List<Grasshopper.Kernel.Types.GH_Line>(in_list.Count);
             foreach (Line l in in_list) {
@@ -210,7 +210,7 @@ namespace Quadaria.GHopper.Utilities {
         /// Every Line3 is converted with no null check, so the output count matches the input count
         /// when no entry is null.
         /// </summary>
-        public static List<Grasshopper.Kernel.Types.GH_Line> Values (IReadOnlyList<Line3> in_list) {
+        public static List<Grasshopper.Kernel.Types.GH_Line> Values (this IReadOnlyList<Line3> in_list) {
             List<Grasshopper.Kernel.Types.GH_Line> out_list =
                 new List<Grasshopper.Kernel.Types.GH_Line>(in_list.Count);
             foreach (Line3 l3 in in_list) {
@@ -219,7 +219,7 @@ namespace Quadaria.GHopper.Utilities {
             return out_list;
         }
 
-        public static List<Grasshopper.Kernel.Types.GH_Curve> Values(IReadOnlyList<PolyLine3> in_list) {
+        public static List<Grasshopper.Kernel.Types.GH_Curve> Values(this IReadOnlyList<PolyLine3> in_list) {
             List<Grasshopper.Kernel.Types.GH_Curve> out_list =
                 new List<Grasshopper.Kernel.Types.GH_Curve>(in_list.Count);
             foreach (PolyLine3 pl in in_list) {
@@ -248,7 +248,7 @@ namespace Quadaria.GHopper.Utilities {
         /// dropped by the PolyLine3 overload.
         /// </summary>
         public static List<List<Grasshopper.Kernel.Types.GH_Curve>>
-        Values(IReadOnlyList<List<PolyLine3>> in_list) {
+        Values(this IReadOnlyList<List<PolyLine3>> in_list) {
             List<List<Grasshopper.Kernel.Types.GH_Curve>> out_list =
                 new List<List<Grasshopper.Kernel.Types.GH_Curve>>(in_list.Count);
             foreach (List<PolyLine3> lst in in_list) {
@@ -257,7 +257,7 @@ namespace Quadaria.GHopper.Utilities {
             return out_list;
         }
 
-        public static List<GH_FemMaterial> Values(IReadOnlyList<FemMaterial> in_list) {
+        public static List<GH_FemMaterial> Values(this IReadOnlyList<FemMaterial> in_list) {
             List<GH_FemMaterial> out_list =
                 new List<GH_FemMaterial>(in_list.Count);
             foreach (FemMaterial m in in_list) {
@@ -272,7 +272,7 @@ namespace Quadaria.GHopper.Utilities {
         /// the third input list lands on {2;2}.
         /// </summary>
         public static Grasshopper.DataTree<Grasshopper.Kernel.Types.GH_Line>
-        Values(IReadOnlyList<IReadOnlyList<Line3>> in_list, GH_Path out_path0) {
+        Values(this IReadOnlyList<IReadOnlyList<Line3>> in_list, GH_Path out_path0) {
             // inList in Quadaria-path, out_path0 is where we start outputting
             GH_Path GH_out_path0 = out_path0;
             Grasshopper.DataTree<Grasshopper.Kernel.Types.GH_Line> out_list =
@@ -295,7 +295,7 @@ namespace Quadaria.GHopper.Utilities {
         /// overload does not call EnsurePath; an empty sub-list leaves a gap in the tree.
         /// </summary>
         public static Grasshopper.DataTree<Grasshopper.Kernel.Types.GH_Vector>
-        Values(IReadOnlyList<IReadOnlyList<Vector3>> in_list, GH_Path out_path0) {
+        Values(this IReadOnlyList<IReadOnlyList<Vector3>> in_list, GH_Path out_path0) {
             Grasshopper.DataTree<Grasshopper.Kernel.Types.GH_Vector> out_list =
                 new Grasshopper.DataTree<Grasshopper.Kernel.Types.GH_Vector>();
             int i = 0;
@@ -315,7 +315,7 @@ namespace Quadaria.GHopper.Utilities {
         /// sub-lists produce no branch.
         /// </summary>
         public static Grasshopper.DataTree<Grasshopper.Kernel.Types.GH_Number>
-        Values(IReadOnlyList<IReadOnlyList<double>> in_list, GH_Path out_path0) {
+        Values(this IReadOnlyList<IReadOnlyList<double>> in_list, GH_Path out_path0) {
             Grasshopper.DataTree<Grasshopper.Kernel.Types.GH_Number> out_list =
                 new Grasshopper.DataTree<Grasshopper.Kernel.Types.GH_Number>();
             int i = 0;
@@ -333,7 +333,7 @@ namespace Quadaria.GHopper.Utilities {
         /// ones.
         /// </summary>
         public static Grasshopper.DataTree<Grasshopper.Kernel.Types.GH_String>
-        Values(IReadOnlyList<IReadOnlyList<string>> in_list, GH_Path out_path0) {
+        Values(this IReadOnlyList<IReadOnlyList<string>> in_list, GH_Path out_path0) {
             Grasshopper.DataTree<Grasshopper.Kernel.Types.GH_String> out_list =
                 new Grasshopper.DataTree<Grasshopper.Kernel.Types.GH_String>();
             int i = 0;

@@ -6,6 +6,7 @@ using Quadaria.Models;
 using Quadaria.Loads;
 using Quadaria.Supports;
 using feb;
+using Model = Quadaria.Models.Model;
 
 namespace Quadaria.Algorithms
 {

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Quadaria.Elements;
 using Quadaria.Models;
 using System.Linq;
+using Model = Quadaria.Models.Model;
 
 namespace Quadaria.Algorithms
 {

@@ -2,6 +2,7 @@ using feb;
 using Quadaria.Models;
 using Quadaria.Loads;
 using System.Collections.Generic;
+using Model = Quadaria.Models.Model;
 
 namespace Quadaria.Algorithms {
     /// <summary>

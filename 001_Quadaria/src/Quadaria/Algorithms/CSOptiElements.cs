@@ -4,6 +4,7 @@ using Quadaria.Elements;
 using Quadaria.Models;
 using Quadaria.Utilities;
 using System.Collections.Generic;
+using Model = Quadaria.Models.Model;
 
 namespace Quadaria.Algorithms
 {

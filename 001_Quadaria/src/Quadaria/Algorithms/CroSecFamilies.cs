@@ -4,6 +4,8 @@ using feb;
 using Quadaria.CrossSections;
 using Quadaria.Elements;
 using Quadaria.Models;
+using Model = Quadaria.Models.Model;
+using CroSecVisitor = Quadaria.CrossSections.CroSecVisitor;
 
 namespace Quadaria.Algorithms
 {

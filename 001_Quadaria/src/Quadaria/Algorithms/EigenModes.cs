@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using feb;
 using Quadaria.Models;
 using Quadaria.Utilities;
+using Model = Quadaria.Models.Model;
 
 namespace Quadaria.Algorithms
 {

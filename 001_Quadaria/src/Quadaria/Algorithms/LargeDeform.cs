@@ -4,6 +4,7 @@ using Quadaria.Elements;
 using Quadaria.Geometry;
 using Quadaria.Loads;
 using Quadaria.Models;
+using Model = Quadaria.Models.Model;
 
 namespace Quadaria.Algorithms
 {

@@ -6,6 +6,7 @@ using Quadaria.Models;
 using Quadaria.Results;
 using Quadaria.Supports;
 using Quadaria.Utilities;
+using Model = Quadaria.Models.Model;
 
 namespace Quadaria.Algorithms
 {

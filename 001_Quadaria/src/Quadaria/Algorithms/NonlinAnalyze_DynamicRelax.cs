@@ -3,6 +3,7 @@ using Quadaria.Models;
 using System;
 using System.Collections.Generic;
 using Quadaria.Supports;
+using Model = Quadaria.Models.Model;
 
 namespace Quadaria.Algorithms
 {

@@ -3,6 +3,7 @@ using Quadaria.Models;
 using feb;
 using System;
 using Quadaria.Supports;
+using Model = Quadaria.Models.Model;
 
 namespace Quadaria.Algorithms
 {

@@ -6,6 +6,7 @@ using Quadaria.Models;
 using Quadaria.Elements;
 using Quadaria.CrossSections;
 using feb;
+using Model = Quadaria.Models.Model;
 
 namespace Quadaria.Algorithms
 {

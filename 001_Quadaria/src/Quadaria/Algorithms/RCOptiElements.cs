@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using Quadaria.CrossSections;
 using Quadaria.Elements;
 using Quadaria.Models;
 using Quadaria.Utilities;
 using feb;
+using Model = Quadaria.Models.Model;
 
 namespace Quadaria.Algorithms
 {

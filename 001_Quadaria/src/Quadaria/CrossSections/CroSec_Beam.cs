@@ -3,17 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 using Quadaria.Geometry;
 using Quadaria.Models;
-using Quadaria.Interpolation;
 using Quadaria.Results;
 using Quadaria.Materials;
 using System.Drawing;
 using Newtonsoft.Json;
-using Quadaria.Optimization;
 using Quadaria.Elements;
 using System.Runtime.Serialization;
 using Quadaria.Utilities;
-using Quadaria.Warnings;
-using Piglet;
 
 
 namespace Quadaria.CrossSections

@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using Newtonsoft.Json;
-using feb = Quadaria.FEBridge;
 using Drawing = System.Drawing;
 
 namespace Quadaria.CrossSections
@@ -89,7 +88,7 @@ namespace Quadaria.CrossSections
         /// along the other. The groups must match sketchGroupSizes and sketchFlipFaceNormals in
         /// number and order.
         /// </summary>
-        public override void sketch(Mesh3 mesh, List<double> values, Point3 origin, Vector3[] axis, FEBridge.CroSecStrain strainTen, FEBridge.CroSecStrain strainCom, int n_faces)
+        public override void sketch(Mesh3 mesh, List<double> values, Point3 origin, Vector3[] axis, feb.CroSecStrain strainTen, feb.CroSecStrain strainCom, int n_faces)
         {
             // With zero faces the flange step width would divide by zero, so nothing is drawn.
             if (n_faces == 0)
@@ -288,7 +287,7 @@ namespace Quadaria.CrossSections
                 // thickness: tw below 6 mm, 1.5·tw up to 10 mm, and 2·tw above.
                 if (fillet_r < 1e-20)
                     fillet_r1_ = 0.0;
-                else if (product == Production.unknown)
+                else if (product == Production.undefined)
                     fillet_r1_ = w_thick;
                 else
                 {
@@ -406,7 +405,7 @@ namespace Quadaria.CrossSections
             {
                 this.alpha_y = 0.21; this.alpha_z = 0.21;
             }
-            else if (product == Production.unknown)
+            else if (product == Production.undefined)
             {
                 this.alpha_y = 0.49; this.alpha_z = 0.49;
             }

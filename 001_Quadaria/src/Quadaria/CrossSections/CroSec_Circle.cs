@@ -8,7 +8,6 @@ using System.Linq;
 using System.Runtime.Serialization;
 using Drawing = System.Drawing;
 using Newtonsoft.Json;
-using feb = Quadaria.FEBridge;
 
 namespace Quadaria.CrossSections
 {
@@ -249,7 +248,7 @@ namespace Quadaria.CrossSections
                 alpha_y      = 0.21;
                 alpha_z      = 0.21;
             }
-            else if (product == Production.unknown)
+            else if (product == Production.undefined)
             {
                 alpha_y      = 0.49;
                 alpha_z      = 0.49;

@@ -9,7 +9,6 @@ using Quadaria.Elements;
 using Quadaria.Models;
 using Quadaria.Materials;
 
-using feb = Quadaria.GHopper.ModelStructure.FEBindings;
 
 
 namespace Quadaria.CrossSections {

@@ -4,7 +4,7 @@ using Quadaria.Utilities;
 
 namespace Quadaria.Elements
 {
-  using Runtime.Serialization;
+  using System.Runtime.Serialization;
 
   /// <summary>
   /// Represents a beam element.
@@ -164,7 +164,7 @@ namespace Quadaria.Elements
       // Unset joint entries (null) are reported as -1, the same value the base uses for no joint.
       // The count of 12 must match the list size made by the base, or indexing throws.
       for (int i = 0; i < 12; i++)
-        out_joint[i] = joint.c[i] ?? -1;
+        out_joint[i] = joint?.c[i] ?? -1;
     }
 
     /// <summary>

@@ -8,7 +8,7 @@ using Quadaria.Utilities;
 
 namespace Quadaria.Elements
 {
-  using Runtime.Serialization;
+  using System.Runtime.Serialization;
 
   /// <summary>
   /// Element superclass, common to all Quadaria3D elements

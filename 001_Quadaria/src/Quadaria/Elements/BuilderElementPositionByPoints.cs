@@ -6,6 +6,7 @@ using Quadaria.Geometry;
 using Quadaria.Nodes;
 using Quadaria.Utilities;
 using feb;
+using Node = Quadaria.Nodes.Node;
 
 namespace Quadaria.Elements
 {

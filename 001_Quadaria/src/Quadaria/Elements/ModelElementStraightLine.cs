@@ -489,7 +489,7 @@ namespace Quadaria.Elements
             foreach (KeyValuePair<string, double> p in lc_super_pos.factors)
             {
                 string lc = p.Key;
-                feb.int_int_double_Map strains = feb_elem.strainsOnAxis(model.febmodel, csCnt, model.lc_combinator.lc_ind(lc));
+                feb.VectStrain strains = feb_elem.strainsOnAxis(model.febmodel, csCnt, model.lc_combinator.lc_ind(lc));
 
                 foreach (feb.CroSecStrain c in strains)
                     crosec.minmaxEps(c, ref minEpsX, ref maxEpsX);

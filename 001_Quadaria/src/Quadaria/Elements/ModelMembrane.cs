@@ -10,6 +10,8 @@ using Quadaria.Supports;
 using Quadaria.Utilities;
 using System;
 using System.Collections.Generic;
+using Model = Quadaria.Models.Model;
+using Node = Quadaria.Nodes.Node;
 
 namespace Quadaria.Elements
 {

@@ -10,7 +10,7 @@ using System.Linq;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using System.Xml.Serialization;
-using Plane = Quadaria.Geometry.Plane;
+using Plane = Quadaria.Geometry.Plane3;
 using Model = Quadaria.Models.Model;
 using Node = Quadaria.Nodes.Node;
 

@@ -9,12 +9,12 @@ using System.Collections.Generic;
 using System;
 using System.Runtime.Serialization;
 using Quadaria.CrossSections;
-using Quadaria.Strings;
 using Quadaria.Supports;
 using Quadaria.Utilities;
-using Quadaria.Mixels;
 using Quadaria.Materials;
 using Quadaria.Joints;
+using Model = Quadaria.Models.Model;
+using Node = Quadaria.Nodes.Node;
 
 namespace Quadaria.Elements
 {
@@ -46,7 +46,7 @@ namespace Quadaria.Elements
         }
 
         public override void addTo(
-            Model fe_model, LCCombiCollector lcIndexer, int id_num)
+            feb.Model fe_model, LCCombiCollector lcIndexer, int id_num)
         {
             var nodes = new List<feb.Node>() {
                 fe_model.node(node_inds[0]),
@@ -56,7 +56,7 @@ namespace Quadaria.Elements
             _fe_id = fe_model.add(fe_elem);
         }
         public override feb.Element finite_element(
-            Model fe_model, List<feb.Node> nodes, LCCombiCollector lcIndexer, int id_num)
+            feb.Model fe_model, List<feb.Node> nodes, LCCombiCollector lcIndexer, int id_num)
         {
             // The element's axis from the first to the second node is passed to the solver as the
             // spring's orientation vector.

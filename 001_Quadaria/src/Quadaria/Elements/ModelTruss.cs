@@ -6,9 +6,7 @@ using Quadaria.Loads;
 using Quadaria.Loads.Combinations;
 using Quadaria.Materials;
 using Quadaria.Models;
-using Quadaria.Mixels;
 using Quadaria.Nodes;
-using Quadaria.Strings;
 using Quadaria.Supports;
 using Quadaria.Utilities;
 using System;
@@ -16,6 +14,10 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Runtime.Serialization;
+using Model = Quadaria.Models.Model;
+using Joint = Quadaria.Joints.Joint;
+using static Quadaria.Elements.BuilderElementStraightLine;
+using Node = Quadaria.Nodes.Node;
 
 namespace Quadaria.Elements
 {
@@ -92,7 +94,7 @@ namespace Quadaria.Elements
         }
 
         public override void addTo(
-            Model fe_model, LCCombiCollector lcIndexer, int id_num)
+            feb.Model fe_model, LCCombiCollector lcIndexer, int id_num)
         {
             var nodes = new List<feb.Node>() {
                 fe_model.node(node_inds[0]),
@@ -105,7 +107,7 @@ namespace Quadaria.Elements
         }
 
         public override feb.Element finite_element(
-            Model fe_model, List<feb.Node> nodes, LCCombiCollector lcIndexer, int id_num)
+            feb.Model fe_model, List<feb.Node> nodes, LCCombiCollector lcIndexer, int id_num)
         {
             feb.Truss3D fe_elem =
                 new feb.Truss3D(fe_model,

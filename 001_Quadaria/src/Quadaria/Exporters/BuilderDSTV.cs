@@ -838,7 +838,7 @@ namespace Quadaria.Exporters
     protected string croSecDataLine(
       int crosec_num, string typ,
       string designation, string name,
-      double?[] data)
+      params double?[] data)
     {
       string line = "CROSS_SECTION(" + crosec_num.ToString() + ","
         +typ + ",$,'" + designation + "'" +
@@ -858,7 +858,7 @@ namespace Quadaria.Exporters
       return line;
     }
 
-    protected string croSecDesignation(string tag, double[] data)
+    protected string croSecDesignation(string tag, params double[] data)
     {
       // Builds a name such as tag + "200X100X10" from the dimensions in mm. data must not be
       // empty.

@@ -12,6 +12,7 @@ using Quadaria.Loads.Beam;
 using System.Collections.Concurrent;
 using System.Runtime.Serialization;
 using System.Linq;
+using Node = Quadaria.Nodes.Node;
 
 namespace Quadaria.Loads
 {

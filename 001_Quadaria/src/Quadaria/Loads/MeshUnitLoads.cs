@@ -10,6 +10,7 @@ using Quadaria.Loads.Beam;
 using Quadaria.Models;
 using Quadaria.Nodes;
 using Quadaria.Utilities;
+using Node = Quadaria.Nodes.Node;
 
 
 namespace Quadaria.Loads

@@ -6,6 +6,7 @@ using feb;
 using Quadaria.Geometry;
 using Quadaria.Nodes;
 using Quadaria.Utilities;
+using Node = Quadaria.Nodes.Node;
 
 namespace Quadaria.Loads
 {

@@ -7,6 +7,7 @@ using feb;
 using System.Drawing;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
+using Node = Quadaria.Nodes.Node;
 
 namespace Quadaria.Loads
 {

@@ -148,7 +148,7 @@ namespace Quadaria.Loads
     /// </summary>
     public override int AddToElement(List<Elements.ModelElement> elems, List<Nodes.Node> nodes, Utilities.IdMapper elemId2Ind, Dictionary<Guid, List<int>> elem_guid2ind, ref string warning)
     {
-      var elems_list = elemId2Ind.Select(ElementIds);
+      IEnumerable<int> elems_list = elemId2Ind.Select(ElementIds);
       elems_list = Enumerable.Concat(elems_list, ElementGuids.SelectMany(guid => elem_guid2ind[guid]));
 
       // Counts every targeted element, including those rejected with a warning, so the return

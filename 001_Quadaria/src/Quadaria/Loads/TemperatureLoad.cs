@@ -125,7 +125,7 @@ namespace Quadaria.Loads
     {
       // GUID targets must be present in elem_guid2ind, otherwise enumeration throws
       // KeyNotFoundException.
-      var elems_list = elem_id2ind.Select(ElementIds);
+      IEnumerable<int> elems_list = elem_id2ind.Select(ElementIds);
       elems_list = Enumerable.Concat(elems_list, ElementGuids.SelectMany(guid => elem_guid2ind[guid]));
 
       // Counts every targeted element, including rejected ones.

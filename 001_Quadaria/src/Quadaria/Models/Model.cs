@@ -918,7 +918,7 @@ namespace Quadaria.Models
             {
                 visibleOnly = false
             };
-            visitor.VisitElements(null);
+            visitor.VisitElements();
             visitor.result(lines, meshes);
             feb.BucklingLength bklLength = new feb.BucklingLength(model.febmodel);
             beams = new List<BuilderBeam>();

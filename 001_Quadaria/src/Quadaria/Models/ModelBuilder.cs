@@ -14,6 +14,9 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Joint = Quadaria.Joints.Joint;
+using Load = Quadaria.Loads.Load;
+using Node = Quadaria.Nodes.Node;
 
 namespace Quadaria.Models
 {
@@ -363,7 +366,7 @@ namespace Quadaria.Models
                 MessageLogger logger = new MessageLogger();
                 try
                 {
-                    if (!clone_elem.snapElement(points, _pointTree, logger))
+                    if (clone_elem.snapElement(points, _pointTree, logger))
                         unsnapped_elems.Add(clone_elem);
                 }
                 catch (Exception e)

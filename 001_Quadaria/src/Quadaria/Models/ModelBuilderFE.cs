@@ -66,7 +66,7 @@ namespace Quadaria.Models
             {
                 // A named load case can map to several solver load-case indices, and the gravity
                 // is added to each of them.
-                List<int> lcInds = model_.lc_combinator.lc_inds(g.LcName);
+                IEnumerable<int> lcInds = model_.lc_combinator.lc_inds(g.LcName);
                 foreach (int lcInd in lcInds)
                     femodel.gravity(g.force.X, g.force.Y, g.force.Z, lcInd);
             }
@@ -146,7 +146,7 @@ namespace Quadaria.Models
                 if (pl.local)
                     lO = feb.Load.loadOrientation.local;
 
-                List<int> lcInds = model_.lc_combinator.lc_inds(pl.LcName);
+                IEnumerable<int> lcInds = model_.lc_combinator.lc_inds(pl.LcName);
                 foreach (int lcInd in lcInds)
                 {
                     feb.LoadPoint lp = new feb.LoadPoint(new feb.Vec3d(pl.force.X, pl.force.Y, pl.force.Z),

@@ -15,6 +15,7 @@ using Quadaria.Geometry;
 using Quadaria.Loads;
 using Quadaria.Utilities;
 using Quadaria.Results;
+using Node = Quadaria.Nodes.Node;
 
 namespace Quadaria.Models
 {

@@ -39,7 +39,7 @@ namespace Quadaria.Models
                 // The visitor gets the model and the element cross-section states, not the current
                 // dof. Every pass therefore builds the same result.
                 var cfv = new Results.BeamCrossSectionForcesVisitor(model, model.dp.Element1DCrossSectionStates);
-                cfv.VisitElements(null);
+                cfv.VisitElements();
                 // The out arguments rebind only the local parameters. The lists the caller passed
                 // in are not filled by this call.
                 cfv.Result(out meshes, out curves);
@@ -88,7 +88,7 @@ namespace Quadaria.Models
             // The third constructor argument is passed as 0.
             var v = new Results.ElementDisplacedGeometryVisitorParallel(model, lcSuperImp, 0);
 
-            v.VisitElements(null);
+            v.VisitElements();
             v.result(curves, meshes);
         }
 
@@ -184,7 +184,7 @@ namespace Quadaria.Models
             }
 
             // Unlike CollectPrincResultants, this visits every element rather than a selection.
-            v.VisitElements(null);
+            v.VisitElements();
             v.result(out origins, out firstPrincipalVector, out secondPrincipalVector,
               out firstPrincipalValues, out secondPrincipalValues);
         }
@@ -202,7 +202,7 @@ namespace Quadaria.Models
             // The tube meshes are appended to the caller's list. Nothing in the list is cleared
             // first.
             Results.BeamsCroSecParallel beamCroSec = new Results.BeamsCroSecParallel(model);
-            beamCroSec.VisitElements(null);
+            beamCroSec.VisitElements();
             beamCroSec.Result(meshes);
         }
 
@@ -225,8 +225,8 @@ namespace Quadaria.Models
             // uses the same min/max settings.
             Results.ResultsRenderLimits resultsRenderLimits = model.dp.basic.resRenderRange;
             // Despite the variable name, this visitor is a BeamsStressMeshParallel.
-            Results.BeamsStressMeshParallel beamColoredMyAndMzMaxStress = new Results.BeamsStressMeshParallel(model, loadCaseSuperImposition, renderMinMax: resultsRenderLimits);
-            beamColoredMyAndMzMaxStress.VisitElements(null);
+            Results.BeamsStressMeshParallel beamColoredMyAndMzMaxStress = new Results.BeamsStressMeshParallel(model, loadCaseSuperImposition, 0, resultsRenderLimits);
+            beamColoredMyAndMzMaxStress.VisitElements();
             beamColoredMyAndMzMaxStress.result(coloredMeshes, ref legendTags, ref legendColors);
         }
 
@@ -248,8 +248,8 @@ namespace Quadaria.Models
             Results.ResultsRenderLimits resultsRenderLimits = model.dp.basic.resRenderRange;
             // Uses the same render limits as the stress plot. Legend tags and colors are replaced
             // or extended through the ref lists.
-            Results.BeamsUtilizationParallel beamColoredUtilDbStress = new Results.BeamsUtilizationParallel(model, loadCaseSuperImposition, renderMinMax: resultsRenderLimits);
-            beamColoredUtilDbStress.VisitElements(null);
+            Results.BeamsUtilizationParallel beamColoredUtilDbStress = new Results.BeamsUtilizationParallel(model, loadCaseSuperImposition, 0, resultsRenderLimits);
+            beamColoredUtilDbStress.VisitElements();
             beamColoredUtilDbStress.result(coloredMeshes, ref legendTags, ref legendColors);
         }
 
@@ -272,8 +272,8 @@ namespace Quadaria.Models
             Results.ResultsRenderLimits resultsRenderLimits = model.dp.basic.resRenderRange;
             // The variable name says utilization, but the visitor used here draws resultant
             // displacements.
-            Results.BeamsResultantDispParallel beamColoredUtilDbStress = new Results.BeamsResultantDispParallel(model, loadCaseSuperImposition, renderMinMax: resultsRenderLimits);
-            beamColoredUtilDbStress.VisitElements(null);
+            Results.BeamsResultantDispParallel beamColoredUtilDbStress = new Results.BeamsResultantDispParallel(model, loadCaseSuperImposition, 0, resultsRenderLimits);
+            beamColoredUtilDbStress.VisitElements();
             beamColoredUtilDbStress.result(coloredMeshes, ref legendTags, ref legendColors);
         }
 
@@ -293,7 +293,7 @@ namespace Quadaria.Models
             // The cross-section outlines are colored, but their legend is discarded. The tag and
             // color lists here are local and thrown away.
             Results.ShellsCroSecBoundariesColored shellCroSec = new Results.ShellsCroSecBoundariesColored(model, layerInd);
-            shellCroSec.VisitElements(null);
+            shellCroSec.VisitElements();
             List<string> tags = new List<string>();
             List<Color> colors = new List<Color>();
             shellCroSec.result(meshes, ref tags, ref colors);
@@ -318,7 +318,7 @@ namespace Quadaria.Models
             // Thickness needs no load-case superposition because it is a property of the cross
             // section, not a result.
             Results.ShellsCroSecThicknessColored shellColoredThickness = new Results.ShellsCroSecThicknessColored(model, layerInd, resultsRenderLimits);
-            shellColoredThickness.VisitElements(null);
+            shellColoredThickness.VisitElements();
             shellColoredThickness.result(coloredMeshes, ref legendTags, ref legendColors);
         }
 
@@ -342,7 +342,7 @@ namespace Quadaria.Models
             Results.ResultsRenderLimits resultsRenderLimits = model.dp.basic.resRenderRange;
             // The layer index selects which shell layer is colored.
             Results.ShellsResultantDisp shellColoredDisp = new Results.ShellsResultantDisp(model, loadCaseSuperImposition, layerInd, resultsRenderLimits);
-            shellColoredDisp.VisitElements(null);
+            shellColoredDisp.VisitElements();
             shellColoredDisp.result(coloredMeshes, ref legendTags, ref legendColors);
         }
 
@@ -366,7 +366,7 @@ namespace Quadaria.Models
             Results.ResultsRenderLimits resultsRenderLimits = model.dp.basic.resRenderRange;
             // Colors the utilization of the top and bottom layers, selected by layer index.
             Results.ShellsUtilisationTopAndBottomLayer shellsUtil = new Results.ShellsUtilisationTopAndBottomLayer(model, loadCaseSuperImposition, layerInd, resultsRenderLimits);
-            shellsUtil.VisitElements(null);
+            shellsUtil.VisitElements();
             shellsUtil.result(coloredMeshes, ref legendTags, ref legendColors);
         }
 
@@ -393,7 +393,7 @@ namespace Quadaria.Models
             double layer_pos = model.dp.shell.fiberPosition;
             // The sigV tag selects the von Mises stress.
             Results.ShellsPrincipalSigMesh shellNodeBased = new Results.ShellsPrincipalSigMesh(model, loadCaseSuperImposition, layerInd, resultsRenderLimits, feb.SurfaceResultTag.sigV, layer_pos);
-            shellNodeBased.VisitElements(null);
+            shellNodeBased.VisitElements();
             shellNodeBased.result(coloredMeshes, ref legendTags, ref legendColors);
         }
 
@@ -418,7 +418,7 @@ namespace Quadaria.Models
             double layer_pos = model.dp.shell.fiberPosition;
             // The sig2 tag selects the minimum principal stress.
             Results.ShellsPrincipalSigMesh shellNodeBased = new Results.ShellsPrincipalSigMesh(model, loadCaseSuperImposition, layerInd, resultsRenderLimits, feb.SurfaceResultTag.sig2, layer_pos);
-            shellNodeBased.VisitElements(null);
+            shellNodeBased.VisitElements();
             shellNodeBased.result(coloredMeshes, ref legendTags, ref legendColors);
         }
 
@@ -443,7 +443,7 @@ namespace Quadaria.Models
             double layer_pos = model.dp.shell.fiberPosition;
             // The sig1 tag selects the maximum principal stress.
             Results.ShellsPrincipalSigMesh shellNodeBased = new Results.ShellsPrincipalSigMesh(model, loadCaseSuperImposition, layerInd, resultsRenderLimits, feb.SurfaceResultTag.sig1, layer_pos);
-            shellNodeBased.VisitElements(null);
+            shellNodeBased.VisitElements();
             shellNodeBased.result(coloredMeshes, ref legendTags, ref legendColors);
         }
 

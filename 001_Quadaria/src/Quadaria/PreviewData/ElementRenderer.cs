@@ -8,19 +8,20 @@ using Quadaria.Geometry;
 using Quadaria.Models;
 using Quadaria.Utilities;
 using feb;
+using Model = Quadaria.Models.Model;
 
 namespace Quadaria.PreviewData
 {
     public static class ElementRenderer
     {
 
-        public static void DrawEccentricitiesSymbols(ModelElement element, RenderArg renderArgs, IModelPreviewData previewData)
+        public static void DrawEccentricitiesSymbols(this ModelElement element, RenderArg renderArgs, IModelPreviewData previewData)
         {
             if (element is ModelElementStraightLine eSline)
                 DrawEccentricitiesSymbol(eSline, renderArgs, previewData);
         }
 
-        public static void DrawLocalAxes(ModelElement element, RenderArg renderArgs, IModelPreviewData previewData)
+        public static void DrawLocalAxes(this ModelElement element, RenderArg renderArgs, IModelPreviewData previewData)
         {
             if (element is ModelElementStraightLine eSline)
                 DrawLocalAxes(eSline, renderArgs, previewData);
@@ -28,13 +29,13 @@ namespace Quadaria.PreviewData
                 DrawLocalAxes(eMemb, renderArgs, previewData);
         }
 
-        public static void DrawForcesExtremeValues(ModelElement element, RenderArg renderArgs, IModelPreviewData previewData)
+        public static void DrawForcesExtremeValues(this ModelElement element, RenderArg renderArgs, IModelPreviewData previewData)
         {
             if (element is ModelElementStraightLine eStraightLine)
                 DrawForcesExtremeValues(eStraightLine, renderArgs, previewData);
         }
 
-        public static void DrawId(ModelElement element, RenderArg renderArgs, IModelPreviewData previewData)
+        public static void DrawId(this ModelElement element, RenderArg renderArgs, IModelPreviewData previewData)
         {
             int textHeight = renderArgs.Props.ElemID_text_height;
             Color color = renderArgs.Props.ElemID_text_color;
@@ -46,7 +47,7 @@ namespace Quadaria.PreviewData
             previewData.AddAnnotation(element.midpoint_disp(context, context.lc_super_model_results), element.id, color, textHeight, TextAlignment.MiddleJustified, 0, 0);
         }
 
-        public static void DrawCrossSectionType(ModelElement element, RenderArg renderArgs, IModelPreviewData previewData)
+        public static void DrawCrossSectionType(this ModelElement element, RenderArg renderArgs, IModelPreviewData previewData)
         {
             int textHeight = renderArgs.Props.Crosec_text_height;
             Color color = renderArgs.Props.Crosec_text_color;
@@ -57,7 +58,7 @@ namespace Quadaria.PreviewData
                 element.crosec.name, color, textHeight, TextAlignment.MiddleJustified, 0, offset);
         }
 
-        public static void DrawMaterialType(ModelElement element, RenderArg renderArgs, IModelPreviewData previewData)
+        public static void DrawMaterialType(this ModelElement element, RenderArg renderArgs, IModelPreviewData previewData)
         {
             int textHeight = renderArgs.Props.Material_text_height;
             Color color = renderArgs.Props.Material_txt_color;
@@ -68,7 +69,7 @@ namespace Quadaria.PreviewData
                 element.crosec.material.name, color, textHeight, TextAlignment.MiddleJustified, 0, offset);
         }
 
-        public static void DrawNiiNumber(ModelElement element, RenderArg renderArgs, IModelPreviewData previewData)
+        public static void DrawNiiNumber(this ModelElement element, RenderArg renderArgs, IModelPreviewData previewData)
         {
             // Only straight-line elements carry nII, and a value of exactly 0.0 draws no label at
             // all.
@@ -239,7 +240,7 @@ namespace Quadaria.PreviewData
             List<double> locs = elementStraightLine.GetCrossSectionsPositions(model);
 
             // get 1d states for displaying min and max values
-            Element1DStatesCollection statesCollection = elementStraightLine.GetElementStates(model, model.lc_super_model_results, locs, isForSuperposition: true);
+            Element1DStatesCollection statesCollection = elementStraightLine.GetElementStates(model, model.lc_super_model_results, locs, true);
 
             // in a loop throw and filter only visible beam dof results. Then, get states with max results out of generated tuples. Finally, show annotation with results, using scales from preview args
             foreach (BeamDofs dof in ((BeamDofs[]) Enum.GetValues(typeof(BeamDofs))).Where(dof => renderArgs.Display.beam.displayCroSecForces[(int) dof]))

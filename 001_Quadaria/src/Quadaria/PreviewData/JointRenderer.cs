@@ -13,7 +13,7 @@ namespace Quadaria.PreviewData
 {
     public static class JointRenderer
     {
-        public static void DrawElementJoints(ModelElement element, RenderArg renderArgs, IModelPreviewData previewData)
+        public static void DrawElementJoints(this ModelElement element, RenderArg renderArgs, IModelPreviewData previewData)
         {
             switch (element)
             {
@@ -31,7 +31,7 @@ namespace Quadaria.PreviewData
             }
         }
 
-        public static void DrawJoint(JointLine jointLine, RenderArg renderArgs, IModelPreviewData previewData)
+        public static void DrawJoint(this JointLine jointLine, RenderArg renderArgs, IModelPreviewData previewData)
         {
             Model model = renderArgs.Model;
             // The joint line is skipped unless at least one of its referenced elements is visible.

@@ -1,4 +1,3 @@
-using feb = febio.cs;
 using Quadaria.Models;
 using Quadaria.Elements;
 using Quadaria.Geometry;

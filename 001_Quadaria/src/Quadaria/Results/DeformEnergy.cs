@@ -1,4 +1,3 @@
-using feb = Feb.NET;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using feb = febio.cs;
 using Quadaria.Geometry;
 using Quadaria.Models;
 using Quadaria.Elements;

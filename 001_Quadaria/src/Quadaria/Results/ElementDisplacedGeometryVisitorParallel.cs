@@ -1,6 +1,5 @@
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using feb = febio.cs;
 using Quadaria.Geometry;
 using Quadaria.Models;
 using Quadaria.Elements;

@@ -8,6 +8,7 @@ using Quadaria.Models;
 using Quadaria.Utilities;
 using feb;
 using System;
+using Model = Quadaria.Models.Model;
 
 namespace Quadaria.Results
 {

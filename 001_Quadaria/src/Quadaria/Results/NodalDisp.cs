@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Quadaria.Utilities;
 using Quadaria.Geometry;
-using Quadaria.Grasshopper;
 using Quadaria.Models;
 using Quadaria.Elements;
 using Quadaria.Nodes;
@@ -11,6 +10,8 @@ using Quadaria.Supports;
 using Quadaria.Loads;
 using Quadaria.Loads.Combinations;
 using feb;
+using Model = Quadaria.Models.Model;
+using Node = Quadaria.Nodes.Node;
 
 public static class NodalDisp{
 

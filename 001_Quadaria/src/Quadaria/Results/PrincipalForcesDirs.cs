@@ -6,6 +6,7 @@ using Quadaria.Models;
 using System.Linq;
 using feb;
 using Quadaria.Utilities;
+using Model = Quadaria.Models.Model;
 
 namespace Quadaria.Results
 {

@@ -3,7 +3,6 @@ namespace Quadaria.Results{
   using System.Collections.Generic;
   using Quadaria.Utilities;
   using Quadaria.Geometry;
-  using Quadaria.Grasshopper;
   using Quadaria.Models;
   using Quadaria.Elements;
   using Quadaria.CrossSections;
@@ -13,7 +12,7 @@ namespace Quadaria.Results{
   using Quadaria.Loads.Combinations;
   using Quadaria.Results;
   using feb;
-  using FEM_Preprocessing;
+  using Model = Quadaria.Models.Model;
 
 
 

@@ -4,7 +4,6 @@ namespace Quadaria.Results{
   using System.Linq;
   using Quadaria.Utilities;
   using Quadaria.Geometry;
-  using Quadaria.Grasshopper;
   using Quadaria.Models;
   using Quadaria.Elements;
   using Quadaria.CrossSections;
@@ -13,6 +12,7 @@ namespace Quadaria.Results{
   using Quadaria.Loads;
   using Quadaria.Loads.Combinations;
   using feb;
+  using Model = Quadaria.Models.Model;
 
 
   public static class PrincipalStressDirs{

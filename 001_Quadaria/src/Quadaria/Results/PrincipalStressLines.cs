@@ -2,7 +2,6 @@ namespace Quadaria.Results{
   using System.Collections.Generic;
   using Quadaria.Utilities;
   using Quadaria.Geometry;
-  using Quadaria.Grasshopper;
   using Quadaria.Models;
   using Quadaria.Elements;
   using Quadaria.CrossSections;
@@ -12,6 +11,7 @@ namespace Quadaria.Results{
   using Quadaria.Loads.Combinations;
   using Quadaria.Results;
   using feb;
+  using Model = Quadaria.Models.Model;
 
 
   /// <summary>

@@ -4,13 +4,13 @@ namespace Quadaria.Results{
   using System.Linq;
   using Quadaria.Utilities;
   using Quadaria.Geometry;
-  using Quadaria.Grasshopper;
   using Quadaria.Models;
   using Quadaria.Elements;
   using Quadaria.Supports;
   using Quadaria.Loads;
   using Quadaria.Loads.Combinations;
   using feb;
+  using Model = Quadaria.Models.Model;
 
 
   public static class Reaction{

@@ -1,4 +1,3 @@
-using feb = febio.cs;
 using System.Collections.Generic;
 using Quadaria.CrossSections;
 using Quadaria.Models;

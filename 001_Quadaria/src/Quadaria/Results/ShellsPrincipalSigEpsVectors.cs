@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Collections.Generic;
-using feb = Feb.NET;
 using Quadaria.CrossSections;
 using Quadaria.Elements;
 using Quadaria.Geometry;
@@ -102,7 +101,7 @@ namespace Quadaria.Results
       // Is there any visualization needed?
       if (!surf.is_visible || !surf.IsActive) return;
       // Layer index must exist in the first element cross section, else the surface is skipped.
-      if (_layer_ind < 0 || _layer_ind >= surf.crosec.elem_crosecs[0].layers.Count) return;
+      if (_layer_ind < 0 || _layer_ind >= ((CroSec_Shell)surf.crosec).elem_crosecs[0].layers.Count) return;
 
       feb.ShellMesh sh = _model.febmodel.triMesh(surf.fe_id);
       feb.VectSurface3DSigEps sigEps =

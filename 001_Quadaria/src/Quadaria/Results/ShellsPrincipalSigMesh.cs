@@ -1,4 +1,3 @@
-using feb = Feb.NET;
 using Quadaria.CrossSections;
 using Quadaria.Elements;
 using Quadaria.Geometry;
@@ -60,7 +59,7 @@ namespace Quadaria.Results
       if (!shell.is_visible || !shell.IsActive)
         return;
 
-      if (_layer_ind < 0 || _layer_ind >= shell.crosec.elem_crosecs[0].layers.Count)
+      if (_layer_ind < 0 || _layer_ind >= ((CroSec_Shell)shell.crosec).elem_crosecs[0].layers.Count)
         return;
 
       Mesh3 mesh3 = new Mesh3(shell.mesh);

@@ -1,4 +1,3 @@
-using feb=Feb.NET;
 using Quadaria.CrossSections;
 using Quadaria.Elements;
 using Quadaria.Geometry;

@@ -1,4 +1,3 @@
-using feb = Feb.NET;
 using Quadaria.CrossSections;
 using Quadaria.Elements;
 using Quadaria.Geometry;
@@ -44,7 +43,7 @@ namespace Quadaria.Results
         return;
 
       // Layer index must exist in the first element cross section, else the surface is skipped.
-      if (_layer_ind < 0 || _layer_ind >= surf.crosec.elem_crosecs[0].layers.Count)
+      if (_layer_ind < 0 || _layer_ind >= ((CroSec_Shell)surf.crosec).elem_crosecs[0].layers.Count)
         return;
 
       IMesh mesh = surf.mesh.DuplicateMesh();

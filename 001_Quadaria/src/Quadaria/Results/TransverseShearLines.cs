@@ -4,6 +4,7 @@ using Quadaria.Geometry;
 using Quadaria.Loads.Combinations;
 using Quadaria.Models;
 using System.Collections.Generic;
+using Model = Quadaria.Models.Model;
 
 namespace Quadaria.Results {
 

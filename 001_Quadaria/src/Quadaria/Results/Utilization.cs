@@ -7,7 +7,6 @@ namespace Quadaria.Results
   using Newtonsoft.Json.Linq;
   using Quadaria.Utilities;
   using Quadaria.Geometry;
-  using Quadaria.Grasshopper;
   using Quadaria.Elements;
   using Quadaria.CrossSections;
   using Quadaria.Materials;
@@ -17,7 +16,7 @@ namespace Quadaria.Results
   using Quadaria.Loads.Combinations;
 
   using feb;
-  using FEM_Preprocessing;
+  using Model = Quadaria.Models.Model;
 
 
   public static class Utilization

@@ -7,6 +7,7 @@ using Quadaria.Elements;
 using Quadaria.Models;
 using Quadaria.Utilities;
 using feb;
+using Model = Quadaria.Models.Model;
 
 namespace Quadaria.Results
 {

@@ -4,6 +4,7 @@ using Quadaria.Models;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Model = Quadaria.Models.Model;
 
 namespace Quadaria.Results
 {

@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using feb;
+using Model = Quadaria.Models.Model;
 
 namespace Quadaria.Results
 {

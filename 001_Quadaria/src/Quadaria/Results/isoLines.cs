@@ -7,6 +7,7 @@ using Line3 = Quadaria.Geometry.Line3;
 using PolyLine3 = Quadaria.Geometry.PolyLine3;
 using feb;
 using Quadaria.Loads.Combinations;
+using Model = Quadaria.Models.Model;
 
 namespace Quadaria.Results
 {

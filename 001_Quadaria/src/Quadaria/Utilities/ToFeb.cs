@@ -4,6 +4,7 @@ using System.Linq;
 using feb;
 using Quadaria.Geometry;
 using Quadaria.Loads;
+using Load = feb.Load;
 
 namespace Quadaria.Utilities {
   public static class ToFeb {

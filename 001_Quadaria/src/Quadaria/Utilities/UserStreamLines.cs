@@ -6,6 +6,7 @@ using feb;
 using Quadaria.Models;
 using Quadaria.Geometry;
 using Quadaria.Results;
+using Model = Quadaria.Models.Model;
 
 namespace Quadaria.Utilities {
   /// <summary>

@@ -61,10 +61,11 @@ namespace Quadaria.GHopper.Algorithms.Deprecated
         // only as a warning.
         AddRuntimeMessage(GH_RuntimeMessageLevel.Error, model.fitForCalculationMsg()); return; }
 
+      List<double> outDefs, outGs, outEnergies;
       try {
         // The solver replaces model with the analysed one, so output 0 carries the computed
         // displacements rather than the input model.
-        Quadaria.Algorithms.AnalyzeThI.solve(model, out List<double> outDefs, out List<double> outGs, out List<double> outEnergies, out info, out model);
+        Quadaria.Algorithms.AnalyzeThI.solve(model, out outDefs, out outGs, out outEnergies, out info, out model);
       }
       catch (Exception e) {
         AddRuntimeMessage(GH_RuntimeMessageLevel.Error, e.Message); return; }

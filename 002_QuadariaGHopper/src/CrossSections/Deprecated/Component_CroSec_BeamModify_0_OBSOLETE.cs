@@ -3,6 +3,7 @@ using Grasshopper.Kernel.Types;
 using Quadaria.CrossSections;
 using Quadaria.Geometry;
 using Quadaria.GHopper.Geometry;
+using ToSynoRo = Quadaria.GHopper.Geometry.ToSynoRo;
 using Quadaria.GHopper.Models;
 using Rhino.Geometry;
 using System;

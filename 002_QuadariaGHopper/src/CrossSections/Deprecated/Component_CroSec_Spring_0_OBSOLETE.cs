@@ -6,6 +6,7 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 using Quadaria.CrossSections;
 using Quadaria.GHopper.Geometry;
+using ToSynoRo = Quadaria.GHopper.Geometry.ToSynoRo;
 using Quadaria.Geometry;
 using Quadaria.Properties;
 using Quadaria.Utilities;

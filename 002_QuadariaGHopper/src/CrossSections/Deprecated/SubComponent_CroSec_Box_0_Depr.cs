@@ -10,7 +10,6 @@ using Quadaria.CrossSections;
 using Quadaria.Utilities;
 using Quadaria.Geometry;
 using Quadaria.GHopper.Geometry;
-using Quadaria.GHopper.Base;
 using Quadaria.GHopper.Utilities;
 using Quadaria.GHopper.Utilities.UIWidgets;
 

@@ -3,6 +3,7 @@ using Grasshopper.Kernel;
 using Quadaria.Utilities;
 using Grasshopper.Kernel.Parameters;
 using Quadaria.GHopper.Geometry;
+using ToSynoRo = Quadaria.GHopper.Geometry.ToSynoRo;
 using Grasshopper.Kernel.Types;
 using System.Collections.Generic;
 using Quadaria.GHopper.Utilities.UIWidgets;

@@ -4,6 +4,7 @@ using Grasshopper.Kernel.Types;
 using Quadaria.CrossSections;
 using Quadaria.GHopper.CrossSections;
 using Quadaria.GHopper.Geometry;
+using ToSynoRo = Quadaria.GHopper.Geometry.ToSynoRo;
 using Quadaria.GHopper.Utilities;
 using Quadaria.GHopper.Utilities.UIWidgets;
 using Quadaria.Utilities;

@@ -155,7 +155,7 @@ namespace Quadaria.GHopper.Joints.Deprecated
     protected override void SolveInstance(IGH_DataAccess DA)
     {
       string warning = string.Empty;
-      LicenseValidation lic = Licenses.License.getLicense("", "");
+      LicenseValidation lic = Quadaria.Licenses.License.getLicense("", "");
       if( lic.error_flg() ) throw new Exception(lic.error_msg());
       // The support check runs before any input is read, so no output is produced when it fails.
       if( lic.supportHasExpired(2) ) {

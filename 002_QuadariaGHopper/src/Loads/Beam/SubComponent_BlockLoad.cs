@@ -2,6 +2,7 @@ using Eto.Forms;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Parameters;
 using Quadaria.GHopper.Geometry;
+using ToSynoRo = Quadaria.GHopper.Geometry.ToSynoRo;
 using Quadaria.GHopper.Utilities;
 using Quadaria.GHopper.Utilities.UIWidgets;
 using Quadaria.Loads;
@@ -79,7 +80,7 @@ namespace Quadaria.GHopper.Loads.Beam
             base.OnComponentLoaded();
             // Restores the orientation from the button group after loading, overriding the value
             // used when the menu was built.
-            GetValueFrom(ref this._loadOrientation, this._loadOrientationButtonGroup);
+            ExtensionsUtilities.GetValueFrom(ref this._loadOrientation, this._loadOrientationButtonGroup);
         }
         public override void SolveInstance(IGH_DataAccess DA, out String msg, out GH_RuntimeMessageLevel level)
         {
@@ -194,7 +195,7 @@ namespace Quadaria.GHopper.Loads.Beam
         {
             MenuRadioButtonGroup group = (MenuRadioButtonGroup)sender;
 
-            GetValueFrom(ref this._loadOrientation, group);
+            ExtensionsUtilities.GetValueFrom(ref this._loadOrientation, group);
 
             this.BaseComponent.ExpireSolution(true);
         }

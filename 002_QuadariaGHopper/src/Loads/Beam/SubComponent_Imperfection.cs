@@ -8,6 +8,7 @@ namespace Quadaria.GHopper.Loads.Beam
     using Quadaria.Geometry;
     using Quadaria.GHopper.Geometry;
     using Quadaria.GHopper.Utilities;
+    using Quadaria.GHopper.Utilities.UIWidgets;
     using Quadaria.Loads.Beam;
     using Quadaria.Properties;
     using Quadaria.Utilities;

@@ -186,9 +186,9 @@ namespace Quadaria.GHopper.Loads.Beam
                 // units and the unitized vector gives the direction. A force of (0, 0, -5) kN/m
                 // gives magnitude 5 in kN/m before conversion and direction (0, 0, -1).
                 double fAx = Quadaria.Utilities.UnitsConversionFactory.Conv().kN_m().toBase(load0.Length);
-                var load = new Quadaria.Loads.Beam.DistributedForce(names: names, eleIds: guids, lcname: lcase, orient: _loadOrientation,
-                                                           dir: ToSynoRo.Convert(load0).Unitized,
-                                                           ts: new List<double>() { t0, t1, t2, t3 }, f0s: new List<double>() { 0, fAx, fAx, 0 });
+                var load = new Quadaria.Loads.Beam.DistributedForce(names, guids, lcase, _loadOrientation,
+                                                           ToSynoRo.Convert(load0).Unitized,
+                                                           new List<double>() { t0, t1, t2, t3 }, new List<double>() { 0, fAx, fAx, 0 });
                 newLoads.Add(new GH_Load(load));
             }
 
@@ -196,9 +196,9 @@ namespace Quadaria.GHopper.Loads.Beam
             {
                 // Same split as for the force, but converted from kNm/m.
                 double fAx = Quadaria.Utilities.UnitsConversionFactory.Conv().kNm_m().toBase(load1.Length);
-                var load = new Quadaria.Loads.Beam.DistributedMoment(names: names, eleIds: guids, lcname: lcase, orient: _loadOrientation,
-                                                            dir: ToSynoRo.Convert(load1).Unitized,
-                                                            ts: new List<double>() { t0, t1, t2, t3 }, f0s: new List<double>() { 0, fAx, fAx, 0 });
+                var load = new Quadaria.Loads.Beam.DistributedMoment(names, guids, lcase, _loadOrientation,
+                                                            ToSynoRo.Convert(load1).Unitized,
+                                                            new List<double>() { t0, t1, t2, t3 }, new List<double>() { 0, fAx, fAx, 0 });
                 newLoads.Add(new GH_Load(load));
             }
 

@@ -10,6 +10,7 @@ using Grasshopper.Kernel.Types;
 using Quadaria.Properties;
 using Quadaria.Geometry;
 using Quadaria.GHopper.Geometry;
+using ToSynoRo = Quadaria.GHopper.Geometry.ToSynoRo;
 using Quadaria.Loads;
 using Quadaria.Utilities;
 using Rhino.Geometry;
@@ -161,7 +162,7 @@ namespace Quadaria.GHopper.Loads.Deprecated {
       if (loadOrientation_[1])
         orientation = LoadOrientation.global;
       else if (loadOrientation_[2])
-        orientation = LoadOrientation.globalProjected; 
+        orientation = LoadOrientation.proj; 
       else { 
         // For local orientation only, the components are remapped: new x = −z, new z = x, y stays.
         // For example (1, 2, 3) becomes (−3, 2, 1).

@@ -2,6 +2,7 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Types;
 using Quadaria.GHopper.Geometry;
+using ToSynoRo = Quadaria.GHopper.Geometry.ToSynoRo;
 using Quadaria.GHopper.Utilities;
 using Quadaria.GHopper.Utilities.UIWidgets;
 using Quadaria.Geometry;
@@ -146,7 +147,7 @@ namespace Quadaria.GHopper.Loads.Deprecated
 			// Only one orientation flag can be set, so index 1 selects global, index 2 selects
 			// global projected, and anything else falls back to local. The pattern must hold at
 			// least three entries or this indexing throws.
-			LoadOrientation oreientation = (loadOrientation_[1] ? LoadOrientation.global : (loadOrientation_[2] ? LoadOrientation.global_proj : LoadOrientation.local_mesh));
+			LoadOrientation oreientation = (loadOrientation_[1] ? LoadOrientation.global : (loadOrientation_[2] ? LoadOrientation.proj : LoadOrientation.local));
 			// The integer load case is turned into its decimal text, because MeshLoad identifies
 			// load cases by string. For example, 3 becomes "3".
 			MeshLoad meshLoad = new MeshLoad(values, gH_Integer.Value.ToString());

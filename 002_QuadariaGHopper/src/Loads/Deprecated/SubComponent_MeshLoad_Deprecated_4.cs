@@ -2,6 +2,7 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Types;
 using Quadaria.GHopper.Geometry;
+using ToSynoRo = Quadaria.GHopper.Geometry.ToSynoRo;
 using Quadaria.GHopper.Utilities;
 using Quadaria.GHopper.Utilities.UIWidgets;
 using Quadaria.Geometry;
@@ -155,7 +156,7 @@ namespace Quadaria.GHopper.Loads.Deprecated
 			// Only one orientation flag can be set, so index 1 selects global, index 2 selects
 			// global projected, and anything else falls back to local. The pattern must hold at
 			// least three entries.
-			LoadOrientation oreientation = (loadOrientation_[1] ? LoadOrientation.global : (loadOrientation_[2] ? LoadOrientation.global_proj : LoadOrientation.local_mesh));
+			LoadOrientation oreientation = (loadOrientation_[1] ? LoadOrientation.global : (loadOrientation_[2] ? LoadOrientation.proj : LoadOrientation.local));
 			// The load-case name is passed through unchanged as text, so non-numeric names are
 			// accepted here.
 			MeshLoad meshLoad = new MeshLoad(values, gH_String.Value);

@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using Quadaria.GHopper.Utilities.UIWidgets;
 using Quadaria.GHopper.Geometry;
+using ToSynoRo = Quadaria.GHopper.Geometry.ToSynoRo;
 using Quadaria.Loads.Beam;
 using Quadaria.Utilities;
 using Quadaria.Loads;
 using Quadaria.Licenses;
-using Quadaria.Exceptions;
 using Grasshopper.Kernel;
 using Quadaria.GHopper.Utilities;
 using Grasshopper.Kernel.Parameters;
@@ -115,7 +115,7 @@ namespace Quadaria.GHopper.Loads.Deprecated
             // Flags are in button order local, global, global projected; local applies when
             // neither of the other two is set.
             if (_load_ori[1]) loadOri = LoadOrientation.global;
-            else if (_load_ori[2]) loadOri = LoadOrientation.global_projected;
+            else if (_load_ori[2]) loadOri = LoadOrientation.proj;
             else loadOri = LoadOrientation.local;
 
             UniformlyDistLoad_OLD loadLine = new UniformlyDistLoad_OLD(beamId, loadVector, loadOri,

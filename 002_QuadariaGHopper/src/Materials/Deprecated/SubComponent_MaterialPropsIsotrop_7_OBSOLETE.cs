@@ -171,7 +171,7 @@ namespace Quadaria.GHopper.Materials.Deprecated
           srl.Value,
           brand.Value,
           E, G12, G3, gamma, fy, -fy,
-          FemMaterial.FlowHypothesis.von_Mises,
+          FemMaterial.FlowHypothesis.mises,
           alphaT, oCol);
         foreach (string id in L_IDs) fMat.AddBeamId(id);
       }

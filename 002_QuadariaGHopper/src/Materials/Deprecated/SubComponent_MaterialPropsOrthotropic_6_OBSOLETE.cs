@@ -236,7 +236,7 @@ namespace Quadaria.GHopper.Materials.Deprecated
           brand.Value,
           E1, E2, G12, nue12, G31, G32,
           gamma, fy1, fy2, -fy1, -fy2, 0.0, 0.0,
-          FemMaterial.FlowHypothesis.von_Mises,
+          FemMaterial.FlowHypothesis.mises,
           alphaT1, alphaT2, oCol);
         foreach (string id in L_IDs) fMat.AddBeamId(id);
       }

@@ -5,7 +5,6 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 using Quadaria.Geometry;
 using Quadaria.GHopper.Geometry;
-using Quadaria.GHopper.Models.Preview;
 using Quadaria.GHopper.Utilities;
 using Quadaria.GHopper.Utilities.UIWidgets;
 using Quadaria.Properties;
@@ -14,7 +13,7 @@ using Rhino.Geometry;
 using Brep = Rhino.Geometry.Brep;
 using Quadaria.Results;
 using Quadaria.Models;
-using Plane = Quadaria.Geometry.Plane;
+using Plane = Quadaria.Geometry.Plane3;
 
 namespace Quadaria.GHopper.Models.Deprecated
 {
@@ -768,16 +767,16 @@ namespace Quadaria.GHopper.Models.Deprecated
       // Checked in button order. If none is active, colouring is black and white.
       if (_colorGrp.GetPattern()[0])
         _preferences.StructureColorType =
-          StructureColorType.ELEMENT_COLORED;
+          StructureColorType.ColorElements;
       else if (_colorGrp.GetPattern()[1])
         _preferences.StructureColorType =
-          StructureColorType.CROSSSECTION_COLORED;
+          StructureColorType.ColorCrossSection;
       else if (_colorGrp.GetPattern()[2])
         _preferences.StructureColorType =
-          StructureColorType.MATERIAL_COLORED;
+          StructureColorType.ColorMaterials;
       else
         _preferences.StructureColorType =
-          StructureColorType.BLACK_WHITE;
+          StructureColorType.ColorNone;
     }
 
     /// <summary>
@@ -857,7 +856,7 @@ namespace Quadaria.GHopper.Models.Deprecated
               }
               // Only reached when the value is not a string. String conversion is tried first, so
               // anything that converts to text is used as an id, never as a brep.
-              if (GHUtils.convert(label_val, ref brep))
+              if (label_val.CastTo(out brep))
               {
                 ls_breps.Add(brep);
                 continue;

@@ -21,7 +21,8 @@ using Quadaria.GHopper.Loads;
 using Quadaria.GHopper.Geometry;
 
 using feb;
-using feb.Helpers;
+using Model = Quadaria.Models.Model;
+using Joint = Quadaria.Joints.Joint;
 
 namespace Quadaria.UIParametric
 {
@@ -198,7 +199,7 @@ namespace Quadaria.UIParametric
 							feb.Element myBeam;
 							Vector3[] localCoSys;
 							Vector3d q;
-							if (liload.LoadOrientation == Loads.LoadOrientation.Local)
+							if (liload.LoadOrientation == Loads.LoadOrientation.local)
 							{
 								myBeam = model.febmodel.element(el.fe_id);
 								localCoSys = el.localCoSys(myBeam);
@@ -222,7 +223,7 @@ namespace Quadaria.UIParametric
 										loads_geo.Append(new GH_Curve(b), path);
 								}
 							}
-							else if (liload.LoadOrientation == Loads.LoadOrientation.Global)
+							else if (liload.LoadOrientation == Loads.LoadOrientation.@global)
 							{
 								// convert to rhinoCommon type
 								Vector3d lq = (liload.Q * fac).Convert();
@@ -420,7 +421,7 @@ namespace Quadaria.UIParametric
 
 						// The condition must hold at least six entries, since Support2D and
 						// Joint3D read indices 0 to 5.
-						bool[] cond = jnt.condition(i).ToArray();
+						bool[] cond = jnt.c_condition(i).Select(c => c.HasValue).ToArray();
 						Plane local_CoSys_P = new Plane(p0, local_CoSys_Quadaria[0].Convert(), local_CoSys_Quadaria[1].Convert());
 						
 						if (style)

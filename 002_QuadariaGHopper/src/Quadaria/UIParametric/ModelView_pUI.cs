@@ -47,7 +47,7 @@ namespace Quadaria.UIParametric
                 // The component appears in the toolbar only when the INI setting enables the
                 // parametric UI. Otherwise it is hidden but still loads in existing documents.
                 bool withParametricUserInterface =
-                    INIReader.Instance().asBool("with_parametric_user_interface", defaultValue: false);
+                    INIReader.Instance().asBool("with_parametric_user_interface", default_value: false);
                 return withParametricUserInterface ? GH_Exposure.secondary : GH_Exposure.hidden;
             }
         }
@@ -593,7 +593,7 @@ namespace Quadaria.UIParametric
                                 model.dp.basic.visible_elem_ids.Add(string_input);
                             }
                         }
-                        else if (GHUtils.convert(item, ref brep_input))
+                        else if (item.CastTo(out brep_input))
                         {
                             brepList.Add(brep_input);
                         }
@@ -751,19 +751,19 @@ namespace Quadaria.UIParametric
         {
             if (style == 0)
             {
-                _preferences.StructureColorType = StructureColorType.none;
+                _preferences.StructureColorType = StructureColorType.ColorNone;
             }
             else if (style == 1)
             {
-                _preferences.StructureColorType = StructureColorType.element;
+                _preferences.StructureColorType = StructureColorType.ColorElements;
             }
             else if (style == 2)
             {
-                _preferences.StructureColorType = StructureColorType.crosssection;
+                _preferences.StructureColorType = StructureColorType.ColorCrossSection;
             }
             else if (style == 3)
             {
-                _preferences.StructureColorType = StructureColorType.material;
+                _preferences.StructureColorType = StructureColorType.ColorMaterials;
             }
         }
     }

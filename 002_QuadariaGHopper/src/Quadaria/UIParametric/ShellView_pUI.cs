@@ -289,7 +289,7 @@ namespace Quadaria.UIParametric
 
         lmesh = new List<IMesh>
         {
-          new SynoRo.Geometry.Mesh3(lmesh, meshColor)
+          new Quadaria.Geometry.Mesh3(lmesh, meshColor)
         };
       }
 
@@ -305,7 +305,7 @@ namespace Quadaria.UIParametric
       List<GH_Mesh> gh_lmesh = new List<GH_Mesh>(lmesh.Count);
       foreach (IMesh wm in lmesh)
       {
-        var mesh = new GH_Mesh(wm.ToRhinoMesh());
+        var mesh = new GH_Mesh(wm.Convert());
         gh_lmesh.Add(mesh);
       }
 

@@ -228,7 +228,7 @@ namespace Quadaria.GHopper.Results.Deprecated
 
             // pass data to post processor
 
-            List<List<List<List<Line3>>>> res;
+            List<List<List<Line3>>> res;
 
             try
             {

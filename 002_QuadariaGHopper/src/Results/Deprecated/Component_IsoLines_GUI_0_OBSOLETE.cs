@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Quadaria.GHopper.Geometry;
-using Quadaria.GHopper.Geometry.DataStores;
 using Quadaria.GHopper.Models;
 using Quadaria.GHopper.Utilities.UIWidgets;
 using Quadaria.GHopper.Utilities;
@@ -162,10 +161,10 @@ namespace Quadaria.GHopper.Results.Deprecated
             List<SurfaceResultTag> lc_srt = new List<SurfaceResultTag>();
             // Only the first set flag is used, in the order sig1, sig2, util, disp, so the list
             // always holds at most one tag. With every flag false it stays empty.
-            if (_sig1) { lc_srt.Add(SurfaceResultTag.perfPS_princ3); }
-            else if (_sig2) { lc_srt.Add(SurfaceResultTag.perfPS_princ4); }
+            if (_sig1) { lc_srt.Add(SurfaceResultTag.sig1); }
+            else if (_sig2) { lc_srt.Add(SurfaceResultTag.sig2); }
             else if (_util) { lc_srt.Add(SurfaceResultTag.util); }
-            else if (_disp) { lc_srt.Add(SurfaceResultTag.displacement); }
+            else if (_disp) { lc_srt.Add(SurfaceResultTag.disp); }
 
             List<List<List<List<PolyLine3>>>> lc_isolines2d;
             List<List<List<double>>> lc_values;
@@ -199,11 +198,11 @@ namespace Quadaria.GHopper.Results.Deprecated
 
                 // Stresses are shown in kN/cm², displacements in metres, and utilization in
                 // unit-less form.
-                if (lc_resTag == SurfaceResultTag.perfPS_princ3 || lc_resTag == SurfaceResultTag.perfPS_princ4)
+                if (lc_resTag == SurfaceResultTag.sig1 || lc_resTag == SurfaceResultTag.sig2)
                 {
                     lc_uconv_stress_used = lc_uconv_stress;
                 }
-                else if (lc_resTag == SurfaceResultTag.displacement)
+                else if (lc_resTag == SurfaceResultTag.disp)
                 {
                     lc_uconv_stress_used = lc_uconv_m;
                 }

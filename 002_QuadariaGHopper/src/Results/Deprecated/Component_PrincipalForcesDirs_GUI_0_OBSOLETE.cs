@@ -123,7 +123,7 @@ namespace Quadaria.GHopper.Results.Deprecated
                 {
                     // The result lists are passed by ref and may be replaced, so all of them are
                     // read again after each call.
-                    PrincipalForcesDirs.solve(mdl, e, (mdl.lc_super_model_results), ref pts, ref n1, ref n2, ref m1, ref m2, ref u1, ref u2, ref N1val, ref N2val, ref M1val, ref M2val);
+                    PrincipalForcesDirs.solve(mdl, e, (mdl.lc_super_model_results), out pts, out n1, out n2, out m1, out m2, out u1, out u2, out N1val, out N2val, out M1val, out M2val);
                 }
                 catch (Exception exc)
                 {

@@ -276,12 +276,12 @@ namespace Quadaria.GHopper.Results.Deprecated
         PrincipalStressLines.solve
           (model: model,
           layer_pos: layer_pos,
-          sources: src_lines,
-          dL_tol: dLtol,
-          dA_tol: dAtol,
-          maxpoints: maxPoints,
-          lc_super_id: ghModel.Value.lc_super_model_results,
-          stress_lines: out principal_stress_lines);
+          lines: src_lines,
+          dLtol: dLtol,
+          dAtol: dAtol,
+          max_iter: maxPoints,
+          lcSuperImp: ghModel.Value.lc_super_model_results,
+          princ_lines_res: out principal_stress_lines);
       }
       catch (Exception e)
       {

@@ -17,7 +17,6 @@ using Quadaria.GHopper.Utilities;
 using Quadaria.GHopper.Utilities.UIWidgets;
 using Quadaria.Utilities;
 using Grasshopper;
-using Quadaria.GHopper.Plugins;
 using UIWidgets = Quadaria.GHopper.Utilities.UIWidgets;
 
 #if (RHINO8)

@@ -139,9 +139,9 @@ namespace Quadaria.GHopper.Results.Deprecated
         var p = new Point3();
         var l = new Line3();
         // A line is tried before a point, so an item that converts to both is used as a line.
-        if (g_src.convert(ref l))
+        if (GHUtils.convert(g_src, ref l))
           loc_lsrc.Add(l);
-        else if(g_src.convert(ref p))
+        else if(GHUtils.convert(g_src, ref p))
         {
           // A point becomes a source only if the vicinity mesh yields an intersection line for it.
           // Points that yield none are dropped without a message.

@@ -225,13 +225,13 @@ namespace Quadaria.GHopper.Results.Deprecated
             // order sig1, sig2, util, disp, thick, m1, m2.
             UnitConversion lc_uconv_used = lc_uconv_unit;
             List<SurfaceResultTag> lc_srt = new List<SurfaceResultTag>();
-            if (_sig1) { lc_srt.Add(SurfaceResultTag.perfPS_princ3); lc_uconv_used = lc_uconv_stress; }
-            else if (_sig2) { lc_srt.Add(SurfaceResultTag.perfPS_princ4); lc_uconv_used = lc_uconv_stress; }
+            if (_sig1) { lc_srt.Add(SurfaceResultTag.sig1); lc_uconv_used = lc_uconv_stress; }
+            else if (_sig2) { lc_srt.Add(SurfaceResultTag.sig2); lc_uconv_used = lc_uconv_stress; }
             else if (_util) { lc_srt.Add(SurfaceResultTag.util); lc_uconv_used = lc_uconv_util; }
-            else if (_disp) { lc_srt.Add(SurfaceResultTag.displacement); lc_uconv_used = lc_uconv_m; }
-            else if (_thick) { lc_srt.Add(SurfaceResultTag.thick); lc_uconv_used = lc_uconv_cm; }
-            else if (_m1) { lc_srt.Add(SurfaceResultTag.perfML_princ1); lc_uconv_used = lc_uconv_momentB; }
-            else if (_m2) { lc_srt.Add(SurfaceResultTag.perfML_princ2); lc_uconv_used = lc_uconv_momentB; }
+            else if (_disp) { lc_srt.Add(SurfaceResultTag.disp); lc_uconv_used = lc_uconv_m; }
+            else if (_thick) { lc_srt.Add(SurfaceResultTag.thickness); lc_uconv_used = lc_uconv_cm; }
+            else if (_m1) { lc_srt.Add(SurfaceResultTag.m1); lc_uconv_used = lc_uconv_momentB; }
+            else if (_m2) { lc_srt.Add(SurfaceResultTag.m2); lc_uconv_used = lc_uconv_momentB; }
 
             // Iso-values must be converted with the same unit as the selected property. For
             // example, utilization entered as a percentage is converted to the base unit.

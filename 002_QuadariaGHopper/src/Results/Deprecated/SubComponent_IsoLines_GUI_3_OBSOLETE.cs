@@ -240,42 +240,42 @@ namespace Quadaria.GHopper.Results.Deprecated
             // exactly one result tag reaches the solver.
             if (_sig1)
             {
-                isoOpts_list.Add(feb.SurfaceResultTag.MaxPrincipalStress);
+                isoOpts_list.Add(feb.SurfaceResultTag.sig1);
                 CON = kNcm2_UC;
             }
 
             else if (_sig2)
             {
-                isoOpts_list.Add(feb.SurfaceResultTag.MinPrincipalStress);
+                isoOpts_list.Add(feb.SurfaceResultTag.sig2);
                 CON = kNcm2_UC;
             }
 
             else if (_util)
             {
-                isoOpts_list.Add(feb.SurfaceResultTag.Utilization);
+                isoOpts_list.Add(feb.SurfaceResultTag.util);
                 CON = percentUC;
             }
 
             else if (_disp)
             {
-                isoOpts_list.Add(feb.SurfaceResultTag.MaxDisplacement);
+                isoOpts_list.Add(feb.SurfaceResultTag.disp);
                 CON = cm_UC;
             }
             else if (_thick)
             {
-                isoOpts_list.Add(feb.SurfaceResultTag.Thickness);
+                isoOpts_list.Add(feb.SurfaceResultTag.thickness);
                 CON = cm_UC;
             }
             else if (_m1)
             {
                 // Moments use the kN conversion for both input values and output values, while the
                 // input description lists kNm/m for m1 and m2.
-                isoOpts_list.Add(feb.SurfaceResultTag.FirstPrincipalMoment);
+                isoOpts_list.Add(feb.SurfaceResultTag.m1);
                 CON = kN_UC;
             }
             else if (_m2)
             {
-                isoOpts_list.Add(feb.SurfaceResultTag.SecondPrincipalMoment);
+                isoOpts_list.Add(feb.SurfaceResultTag.m2);
                 CON = kN_UC;
             }
 

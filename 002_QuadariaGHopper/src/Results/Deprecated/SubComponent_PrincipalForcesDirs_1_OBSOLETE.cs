@@ -173,17 +173,17 @@ namespace Quadaria.GHopper.Results.Deprecated
 												mod,
 												elemId,
 												mod.lc_super_model_results,
-												ref SCoGList,
-												ref n1Vxyz,
-												ref n2Vxyz,
-												ref m1Vxyz,
-												ref m2Vxyz,
-												ref n1xyzList,
-												ref n2xyzList,
-												ref n1List,
-												ref n2List,
-												ref m1List,
-												ref m2List
+												out SCoGList,
+												out n1Vxyz,
+												out n2Vxyz,
+												out m1Vxyz,
+												out m2Vxyz,
+												out n1xyzList,
+												out n2xyzList,
+												out n1List,
+												out n2List,
+												out m1List,
+												out m2List
 										);
 								} catch (Exception e) {
 										// A failure on any one id aborts the whole solve, and no

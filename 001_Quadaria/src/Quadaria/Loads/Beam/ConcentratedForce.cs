@@ -9,7 +9,6 @@ using System;
 using System.Drawing;
 using System.Linq;
 
-using feb=SynoRo.FEBio;
 
 namespace Quadaria.Loads.Beam {
    /// <summary>
@@ -51,7 +50,7 @@ namespace Quadaria.Loads.Beam {
       protected override feb.Load CreateFebLoad(double elemLength) {
         // The vector is passed with inverted set to true for the solver. The same is done for
         // ConcentratedMoment.
-        var values = Utilities.ToFeb.ConvertToFebVec3d(Values, inverted: true);
+        var values = Utilities.ToFeb.ConvertToFebVec3d(Values, cMemOwn: true);
         var ori = Utilities.ToFeb.ToFebLoadOrientation(this.LoadOrientation);
         // Position is relative (0..1) and becomes an absolute distance along the beam here. For
         // example, 0.25 on an 8 m element gives 2 m.
@@ -102,7 +101,7 @@ namespace Quadaria.Loads.Beam {
       }
 
       protected override feb.Load CreateFebLoad(double elemLength) {
-        var values = Utilities.ToFeb.ConvertToFebVec3d(Values, inverted: true);
+        var values = Utilities.ToFeb.ConvertToFebVec3d(Values, cMemOwn: true);
         var ori = Utilities.ToFeb.ToFebLoadOrientation(this.LoadOrientation);
         var pos = Position * elemLength;
         var fe_load = new feb.LoadRotationalPoint(values, ori, pos); 

@@ -6,8 +6,6 @@ using System.Runtime.Serialization;
 using System.Text;
 using System.Drawing;
 using Quadaria.Geometry;
-using Emit = feb.Emit;
-using Errors = feb.Errors;
 
 namespace Quadaria.Loads.Beam
 {

@@ -6,8 +6,6 @@ using System.Linq;
 using Quadaria.Geometry;
 using Quadaria.Nodes;
 using System.Runtime.Serialization;
-using Emit = feb.Emit;
-using Errors = feb.Errors;
 
 namespace Quadaria.Loads.Beam
 {

@@ -8,7 +8,6 @@ using Quadaria.Geometry;
 using Quadaria.Utilities;
 using System.Drawing;
 
-using feb=SynoRo.FEBio;
 
 namespace Quadaria.Loads.Beam {
    /// <summary>

@@ -9,8 +9,6 @@ using Quadaria.Geometry;
 using System.Drawing;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using Emit = feb.Emit;
-using Errors = feb.Errors;
 
 namespace Quadaria.Loads.Beam
 {

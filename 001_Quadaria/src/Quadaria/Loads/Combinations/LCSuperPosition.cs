@@ -4,7 +4,6 @@ using System.Linq;
 using System.Runtime.Serialization;
 using Quadaria.Models;
 
-using feb = SynoRo.FEBio;
 
 namespace Quadaria.Loads.Combinations {
 

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System;
 using System.Linq;
 using Quadaria.Models;
+using Model = Quadaria.Models.Model;
 
 namespace Quadaria.Results.ShellSection
 {

@@ -6,6 +6,7 @@ using Quadaria.Models;
 using Quadaria.Results;
 using Quadaria.Utilities;
 using feb;
+using Model = Quadaria.Models.Model;
 
 namespace Quadaria.Results.ShellSection
 {

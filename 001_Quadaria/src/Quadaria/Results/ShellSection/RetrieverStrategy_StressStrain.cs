@@ -4,6 +4,7 @@ using System.Linq;
 using feb;
 using Quadaria.Geometry;
 using Quadaria.Loads.Combinations;
+using Quadaria.Utilities;
 
 namespace Quadaria.Results.ShellSection
 {

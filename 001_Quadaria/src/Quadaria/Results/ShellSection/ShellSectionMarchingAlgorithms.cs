@@ -453,10 +453,11 @@ namespace Quadaria.Results.ShellSection
           return MarchExitCodes.EndPointReached;
         }
 
+        Vector3 new_Xpos;
         // Special branch point - vertex.
         if (Xedge.A == Xedge.B)
         {
-          Vector3 new_Xpos = Vector3.Unset;
+          new_Xpos = Vector3.Unset;
           List<int> opEdgeIndx = new List<int>(2);
           List<Vector3> opEdge = new List<Vector3>(2);
           int exit_code = -10;
@@ -590,7 +591,6 @@ namespace Quadaria.Results.ShellSection
 
 
         double newPos_position = base_x * (op_vect - segment.End);
-        Vector3 new_Xpos;
         if (newPos_position > info.Tolerance)
         {
           Xedge.ChangeEdge(op_indx, Xedge.B, op_vect, Xedge.VectorB);
@@ -694,7 +694,7 @@ namespace Quadaria.Results.ShellSection
 
           // A portion that ends on the start point within tolerance is treated as a closed loop,
           // whatever exit code the march gave.
-          if (lastPosition.Equals(bc.InitialPositionOnMesh.ToPoint3(), marchingInfo.Tolerance))
+          if (lastPosition.ToVector3().Equals(bc.InitialPositionOnMesh, marchingInfo.Tolerance))
             marchingType = MarchExitCodes.InitialPositionOnMeshReached;
 
           switch (marchingType)

@@ -42,13 +42,13 @@ namespace Quadaria.src._Grasshopper.Geometry
       foreach (Point3 p3 in points)
       {
         // Points farther than limit_dist from the curve are dropped.
-        if (_curve.ClosestPoint(p3.ToRhino(), out t, limit_dist))
+        if (_curve.ClosestPoint(p3.Convert(), out t, limit_dist))
           ins_pts_paras.Add(t);
       }
       // Order by the curve parameter
       List<Point3> oredered_pts = (from paras in ins_pts_paras
                                    orderby paras ascending
-                                   select _curve.PointAt(paras).ToSynoRo())
+                                   select _curve.PointAt(paras).Convert())
                                    .ToList();
       // Filter the ordered parameter values down by maintaining a certain limit distance.
       List<Point3> reduced_pts = new List<Point3>(oredered_pts.Count);

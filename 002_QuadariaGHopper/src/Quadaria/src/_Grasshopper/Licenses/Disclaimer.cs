@@ -1,5 +1,5 @@
 using System.Windows.Forms;
-using Grasshopper.Instances;
+using static Grasshopper.Instances;
 using Grasshopper.Kernel;
 using Quadaria.Properties;
 
@@ -16,7 +16,7 @@ namespace Quadaria.src._Grasshopper.Licenses
     {
       ComponentServer.AddCategoryIcon("CyveBex", Resources.AssemblyInfo);
       ComponentServer.AddCategorySymbolName("CyveBex", 'K');
-      return GH_LoadingInstruction.Continue;
+      return GH_LoadingInstruction.Proceed;
     }
   }
 

@@ -1,0 +1,21 @@
+// Opaque proxy of a dense real matrix of the kernel.
+namespace feb {
+using System;
+using System.Runtime.InteropServices;
+
+  public class SWIGTYPE_p_MatReal {
+    private HandleRef swigCPtr;
+
+    internal SWIGTYPE_p_MatReal(IntPtr cPtr, bool futureUse) {
+      swigCPtr = new HandleRef(this, cPtr);
+    }
+
+    protected SWIGTYPE_p_MatReal() {
+      swigCPtr = new HandleRef(null, IntPtr.Zero);
+    }
+
+    internal static HandleRef getCPtr(SWIGTYPE_p_MatReal obj) {
+      return (obj == null) ? new HandleRef(null, IntPtr.Zero) : obj.swigCPtr;
+    }
+  }
+}

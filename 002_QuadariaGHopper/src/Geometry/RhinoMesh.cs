@@ -1,0 +1,13 @@
+// Mesh of the core built from a Rhino mesh that keeps the Rhino mesh it came from (converted back as that same object).
+namespace Quadaria.GHopper.Geometry
+{
+    public class RhinoMesh : Quadaria.Geometry.Mesh3
+    {
+        public RhinoMesh(Rhino.Geometry.Mesh mesh) : base(ToSynoRo.Convert(mesh))
+        {
+            Mesh = mesh;
+        }
+
+        public Rhino.Geometry.Mesh Mesh { get; }
+    }
+}
