@@ -159,7 +159,7 @@ namespace Quadaria.GHopper.Algorithms
       try
       {
         // Modes are scaled so that each mode's largest displacement is one, matching the output
-        // descriptions. The model is passed by ref and may be replaced by the solver with a model
+        // descriptions. The solver replaces the model with a model
         // holding the modes as load-cases.
         NaturalVibes.solve(model, from_ind.Value, n.Value, maxIter.Value, eps.Value,
           pars_of_shapes,
@@ -169,7 +169,7 @@ namespace Quadaria.GHopper.Algorithms
           out ceigvectors,
           out PartiF,
           out ceigvalues,
-          ref model);
+          out model);
       }
       catch (Exception e)
       {
