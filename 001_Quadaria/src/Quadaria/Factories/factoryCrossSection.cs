@@ -101,7 +101,7 @@ namespace Quadaria.Factories
 
             for (int i = 0; i < 4; ++i)
             {
-                double reinfDist = cmToM.toBase(reinfCover[i]);
+                double reinfDist = reinfCover[i];
                 // The sign of the cover chooses the face: with thickness 20 and cover 3.5 the
                 // layer sits at 0+10-3.5=6.5 cm, and with cover -3.5 at 0-10+3.5=-6.5 cm.
                 double reinfEccent = cmToM.toBase(concretEccent + Math.Sign(reinfDist) * concretThick * 0.5 - reinfDist);
