@@ -90,7 +90,7 @@ namespace Quadaria.Algorithms
         }
     }
 
-    // Kernel side: from the strains of the last analysis, membrane forces n and moments m (A, B, D of the section) are split
+    // Kernel side: the membrane forces n and moments m of the last analysis (the collected shell samples) are split
     // onto a top and a bottom cover layer at the reinforcement levels; each layer needs steel nx + |nxy|, ny + |nxy| (or
     // the compression-field variants) and its concrete carries the strut force, checked against fcd times the cover thickness.
     public class RCShellDesign : K.CSOptiElement
@@ -150,7 +150,6 @@ namespace Quadaria.Algorithms
         private double[] required(K.Element e, List<double[]>[] forces)
         {
             var L = ((K.Surface3DCroSec)e.crosec).layers;
-            ((K.Surface3DCroSec)e.crosec).ABD(out double[] A, out double[] B, out double[] D, out _);
             int tx = L[1].ecc > L[4].ecc ? 1 : 4, ty = L[2].ecc > L[3].ecc ? 2 : 3;
             int[] top = { tx, ty }, bot = { 5 - tx, 5 - ty };
             double et = 0.5 * (L[tx].ecc + L[ty].ecc), eb = 0.5 * (L[5 - tx].ecc + L[5 - ty].ecc), z = et - eb;
@@ -164,15 +163,7 @@ namespace Quadaria.Algorithms
                     {
                         var nl = new double[3];
                         for (int i = 0; i < 3; i++)
-                        {
-                            double n = 0, m = 0;
-                            for (int k = 0; k < 3; k++)
-                            {
-                                n += A[3 * i + k] * f[k] + B[3 * i + k] * f[3 + k];
-                                m += B[3 * i + k] * f[k] + D[3 * i + k] * f[3 + k];
-                            }
-                            nl[i] = side == 0 ? (m - n * eb) / z : (n * et - m) / z;
-                        }
+                            nl[i] = side == 0 ? (f[3 + i] - f[i] * eb) / z : (f[i] * et - f[3 + i]) / z;
                         double nx = nl[0] * co * co + nl[1] * si * si + 2 * nl[2] * si * co;
                         double ny = nl[0] * si * si + nl[1] * co * co - 2 * nl[2] * si * co;
                         double nxy = (nl[1] - nl[0]) * si * co + nl[2] * (co * co - si * si);

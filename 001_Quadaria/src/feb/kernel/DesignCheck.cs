@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using MathNet.Numerics.LinearAlgebra;
 
 namespace feb.kernel
 {
@@ -187,34 +188,41 @@ namespace feb.kernel
             return Math.Max(0, best);
         }
 
-        // Generalized forces of a shell sample: membrane forces n (3) and moments m (3) per unit width from the strains.
-        static void resultants(Surface3DCroSec c, double[] f, out Vec3d n, out Vec3d m)
+        // The stiffness [A B; B D] (6x6) of a shell section: (n, m) = ABD (eps, kapa).
+        static Matrix<double> abd(Surface3DCroSec c)
         {
             c.ABD(out double[] A, out double[] B, out double[] D, out _);
-            Vec3d e = new Vec3d(f[0], f[1], f[2]), k = new Vec3d(f[3], f[4], f[5]);
-            Func<double[], Vec3d, Vec3d> mul = (q, v) => new Vec3d(q[0] * v.x + q[1] * v.y + q[2] * v.z, q[3] * v.x + q[4] * v.y + q[5] * v.z, q[6] * v.x + q[7] * v.y + q[8] * v.z);
-            n = mul(A, e) + mul(B, k); m = mul(B, e) + mul(D, k);
+            return Matrix<double>.Build.Dense(6, 6, (i, j) => (i < 3 == j < 3 ? (i < 3 ? A : D) : B)[3 * (i % 3) + j % 3]);
+        }
+
+        // Section forces of a shell sample: membrane forces n (3) and moments m (3) per unit width from the strains of section c.
+        public static double[] resultants(Surface3DCroSec c, CroSecStrain s)
+        {
+            return (abd(c) * Vector<double>.Build.DenseOfArray(new[] { s.eps.x, s.eps.y, s.eps.z, s.kapa.x, s.kapa.y, s.kapa.z })).ToArray();
         }
 
         static double mises(Vec3d s) { return Math.Sqrt(Math.Max(0, s.x * s.x - s.x * s.y + s.y * s.y + 3 * s.z * s.z)); }
 
-        // Shell check: elastic, the strength criterion of each layer's material at its faces; plastic, the load factor of
-        // the interaction (n/npl)^2 + m/mpl = 1 of the whole thickness with von Mises resultants.
+        // Shell check of section c with the section forces (n, m per unit width) of the samples: elastic, the strength
+        // criterion of each layer's material at its faces under the strains of c (least-squares for a section without
+        // bending stiffness); plastic, the load factor of the interaction (n/npl)^2 + m/mpl = 1 of the whole thickness with
+        // von Mises resultants.
         public static double checkShell(Surface3DCroSec c, List<double[]>[] forces, bool plastic, double gm0)
         {
             double best = 0;
+            Matrix<double> flex = plastic ? null : abd(c).PseudoInverse();
             foreach (List<double[]> s in forces)
                 foreach (double[] f in s)
                 {
                     if (plastic)
                     {
-                        resultants(c, f, out Vec3d n, out Vec3d m);
                         double h = c.layers.Sum(l => l.h), fy = c.material.ft(0) / gm0;
-                        double nr = mises(n) / (fy * h), mr = mises(m) / (fy * h * h / 4);
+                        double nr = mises(new Vec3d(f[0], f[1], f[2])) / (fy * h), mr = mises(new Vec3d(f[3], f[4], f[5])) / (fy * h * h / 4);
                         best = Math.Max(best, 0.5 * (mr + Math.Sqrt(mr * mr + 4 * nr * nr)));
                         continue;
                     }
-                    CroSecStrain st = new CroSecStrain(new Vec3d(f[0], f[1], f[2]), new Vec3d(f[3], f[4], f[5]));
+                    double[] e = (flex * Vector<double>.Build.DenseOfArray(f)).ToArray();
+                    CroSecStrain st = new CroSecStrain(new Vec3d(e[0], e[1], e[2]), new Vec3d(e[3], e[4], e[5]));
                     foreach (Surface3DCroSecLayer l in c.layers)
                         foreach (double z in new[] { l.ecc - 0.5 * l.h, l.ecc + 0.5 * l.h })
                             best = Math.Max(best, l.material.utilization(l.material.stress(st.strainAt(z))) * gm0);

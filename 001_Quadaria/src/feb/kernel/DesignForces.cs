@@ -6,7 +6,8 @@ using System.Linq;
 namespace feb.kernel
 {
     // Cross-section forces of elements in chosen load cases, each case scaled by its factor. A sample of a line element
-    // is (N, Vy, Vz, Mt, My, Mz) at a point of its axis, span loads included; of a surface element the strains (eps x, y, xy, kapa x, y, xy).
+    // is (N, Vy, Vz, Mt, My, Mz) at a point of its axis, span loads included; of a surface element the section forces per
+    // unit width (n x, y, xy, m x, y, xy) from the strains and the section it was analysed with.
     public class CSForceSource
     {
         public Model model;
@@ -57,10 +58,7 @@ namespace feb.kernel
                     }
                 }
                 else if (e is TriElement)
-                {
-                    CroSecStrain c = e.strain(ms, 0);
-                    r[k].Add(new[] { c.eps.x, c.eps.y, c.eps.z, c.kapa.x, c.kapa.y, c.kapa.z }.Select(v => v * f).ToArray());
-                }
+                    r[k].Add(EC3.resultants((Surface3DCroSec)e.crosec, e.strain(ms, 0)).Select(v => v * f).ToArray());
             }
             return r;
         }
