@@ -143,7 +143,7 @@ namespace feb.kernel
         public static Quaternion fromRotVec(Vec3d r)
         {
             double a = r.length();
-            if (a < Geom.VERY_SMALL_NUM) return new Quaternion();
+            if (a == 0) return new Quaternion();
             double s = Math.Sin(a / 2) / a;
             return new Quaternion(Math.Cos(a / 2), r.x * s, r.y * s, r.z * s);
         }
@@ -158,7 +158,7 @@ namespace feb.kernel
         {
             Vec3d v = new Vec3d(x, y, z);
             double s = v.length();
-            return s < Geom.VERY_SMALL_NUM ? new Vec3d() : v * (2 * Math.Atan2(s, w) / s);
+            return s == 0 ? new Vec3d() : v * (2 * Math.Atan2(s, w) / s);
         }
 
         public Vec3d rotatedVector(Vec3d v)

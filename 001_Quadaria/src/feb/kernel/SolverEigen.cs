@@ -138,7 +138,7 @@ namespace feb.kernel
         public List<double> loadFactors() { return vals; }
     }
 
-    // Natural vibrations with lumped masses (kg; stiffness kN/m): frequencies (Hz), modal masses, participation factors.
+    // Natural vibrations with lumped masses (t, the model's force-to-mass factor; stiffness kN/m): frequencies (Hz), modal masses, participation factors.
     // Scaling 0: largest displacement 1 m, else unit modal mass.
     public class NaturalVibe : EigenTask
     {
@@ -169,7 +169,7 @@ namespace feb.kernel
         Vec3d disp(double[] u, int n) { double[] g = sys.toGlobal(n, u); return new Vec3d(g[0], g[1], g[2]); }
         double nodeMass(int n) { return Md[6 * n]; }
 
-        public List<double> naturalFrequencies() { return vals.Select(l => Math.Sqrt(Math.Max(0, 1000 * l)) / (2 * Math.PI)).ToList(); }
+        public List<double> naturalFrequencies() { return vals.Select(l => Math.Sqrt(Math.Max(0, l)) / (2 * Math.PI)).ToList(); }
         public List<double> modalMass() { return modes.Select(u => u.Select((v, i) => v * v * Md[i]).Sum()).ToList(); }
 
         public List<Vec3d> partCoeff()
