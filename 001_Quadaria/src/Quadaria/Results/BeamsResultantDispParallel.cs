@@ -14,7 +14,7 @@ namespace Quadaria.Results
         {
             // Whether end caps are added to the beam meshes is read once from the INI settings at
             // construction.
-            WithCaps = Utilities.INIReader.Instance().asBool("with_caps");
+            WithCaps = Utilities.INIReader.Instance().asBool("with_caps", true);
         }
 
         public override void VisitBeam(Elements.ModelBeam beam)

@@ -19,7 +19,7 @@ namespace Quadaria.Results
                   new Loads.Combinations.LCSuperPosition(), // no load cases
                   layer_ind)
         {
-            WithCaps = Utilities.INIReader.Instance().asBool("with_caps");
+            WithCaps = Utilities.INIReader.Instance().asBool("with_caps", true);
         }
 
         override public void VisitBeam(ModelBeam beam)

@@ -33,7 +33,7 @@ namespace Quadaria.Results
             _color_scheme = "thickness_legend_colors";
             // Thickness is not signed, so the colour range is not centred on zero.
             _center_color_range_on_zero = false;
-            WithCaps = INIReader.Instance().asBool("with_caps");
+            WithCaps = INIReader.Instance().asBool("with_caps", true);
         }
 
         public override void VisitBeam(ModelBeam beam)
