@@ -352,9 +352,10 @@ namespace Grasshopper.Kernel
         public bool SetDataTree(int index, IGH_DataTree tree) => Merge(index, (IGH_Branches)tree);
         public bool SetDataTree(int index, IGH_Structure tree) => Merge(index, (IGH_Branches)tree);
 
+        // The item of this iteration: setting it again in the same iteration replaces it.
         public bool SetData(int index, object data)
         {
-            Outputs[index].AddVolatileData(ParameterTargetPath(index), -1, data);
+            Outputs[index].AddVolatileData(ParameterTargetPath(index), m_item, data);
             return true;
         }
 

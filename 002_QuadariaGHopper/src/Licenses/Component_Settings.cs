@@ -177,7 +177,7 @@ namespace Quadaria.GHopper.Licenses {
             DA.GetDataList(1, generic_port);
 
             // the following code is just a cosmetic touch
-            if ("\"" + _unitInputLength.Items[_unitInputLength.Value].content + "\"" != ir.Values["UnitLength"]) {
+            if (!ir.Values.TryGetValue("UnitLength", out string unit_length) || "\"" + _unitInputLength.Items[_unitInputLength.Value].content + "\"" != unit_length) {
                 // The drop-down wins over any UnitLength given in the text input. The value is
                 // wrapped in quotes to match the form the comparison above expects, so an
                 // unchanged value is not rewritten.

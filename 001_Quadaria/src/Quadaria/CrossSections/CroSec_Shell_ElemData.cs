@@ -10,6 +10,7 @@ namespace Quadaria.CrossSections
     [Serializable]
     public class CroSec_Shell_ElemData : ICloneable
     {
+        [Newtonsoft.Json.JsonConstructor]
         public CroSec_Shell_ElemData(List<ShellLayer> layers) { this.layers = layers; }
 
         public CroSec_Shell_ElemData(double height, double eccent, FemMaterial material)
