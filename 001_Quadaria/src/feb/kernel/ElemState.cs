@@ -105,15 +105,25 @@ namespace feb.kernel
             p = e.pointOnAxis(pos, with_ecc);
             double L = e.size(), t = L > 0 && e is ElementStraightLine ? pos / L : 0;
             double[] d = s.dispNat, fi = s.fintNat;
-            double h1 = 1 - 3 * t * t + 2 * t * t * t, h2 = L * (t - 2 * t * t + t * t * t), h3 = 3 * t * t - 2 * t * t * t, h4 = L * (t * t * t - t * t);
-            double dh1 = (-6 * t + 6 * t * t) / (L > 0 ? L : 1), dh2 = 1 - 4 * t + 3 * t * t, dh3 = -dh1, dh4 = 3 * t * t - 2 * t;
-            dispLoc = new[] { d[0] * (1 - t) + d[6] * t, d[1] * h1 + d[5] * h2 + d[7] * h3 + d[11] * h4, d[2] * h1 - d[4] * h2 + d[8] * h3 - d[10] * h4,
-                d[3] * (1 - t) + d[9] * t, -(d[2] * dh1 - d[4] * dh2 + d[8] * dh3 - d[10] * dh4), d[1] * dh1 + d[5] * dh2 + d[7] * dh3 + d[11] * dh4, 0, 0 };
+            // Beams deflect with their shear deformation (12 E I / (G As L^2) as in Beam3D.Klocal); other lines as Euler-Bernoulli beams.
+            Beam3DCroSecYZSymm c = e is Beam3D && L > 0 ? e.crosec as Beam3DCroSecYZSymm : null;
+            double ei = c == null ? 0 : 12 * c.material.E(0) / (c.material.Gip(0) * L * L);
+            double[] hy = shapes(t, L, c != null && c.Ay > 0 ? ei * c.Izz / c.Ay : 0), hz = shapes(t, L, c != null && c.Az > 0 ? ei * c.Iyy / c.Az : 0);
+            dispLoc = new[] { d[0] * (1 - t) + d[6] * t, d[1] * hy[0] + d[5] * hy[1] + d[7] * hy[2] + d[11] * hy[3], d[2] * hz[0] - d[4] * hz[1] + d[8] * hz[2] - d[10] * hz[3],
+                d[3] * (1 - t) + d[9] * t, -(d[2] * hz[4] - d[4] * hz[5] + d[8] * hz[6] - d[10] * hz[7]), d[1] * hy[4] + d[5] * hy[5] + d[7] * hy[6] + d[11] * hy[7], 0, 0 };
             double x = t * L;
             f = new[] { -fi[0], -fi[1], -fi[2], -fi[3], fi[4] + x * fi[2], -fi[5] + x * fi[1], 0, 0 };
             if (s.span && e is ElementStraightLine l) l.addSpan(s, x, dispLoc, f);
             Vec3d u = cs.toGlobal(new Vec3d(dispLoc[0], dispLoc[1], dispLoc[2])), r = cs.toGlobal(new Vec3d(dispLoc[3], dispLoc[4], dispLoc[5]));
             disp = new[] { u.x, u.y, u.z, r.x, r.y, r.z, 0, 0 };
+        }
+
+        // Deflection (4) and section rotation (4) shape functions of an unloaded Timoshenko beam, shear parameter p (0: Hermite).
+        static double[] shapes(double t, double L, double p)
+        {
+            double q = 1 + p, l = L > 0 ? L : 1;
+            return new[] { (1 - 3 * t * t + 2 * t * t * t + p * (1 - t)) / q, L * (t - 2 * t * t + t * t * t + p / 2 * (t - t * t)) / q, (3 * t * t - 2 * t * t * t + p * t) / q,
+                L * (t * t * t - t * t - p / 2 * (t - t * t)) / q, 6 * (t * t - t) / (l * q), (1 - 4 * t + 3 * t * t + p * (1 - t)) / q, 6 * (t - t * t) / (l * q), (3 * t * t - 2 * t + p * t) / q };
         }
 
         public Vec3d pos() { return p + dispTransGlobal(); }
