@@ -134,21 +134,6 @@ public class VectLong : VectBase<int> {
   }
 }
 
-public class VectBool : VectBase<bool> {
-  internal VectBool(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) {
-  }
-
-  public VectBool() : this(quadariaPINVOKE.new_VectBool(0), true) {
-  }
-
-  public VectBool(int capacity) : this(quadariaPINVOKE.new_VectBool(capacity), true) {
-  }
-
-  public VectBool(IEnumerable<bool> c) : this() {
-    AddRange(c);
-  }
-}
-
 public class VectVec3d : VectPtr<Vec3d> {
   internal VectVec3d(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) {
   }

@@ -30,7 +30,6 @@ partial class quadariaPINVOKE {
   public static IntPtr new_VectReal(int c) { return P(new List<double>(c)); }
   public static IntPtr new_VectIndexes(int c) { return P(new List<int>(c)); }
   public static IntPtr new_VectLong(int c) { return P(new List<int>(c)); }
-  public static IntPtr new_VectBool(int c) { return P(new List<bool>(c)); }
   public static IntPtr new_VectVec3d(int c) { return P(new List<kernel.Vec3d>(c)); }
   public static IntPtr new_VectVec3dpoi(int c) { return P(new List<kernel.Vec3d>(c)); }
   public static IntPtr new_VectNode(int c) { return P(new List<kernel.Node>(c)); }
