@@ -246,6 +246,8 @@ namespace Quadaria.Models
 
             // sort the load_case ids
             _lcIndexBuilder.sortLcInds();
+            // the combination rules are evaluated once every load case is known
+            _lcIndexBuilder.UpdateLoadCombination(null);
 
             // The model takes over the builder's own lists and maps rather than copies, so the
             // builder should not be reused to build a second model.
@@ -630,7 +632,10 @@ namespace Quadaria.Models
                 if (load != null)
                 {
                     if (load is LoadCaseCombination load_combi)
+                    {
                         _lcCombis.Add(load_combi);
+                        _lcIndexBuilder.AddRules(load_combi.rules);
+                    }
                     else if (load is PointLoad pload)
                     {
                         pload = pload.setNodeInd(i, _pointTree, _nodes, limit_dist_);

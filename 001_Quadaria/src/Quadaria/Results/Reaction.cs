@@ -26,7 +26,9 @@ namespace Quadaria.Results{
         out List<Vector3> sum_moments_all){
       model.check_results_availability();
 
-      System.Collections.Generic.IEnumerable<int> lcInds = model.lc_combinator.lc_inds(lc_id);
+      // A combination name gives its superpositions, a load-case name its single case.
+      IEnumerable<LCSuperPosition> lcSups = model.lc_combinator.load_combi_ids.Contains(lc_id)
+        ? model.lc_combinator.superPositions(lc_id) : model.lc_combinator.lc_inds(lc_id).Select(i => new LCSuperPosition(i, model));
       forces_all = new List<List<Vector3>>();
       moments_all = new List<List<Vector3>>();
       // The capacity is only a hint; the lists get one entry per resolved load case.
@@ -36,7 +38,7 @@ namespace Quadaria.Results{
       // An empty list means all supports. Indices without a support are silently dropped, so
       // positions in the output do not match nodeIndexes.
       List<Support> supports = nodeIndexes.Count == 0 ? model.supports : nodeIndexes.Select(model.Support).Where(support => support != null).ToList();
-      foreach(var lcInd in lcInds)
+      foreach(var lcSup in lcSups)
       {
         List<Vector3> forces = new List<Vector3>(supports.Count);
         List<Vector3> moments = new List<Vector3>(supports.Count);
@@ -46,8 +48,8 @@ namespace Quadaria.Results{
         foreach (Support support in supports)
         {
           // Per-support reactions are reported in the support's local system.
-          Vector3 force = support.transReactForceLocal(model, new LCSuperPosition(lcInd,model));
-          Vector3 moment = support.rotReactForceLocal(model, new LCSuperPosition(lcInd,model));
+          Vector3 force = support.transReactForceLocal(model, lcSup);
+          Vector3 moment = support.rotReactForceLocal(model, lcSup);
 
           forces.Add(force);
           moments.Add(moment);

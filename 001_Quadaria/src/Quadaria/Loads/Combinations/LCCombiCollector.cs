@@ -224,7 +224,7 @@ namespace Quadaria.Loads.Combinations
       this.id_2_super = new MultiMap<string, LCSuperPosition>();
 
       foreach (var lc0 in this.load_case_ids)
-        this.id_2_super[id].Add(new LCSuperPosition(id, 1.0));
+        this.id_2_super[lc0].Add(new LCSuperPosition(lc0, 1.0));
 
       var v = new LCVisitorSuperPosition(this.load_case_ids, recovery_mode);
       // The visitor result replaces id_2_super, including the entries just filled in the loop

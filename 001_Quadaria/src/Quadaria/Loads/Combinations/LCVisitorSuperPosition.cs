@@ -51,8 +51,8 @@ namespace Quadaria.Loads.Combinations {
         this.id_2_super_.Add(loadCaseName, new LCSuperPosition(loadCaseName));
 
       foreach (var superPositionName in id_2_expr.Keys) {
-        // All sentences sharing a name are collected as alternatives of that name.
-        this.id_2_super_.Add(superPositionName, VisitSentences(id_2_expr[superPositionName]).ToList());
+        // All sentences sharing a name are collected as alternatives of that name (each sentence adds its own).
+        VisitSentences(id_2_expr[superPositionName]);
       }
 
       return this.id_2_super_;
