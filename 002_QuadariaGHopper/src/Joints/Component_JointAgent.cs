@@ -198,6 +198,83 @@ namespace Quadaria.GHopper.Joints
             ValueListUtils.updateValueLists(this, 6, vals);
         }
 
+        protected override void SolveInstance(IGH_DataAccess DA)
+        {
+            var atIds = new List<GH_String>();
+            if (!DA.GetDataList(0, atIds))
+            {
+                return;
+            }
+            var toIds = new List<GH_String>();
+            DA.GetDataList(1, toIds);
+            var toNodeInds = new List<int>();
+            DA.GetDataList(2, toNodeInds);
+            var toGeoms = new List<IGH_Goo>();
+            DA.GetDataList(3, toGeoms);
+
+            // The geometry is sorted by its kind; other kinds are ignored.
+            var pts = new List<Point3d>();
+            var crvs = new List<Curve>();
+            var lines = new List<Line>();
+            var planes = new List<Plane>();
+            var breps = new List<Brep>();
+            var meshes = new List<Mesh>();
+            foreach (IGH_Goo goo in toGeoms)
+            {
+                if (goo is GH_Point pt) pts.Add(pt.Value);
+                else if (goo is GH_Curve crv) crvs.Add(crv.Value);
+                else if (goo is GH_Line line) lines.Add(line.Value);
+                else if (goo is GH_Plane plane) planes.Add(plane.Value);
+                else if (goo is GH_Brep brep) breps.Add(brep.Value);
+                else if (goo is GH_Mesh mesh) meshes.Add(mesh.Value);
+            }
+
+            // Ct fills slots 0..2 and Cr slots 3..5, converted to base units; a missing vector leaves them null.
+            var conv = Quadaria.Utilities.UnitsConversionFactory.Conv();
+            var cs = new double?[6];
+            GH_Vector gh_vec = null;
+            for (int i = 0; i < 2; i += 1)
+            {
+                if (DA.GetData(4 + i, ref gh_vec))
+                {
+                    var vec = (i == 0 ? conv.kN_m() : conv.kNm_rad()).toBase(ToSynoRo.Convert(gh_vec.Value));
+                    for (int j = 0; j < 3; j += 1)
+                    {
+                        cs[3 * i + j] = vec[j];
+                    }
+                }
+            }
+
+            // The Dofs input adds releases to the check-boxes; a degree of freedom left stiff gets null.
+            var joint = new List<bool>(_joint);
+            var dofInds = new List<int>();
+            if (DA.GetDataList(6, dofInds))
+            {
+                foreach (int dofInd in dofInds)
+                {
+                    if (dofInd < 0 || dofInd > 5)
+                    {
+                        AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, string.Format(
+                            "Input-plug Dofs: degree of freedom index is out of range. " +
+                            "Should be >=0 and <=5. Found index to be {0}.", dofInd));
+                        return;
+                    }
+                    joint[dofInd] = true;
+                }
+            }
+            for (int k = 0; k < 6; k += 1)
+            {
+                if (!joint[k])
+                {
+                    cs[k] = null;
+                }
+            }
+
+            var agent = new Quadaria.Joints.JointAgent(cs, FromGH.Values(atIds), FromGH.Values(toIds),
+                toNodeInds, new Vicinity(pts, crvs, lines, planes, breps, meshes));
+            DA.SetData(0, new GH_Joint(agent));
+        }
+
         protected override void AppendAdditionalComponentMenuItems(ToolStripDropDown menu)
         {
             base.AppendAdditionalComponentMenuItems(menu);

@@ -36,9 +36,6 @@ namespace Quadaria.GHopper.Utilities.UIWidgets
 
         protected virtual void OnComponentLoaded() { }
 
-        // A component that only offers its menus (Joint Agent) solves nothing itself.
-        protected override void SolveInstance(IGH_DataAccess DA) { }
-
         protected virtual void OnComponentReset(GH_ExtendableComponentAttributes attr) { }
 
         // The menu control with this id, for a host that sets menu values.
