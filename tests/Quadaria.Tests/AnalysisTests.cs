@@ -214,7 +214,9 @@ namespace Quadaria.Tests
                 AnalysisModels.Support(new[] { false, false, true, true, true, false }, rest) }, AnalysisModels.Load(new Point3d(3, 0.75, 0), new Vector3d(0, -10, 0)));
             GH_Component beso = Host.Create("BESOShell").Wire("Model", a).Set("TargetRatio", 0.5).Set("MaxIter", 20);
             Assert.Equal(0.5, beso.D("VHist").Last(), 9);
-            Assert.NotEmpty(beso.Out("CHist"));
+            // One compliance f.u per iteration; the first is that of the full plate, twice its elastic energy.
+            Assert.Equal(beso.D("VHist").Count, beso.D("CHist").Count);
+            Assert.Equal(2 * Host.Create("Analyze").Wire("Model", a).D("DEnergy").Single(), beso.D("CHist")[0], 9);
         }
 
         [Fact]
@@ -231,6 +233,27 @@ namespace Quadaria.Tests
                 AnalysisModels.Support(new[] { true, false, true, true, true, true }, left), AnalysisModels.Support(new[] { false, false, true, true, true, true }, rest) }, loads);
             double As = n * 1.15 / 5e5;
             Assert.Equal(As * 2 * ly * 7850, Host.Create("OptiReinf").Wire("Model", a).D("Mass").Single(), 6);
+        }
+    }
+
+    // The first analysis job on the assembled cantilever.
+    public class AnalysisTests
+    {
+        [Fact]
+        public void CantileverTipDeflectionMatchesHandFormula()
+        {
+            GH_Component beams = Host.Create("LineToBeam").Set("Line",
+                new Line(new Point3d(0, 0, 0), new Point3d(2, 0, 0)), new Line(new Point3d(2, 0, 0), new Point3d(4, 0, 0)));
+            GH_Component support = Host.Create("Support").Set("Pos|Ind", new Point3d(0, 0, 0)).Set("Cond", true, true, true, true, true, true);
+            GH_Component load = Host.Create("Loads", "Point").Set("Force", new Vector3d(0, 0, -1)).Set("Pos|Ind", new Point3d(4, 0, 0));
+            GH_Component crosec = Host.Create("Cross Section", "Trapezoid").Wire("Material", Host.Create("MatSelect").Set("Name|Ind", "S235"));
+            GH_Component assemble = Host.Create("Assemble").Wire("Elem", beams).Wire("Support", support).Wire("Load", load).Wire("CroSec", crosec);
+            GH_Component analyze = Host.Create("Analyze").Wire("Model", assemble);
+            // Default trapezoid 10 x 5 cm: A = 0.005 m2, I = b h^3 / 12 = 0.05 x 0.1^3 / 12 m4; S235: E = 2.1e8, G = 8.1e7 kN/m2.
+            // F L^3 / (3 E I) with F = 1 kN, L = 4 m, plus the shear part F L / (G 5/6 A); Disp is in cm.
+            double a = 0.005, i = 0.05 * 0.001 / 12;
+            double expected = (1 * 64 / (3 * 2.1e8 * i) + 1 * 4 / (8.1e7 * 5.0 / 6 * a)) * 100;
+            Assert.Equal(expected, (double)analyze.Out("Disp").Single(), 6);
         }
     }
 }

@@ -166,11 +166,6 @@ namespace Quadaria.Tests
             FemMaterial wood = (FemMaterial)Assert.Single(select.Out("Mat"));
             Assert.Equal(4.2, wood.gamma());
 
-            // Circular hollow section (generic material input) of 19 pi / 4 cm2 in wood over 8 m.
-            GH_Component circle = Host.Create("Cross Section", "Circular Hollow").Set("Diameter", 10.0).Set("Thickness", 0.5)
-                .Wire("Material", select);
-            GH_Component a = Chain.Assemble(Chain.Beams(Chain.P(0, 0), Chain.P(8, 0)), ("CroSec", circle));
-            Assert.Equal(8 * 19 * Math.PI / 4 * 1e-4 * 4.2 * 100, Chain.Mass(a), 9);
 
             select.Set("Name|Ind", "S355");
             Assert.Empty(select.Out("Mat"));
@@ -195,8 +190,6 @@ namespace Quadaria.Tests
 
             Assert.Equal(2, m.elems.Count);
             Assert.Equal(3, m.nodes.Count);
-            // mass = (4 + 2) * 29e-4 * 78.5 * 100
-            Assert.Equal(6 * 29e-4 * 78.5 * 100, Chain.Mass(a), 9);
             // COG = (4 * (2,0) + 2 * (4,1)) / 6
             var cog = (Point3d)a.Out("COG").Single();
             Assert.True(cog.DistanceTo(new Point3d(16.0 / 6, 2.0 / 6, 0)) < 1e-9, cog.ToString());

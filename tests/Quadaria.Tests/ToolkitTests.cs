@@ -1,0 +1,35 @@
+using System.Collections.Generic;
+using Quadaria.Elements;
+using Quadaria.Geometry;
+using Quadaria.Loads;
+using Quadaria.Models;
+using Quadaria.Supports;
+using Xunit;
+
+namespace Quadaria.Tests
+{
+    // The SynoRo Toolkit, the core's scripting surface, as a script calls it.
+    public class ToolkitTests
+    {
+        [Fact]
+        public void CantileverAssembledAndAnalysedThroughTheToolkit()
+        {
+            var k = new SynoRo.Toolkit();
+            var beam = new BuilderBeam(new Point3(0, 0, 0), new Point3(AnalysisModels.L, 0, 0));
+            // Box 10 x 10 cm, walls 1 cm, no fillet, in the default steel.
+            beam.crosec = k.CroSec.Box(10, 10, 10, 1, 1, 1, 0);
+            var fixedEnd = new Support(new Point3(0, 0, 0), AnalysisModels.Fixed, new Plane3());
+            PointLoad load = k.Load.PointLoad(new Point3(AnalysisModels.L, 0, 0), new Vector3(0, 0, -10));
+            Model model = k.Model.AssembleModel(new List<BuilderElement> { beam }, new List<Support> { fixedEnd }, new List<Load> { load },
+                out string info, out double mass, out Point3 cog, out string msg, out bool warning);
+            Assert.False(warning, msg);
+            // The Toolkit answers in base units: mass [t] = L A gamma / g = 4 m x 36 cm2 x 78.5 kN/m3 / 10 m/s2.
+            Assert.Equal(AnalysisModels.L * AnalysisModels.A * 78.5 / 10, mass, 9);
+
+            k.Algorithms.AnalyzeThI(model, out List<double> disp, out _, out _, out string analysisWarning);
+            // F L^3 / (3 EI) + F L / (G Az) [m], with G = 8076 kN/cm2 of the default steel.
+            double w = 10 * 64 / (3 * AnalysisModels.EI) + 10 * AnalysisModels.L / (8.076e7 * AnalysisModels.Az);
+            Assert.Equal(w, disp[0], 9);
+        }
+    }
+}
