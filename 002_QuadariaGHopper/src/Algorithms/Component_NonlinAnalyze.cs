@@ -277,7 +277,7 @@ namespace Quadaria.GHopper.Algorithms
       // call the solver
       try
       {
-        // The model is passed by ref and replaced by the solver's result model before being
+        // The model is an out parameter: the solver's result model replaces it before being
         // written to output 0.
         NonlinAnalyze_ArcLength.solve(
           model, n_load_steps.Value, ini_loadfac.Value, 

@@ -206,7 +206,7 @@ namespace Quadaria.GHopper.Results
         {
             try
             {
-                // The lists are passed by ref and come back from solve for each element id. The
+                // The lists are out parameters and come back from solve for each element id. The
                 // per-element branch below copies pos.Count entries from them, so all lists must
                 // be at least as long as pos.
                 solve(

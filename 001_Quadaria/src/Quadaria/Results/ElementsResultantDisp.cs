@@ -22,7 +22,7 @@ namespace Quadaria.Results
                   layer_ind,
                   UnitsConversionFactory.Conv().cm().toUnit(1.0),
                   "res.disp." + UnitsConversionFactory.Conv().cm().unitB,
-                  Utilities.INIReader.Instance().asString("legend_resdisp_number_fmt"),
+                  Utilities.INIReader.Instance().asString("legend_resdisp_number_fmt", "{0:f}"),
                   render_lims) {
             // Selects the legend colour list by its INI key.
             _color_scheme = "resultant_disp_legend_colors";

@@ -27,7 +27,7 @@ namespace Quadaria.Results
                       layer_ind == 0
                           ? UnitsConversionFactory.Conv().cm().unitB
                           : UnitsConversionFactory.Conv().cm2_m().unitB),
-                  INIReader.Instance().asString("legend_resdisp_number_fmt"),
+                  INIReader.Instance().asString("legend_resdisp_number_fmt", "{0:f}"),
                   render_lims)
         {
             _color_scheme = "thickness_legend_colors";

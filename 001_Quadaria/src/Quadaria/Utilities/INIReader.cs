@@ -220,7 +220,7 @@ namespace Quadaria.Utilities {
       return Int32.Parse(value);
     }
 
-    public string asString(string key, string default_value = "{0:f}") {
+    public string asString(string key, string default_value) {
       if (values_.TryGetValue(key, out var value)) {
         // All double quotes are removed, not only enclosing ones.
         value = value.Replace("\"", String.Empty);

@@ -121,7 +121,7 @@ namespace Quadaria.GHopper.Results.Deprecated
                 GH_Path elem_path;
                 try
                 {
-                    // The result lists are passed by ref and may be replaced, so all of them are
+                    // The result lists are out parameters, filled anew by each call, so all of them are
                     // read again after each call.
                     PrincipalForcesDirs.solve(mdl, e, (mdl.lc_super_model_results), out pts, out n1, out n2, out m1, out m2, out u1, out u2, out N1val, out N2val, out M1val, out M2val);
                 }

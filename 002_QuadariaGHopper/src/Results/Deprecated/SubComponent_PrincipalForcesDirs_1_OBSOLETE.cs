@@ -166,8 +166,8 @@ namespace Quadaria.GHopper.Results.Deprecated
 						// and "b" give {path;0} and {path;1}.
 						foreach (string elemId in elemIds) {
 								try {
-										// The result lists are passed by ref, so solve may fill or
-										// replace them. Results follow the load case stored in the
+										// The result lists are out parameters that solve fills
+										// anew. Results follow the load case stored in the
 										// model.
 										PrincipalForcesDirs.solve(
 												mod,
