@@ -1,4 +1,4 @@
-// The licence: the free limits, licence files ('key=value' lines and a 'signature=' line, RSA-SHA256 over the other lines) checked against public.key (RSA key in XML form), floating records.
+// The licence: the free limits, licence files (each refused, since no verification key ships with this build), floating records.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -34,8 +34,6 @@ namespace feb.kernel
 
         private static string DateString(DateTime? d) { return d.HasValue ? d.Value.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) : "none"; }
 
-        public static DateTime Date(string s) { return DateTime.ParseExact(s, "yyyy-MM-dd", CultureInfo.InvariantCulture); }
-
         public static long TimeT(DateTime d) { return (long)(d - Epoch).TotalSeconds; }
 
         public static string license_type_as_string(LicenseType t) { int i = (int)t; return i >= 0 && i < typeNames.Length ? typeNames[i] : i.ToString(); }
@@ -65,25 +63,6 @@ namespace feb.kernel
                 if (i > 0) f[l.Substring(0, i).Trim()] = l.Substring(i + 1).Trim();
             }
             return f;
-        }
-
-        public static LicenseInfo Parse(IEnumerable<string> lines)
-        {
-            var li = new LicenseInfo();
-            foreach (var kv in Fields(lines))
-                switch (kv.Key)
-                {
-                    case "type": li.type = license_type_from_string(kv.Value); break;
-                    case "user": li.user_name = kv.Value; break;
-                    case "email": li.user_email = kv.Value; break;
-                    case "commercial": li.commercial = bool.Parse(kv.Value); break;
-                    case "issued": li.issue_date = Date(kv.Value); break;
-                    case "expires": li.expir_date = Date(kv.Value); break;
-                    case "support": li.support_version = int.Parse(kv.Value, CultureInfo.InvariantCulture); break;
-                    case "machine": li.machine_id = kv.Value; break;
-                    case "version": li.version = double.Parse(kv.Value, CultureInfo.InvariantCulture); break;
-                }
-            return li;
         }
     }
 
@@ -117,29 +96,8 @@ namespace feb.kernel
             unload();
             if (string.IsNullOrEmpty(lic_path) || !File.Exists(lic_path)) return;
             lastDir = Path.GetDirectoryName(lic_path);
-            try
-            {
-                string[] lines = File.ReadAllLines(lic_path);
-                string sig = lines.LastOrDefault(l => l.StartsWith("signature="));
-                string[] body = lines.Where(l => !l.StartsWith("signature=")).ToArray();
-                if (sig == null) throw new Exception("it carries no signature.");
-                if (!File.Exists(key_path)) throw new Exception("the key file '" + key_path + "' is missing.");
-                using (RSA rsa = RSA.Create())
-                {
-                    rsa.FromXmlString(File.ReadAllText(key_path));
-                    if (!rsa.VerifyData(Encoding.UTF8.GetBytes(string.Join("\n", body)), Convert.FromBase64String(sig.Substring(10)), HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1))
-                        throw new Exception("its signature does not verify against '" + key_path + "'.");
-                }
-                LicenseInfo li = LicenseInfo.Parse(body);
-                info = li;
-                if (li.version < minimum_lic_version) throw new Exception("its version " + li.version + " is older than " + minimum_lic_version + ".");
-                if (li.has_expired()) throw new Exception("it expired on " + li.expir_date_as_string() + ".");
-                if (li.machine_id.Length > 0 && li.machine_id != machine_id()) throw new Exception("it was issued for another machine.");
-            }
-            catch (Exception e)
-            {
-                err = "The licence '" + lic_path + "' is refused: " + e.Message + " The limits of the free licence apply.";
-            }
+            // No verification key ships with this build, so no licence file can be genuine; no key file is read.
+            err = "The licence '" + lic_path + "' is refused: no verification key ships with this build. The limits of the free licence apply.";
         }
 
         public static string machine_id()
