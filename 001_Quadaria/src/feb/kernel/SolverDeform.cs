@@ -15,7 +15,7 @@ namespace feb.kernel
         public int nKin, nNeg, nequ;
         public double[] compl = new double[0];
 
-        public Deform(Model m) { model = m; }
+        public Deform(Model m) { LicenseValidation.instance().test(m); model = m; }
 
         public Deform clone() { return (Deform)MemberwiseClone(); }
 
