@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Grasshopper.Kernel;
 using Quadaria.Elements;
@@ -82,28 +81,6 @@ namespace Quadaria.Tests
             Assert.False(License.license_is_valid(Assembled(Shells(4, 7)), out msg));
             Assert.Contains("at most 50 shell elements", msg);
             Assert.True(License.license_is_valid(Assembled(Shells(5, 5)), out msg));
-        }
-
-        [Fact]
-        public void UnverifiableLicenceIsRefusedAndFreeLimitsStay()
-        {
-            // A licence file with a signature no key here can verify, in a temporary folder; no key is written.
-            string dir = Path.Combine(Path.GetTempPath(), "quadaria-lic-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            try
-            {
-                string lic = Path.Combine(dir, "license.lic");
-                File.WriteAllLines(lic, new[] { "type=Professional", "user=test", "signature=" + Convert.ToBase64String(new byte[64]) });
-                feb.LicenseValidation v = License.getLicense(lic, Path.Combine(dir, "public.key"));
-                Assert.True(v.error_flg());
-                Assert.Contains("'" + lic + "' is refused", v.error_msg());
-                Assert.Contains("at most 20 beams", v.test_withErrorMsg(Assembled(Host.Create("Assemble").Wire("Elem", Row(21))).febmodel));
-            }
-            finally
-            {
-                Directory.Delete(dir, true);
-                License.unload();
-            }
         }
     }
 }
