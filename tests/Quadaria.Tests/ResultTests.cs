@@ -156,9 +156,10 @@ namespace Quadaria.Tests
             GH_Component nf = Host.Create("N-Forces").Wire("Model", ResultModels.Cantilever()).Set("Pos|Ind", Chain.P(0, 0));
             Assert.Equal("B", Assert.IsType<Quadaria.Elements.BuilderBeam>(nf.Out("Elems").Single()).id);
             ResultModels.Near(new Vector3d(1, 0, 0), nf.V("Dir"), 1e-12);
-            // (N, Vy, Vz) and (Mt, My, Mz) at x = 0 as B-Forces gives them: Vz = -F, My = -F L.
+            // The section forces at x = 0 as vectors, the beam's action on the support (-R): Vz = -F, and
+            // My = -F L of B-Forces (My > 0 compresses +z) is the moment vector (0, F L, 0).
             ResultModels.Near(new Vector3d(0, 0, -ResultModels.F), nf.V("Fs"), 1e-9);
-            ResultModels.Near(new Vector3d(0, -ResultModels.F * ResultModels.L, 0), nf.V("Ms"), 1e-9);
+            ResultModels.Near(new Vector3d(0, ResultModels.F * ResultModels.L, 0), nf.V("Ms"), 1e-9);
         }
 
         [Fact]

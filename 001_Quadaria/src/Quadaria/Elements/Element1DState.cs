@@ -87,8 +87,9 @@ namespace Quadaria.Elements
         /// <returns>Tuple of centric force vector, and moment vector</returns>
         public (Vector3 force, Vector3 moment) GetForceVectors()
         {
-            // The first three slots form the force vector and the last three the moment vector.
-            return (new Vector3(_forces[0], _forces[1], _forces[2]), new Vector3(_forces[3], _forces[4], _forces[5]));
+            // The first three slots form the force vector and the last three the moment vector; My is
+            // stored with "My > 0 compresses +z", the opposite of the moment vector's y component.
+            return (new Vector3(_forces[0], _forces[1], _forces[2]), new Vector3(_forces[3], -_forces[4], _forces[5]));
         }
 
 
@@ -103,7 +104,7 @@ namespace Quadaria.Elements
             var tx = _forces[3] - _forces[1] * ecc.Z + _forces[2] * ecc.Y;
             // Moves the moments by m' = m + f × e, with e the eccentricity vector; the force
             // vector itself is unchanged. Example: with only vz = 2 and ecc.Y = 0.5, tx = mt + 1.
-            var ty = _forces[4] + _forces[0] * ecc.Z - _forces[2] * ecc.X;
+            var ty = -_forces[4] + _forces[0] * ecc.Z - _forces[2] * ecc.X;
             var tz = _forces[5] - _forces[0] * ecc.Y + _forces[1] * ecc.X;
 
             return (new Vector3(_forces[0], _forces[1], _forces[2]), new Vector3(tx, ty, tz));

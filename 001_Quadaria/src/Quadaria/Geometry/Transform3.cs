@@ -74,7 +74,7 @@ namespace Quadaria.Geometry
             return t;
         }
 
-        // Maps the frame of plane a onto the frame of plane b: a.Origin goes to b.Origin, a.XAxis to b.XAxis, ...
+        // Turns coordinates in the frame of plane a into coordinates in the frame of plane b (e.g. local results into a reference plane).
         public static Transform3 PlaneToPlane(Plane3 a, Plane3 b)
         {
             var t = Identity;
@@ -82,10 +82,9 @@ namespace Quadaria.Geometry
             Vector3[] bx = { b.XAxis, b.YAxis, b.ZAxis };
             for (int i = 0; i < 3; i++)
                 for (int j = 0; j < 3; j++)
-                    t[i, j] = bx[0][i] * ax[0][j] + bx[1][i] * ax[1][j] + bx[2][i] * ax[2][j];
-            Point3 o = t * a.Origin;
+                    t[i, j] = bx[i] * ax[j];
             for (int i = 0; i < 3; i++)
-                t[i, 3] = b.Origin[i] - o[i];
+                t[i, 3] = bx[i] * (a.Origin - b.Origin);
             return t;
         }
 
