@@ -100,8 +100,8 @@ namespace Quadaria.GHopper.Results
     }
     protected override void BeforeSolveInstance()
     {
-      // Value lists are updated on input index 2.
-      ValueListUtils.updateValueLists(this, 2, load_case_options);
+      // Value lists are updated on input index 3, LCase.
+      ValueListUtils.updateValueLists(this, 3, load_case_options);
     }
     protected override void AppendAdditionalComponentMenuItems(System.Windows.Forms.ToolStripDropDown menu)
     {
@@ -232,7 +232,7 @@ namespace Quadaria.GHopper.Results
     private void ExpandValueLists(object sender, EventArgs e)
     {
       ValueListUtils.expandValueList(
-        this, 2, Grasshopper.Kernel.Special.GH_ValueListMode.DropDown, load_case_options);
+        this, 3, Grasshopper.Kernel.Special.GH_ValueListMode.DropDown, load_case_options);
       ExpireSolution(recompute: true);
     }
   }
