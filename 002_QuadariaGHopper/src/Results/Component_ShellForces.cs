@@ -222,7 +222,7 @@ namespace Quadaria.GHopper.Results
             msg = string.Empty; level = GH_RuntimeMessageLevel.Warning;
 
             UnitsConversionFactory UCF = UnitsConversionFactory.Conv();
-            var Conv_kN = UCF.kN();
+            var Conv_kNm_m = UCF.kNm_m();
             var Conv_kN_m = UCF.kN_m();
 
             // Deconstruct the model
@@ -289,9 +289,9 @@ namespace Quadaria.GHopper.Results
             forces_nyy = Conv_kN_m.toUnit(forces_nyy);
             forces_nxy = Conv_kN_m.toUnit(forces_nxy);
 
-            BM_mxx = Conv_kN.toUnit(BM_mxx);
-            BM_myy = Conv_kN.toUnit(BM_myy);
-            BM_mxy = Conv_kN.toUnit(BM_mxy);
+            BM_mxx = Conv_kNm_m.toUnit(BM_mxx);
+            BM_myy = Conv_kNm_m.toUnit(BM_myy);
+            BM_mxy = Conv_kNm_m.toUnit(BM_mxy);
 
             forces_vx = Conv_kN_m.toUnit(forces_vx);
             forces_vy = Conv_kN_m.toUnit(forces_vy);
@@ -418,7 +418,7 @@ namespace Quadaria.GHopper.Results
             msg = string.Empty; level = GH_RuntimeMessageLevel.Warning;
 
             UnitsConversionFactory UCF = UnitsConversionFactory.Conv();
-            var Conv_kN = UCF.kN();
+            var Conv_kNm_m = UCF.kNm_m();
             var Conv_kN_m = UCF.kN_m();
 
             // Deconstruct the model
@@ -431,8 +431,8 @@ namespace Quadaria.GHopper.Results
 
             load_case_options = gh_mod.Value.lc_combinator.load_ids.ToList();
 
-            // Only string ids are read here, not model guids as in the local variant.
-            List<string> id_inputs = GHUtils.ReadElemIDInput(1, DA);
+            // Shells or identifiers, split into string ids and model guids as in the local variant.
+            GHUtils.ReadGenericElemIDInputList(1, DA, out List<string> id_inputs, out List<Guid> model_guids);
 
             string lc = GHUtils.ReadLCInput(2, DA,
                             gh_mod.Value.lc_combinator,
@@ -452,7 +452,7 @@ namespace Quadaria.GHopper.Results
             {
                 // The out arguments are listed in the order n1, n2, vx, vy, m1, m2, which differs
                 // from the order of the outputs.
-                ShellForcesPrincipal.solve(mod_solved, id_inputs, lc,
+                ShellForcesPrincipal.solve(mod_solved, id_inputs, model_guids, lc,
                     out forces_n1, out forces_n2, out forces_vx, out forces_vy,
                     out forces_m1, out forces_m2);
             }
@@ -469,8 +469,8 @@ namespace Quadaria.GHopper.Results
             forces_n1 = Conv_kN_m.toUnit(forces_n1);
             forces_n2 = Conv_kN_m.toUnit(forces_n2);
 
-            forces_m1 = Conv_kN.toUnit(forces_m1);
-            forces_m2 = Conv_kN.toUnit(forces_m2);
+            forces_m1 = Conv_kNm_m.toUnit(forces_m1);
+            forces_m2 = Conv_kNm_m.toUnit(forces_m2);
 
             forces_vx = Conv_kN_m.toUnit(forces_vx);
             forces_vy = Conv_kN_m.toUnit(forces_vy);

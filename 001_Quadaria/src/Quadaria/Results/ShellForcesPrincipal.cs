@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Quadaria.Models;
 using Quadaria.Elements;
 using Quadaria.Geometry;
@@ -12,6 +13,7 @@ namespace Quadaria.Results{
     /// </summary>
     /// <param name="model">Model</param>
     /// <param name="elem_ids">List of selected element ids to evaluate.</param>
+    /// <param name="elem_guids">List of selected element guids to evaluate.</param>
     /// <param name="lc_id">Result load case.</param>
     /// <param name="N1">List of per load-case element-lists of normal forces in first principal direction.</param>
     /// <param name="N2">List of per load-case element-lists of normal forces in second principal direction.</param>
@@ -22,6 +24,7 @@ namespace Quadaria.Results{
     public static void solve(
       Model model,
       List<string> elem_ids,
+      List<Guid> elem_guids,
       string lc_id,
       out List<List<List<double>>> N1,
       out List<List<List<double>>> N2,
@@ -49,8 +52,8 @@ namespace Quadaria.Results{
       // We create a new superpositions for each load cases to keep the cached ShellsCrossSectionForces isolated to only one LC.
       var lc_superposition = new LCSuperPosition(lc_ind,model);
       ShellsPrincipalCrossSectionForces visitor = new ShellsPrincipalCrossSectionForces(model,lc_superposition); 
-      // Unlike the local forces, the ids go straight to the visitor with no GUID or index lookup.
-      visitor.VisitElements(elem_ids);
+      // As for the local forces: ids and GUIDs concatenated, so an element named by both appears twice.
+      visitor.VisitElements(model.ElementInds(elem_ids).Concat(model.ElementInds(elem_guids)).Select(ind => model.elems[ind]));
 
 
         List<List<double>> n1lst;
