@@ -329,7 +329,7 @@ namespace Quadaria.GHopper.Results
         // fC and mC are the factors that turn one base unit into the display unit, so every result
         // the strategy produces is already in the units shown in the output names.
         double fC = UnitsConversionFactory.Conv().kN_m().toUnit(1);
-        double mC = UnitsConversionFactory.Conv().kN().toUnit(1);
+        double mC = UnitsConversionFactory.Conv().kNm_m().toUnit(1);
 
         Retriever retriever = new Retriever(new RetrieverStrategy_Force(fC, mC), retrieverInfo);
         ShellSectionState state = new ShellSectionState();

@@ -166,9 +166,9 @@ namespace Quadaria.GHopper.Results
 			ev_unit.RegisterOutputParam(new Grasshopper.Kernel.Parameters.Param_Number(), "Normal stress in tangential direction " + stressUnitConv.unitB, "Sig_tt", "Normal stress value in tangential direction. " + stressUnitConv.unitB + ".");
 			ev_unit.RegisterOutputParam(new Grasshopper.Kernel.Parameters.Param_Number(), "Normal stress in normal direction " + stressUnitConv.unitB, "Sig_nn", "Normal stress value in the in-plane direction perpendicular to the section " + stressUnitConv.unitB + ".");
 			ev_unit.RegisterOutputParam(new Grasshopper.Kernel.Parameters.Param_Number(), "In-plane shear stress " + stressUnitConv.unitB, "Sig_tn", "In-plane shear stress " + stressUnitConv.unitB + " in local n- and t-directions.");
-			ev_unit.RegisterOutputParam(new Grasshopper.Kernel.Parameters.Param_Number(), "Strain in tangential direction " + stressUnitConv.unitB, "Eps_tt", "Strain value in tangential direction. " + strainUnitConv.unitB + ".");
-			ev_unit.RegisterOutputParam(new Grasshopper.Kernel.Parameters.Param_Number(), "Strain in normal direction " + stressUnitConv.unitB, "Eps_nn", "Strain value in normal direction. " + strainUnitConv.unitB + ".");
-			ev_unit.RegisterOutputParam(new Grasshopper.Kernel.Parameters.Param_Number(), "In-plane engineering shear strain " + stressUnitConv.unitB, "Gamma_tn", "In-plane engineering shear strain " + strainUnitConv.unitB + " in local n- and t-directions.");
+			ev_unit.RegisterOutputParam(new Grasshopper.Kernel.Parameters.Param_Number(), "Strain in tangential direction " + strainUnitConv.unitB, "Eps_tt", "Strain value in tangential direction. " + strainUnitConv.unitB + ".");
+			ev_unit.RegisterOutputParam(new Grasshopper.Kernel.Parameters.Param_Number(), "Strain in normal direction " + strainUnitConv.unitB, "Eps_nn", "Strain value in normal direction. " + strainUnitConv.unitB + ".");
+			ev_unit.RegisterOutputParam(new Grasshopper.Kernel.Parameters.Param_Number(), "In-plane engineering shear strain " + strainUnitConv.unitB, "Gamma_tn", "In-plane engineering shear strain " + strainUnitConv.unitB + " in local n- and t-directions.");
 			return ev_unit;
 		}
 
