@@ -126,9 +126,6 @@ namespace Quadaria.GHopper.Results.Deprecated
             DA.SetDataTree(1, pts);
             DA.SetDataTree(2, v1s);
             DA.SetDataTree(3, v2s);
-            // Indices 4 and 5 lie beyond the four outputs registered above.
-            DA.SetDataTree(4, sig1_vals);
-            DA.SetDataTree(5, sig2_vals);
         }
 
     }
