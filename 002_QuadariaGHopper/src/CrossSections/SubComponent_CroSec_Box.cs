@@ -151,7 +151,7 @@ namespace Quadaria.GHopper.CrossSections
             // compute cross section
             Quadaria.CrossSections.CroSec_Box cs
                 = new Quadaria.CrossSections.CroSec_Box(
-                    name, family, string.Empty, color, material,
+                    family, name, string.Empty, color, material,
                     Hei, Uwi, Lwi, Uth, Lth, Wth, fil, -1);
 
             if (locecc != null)

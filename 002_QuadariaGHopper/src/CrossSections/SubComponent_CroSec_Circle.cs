@@ -111,7 +111,7 @@ namespace Quadaria.GHopper.CrossSections
             // compute cross section
             Quadaria.CrossSections.CroSec_Circle cs
                 = new Quadaria.CrossSections.CroSec_Circle(
-                    name, family, string.Empty, color, material, D, T);
+                    family, name, string.Empty, color, material, D, T);
 
             if (locecc != null)
                 cs.ecce_loc = convf.cm().toBase(ToSynoRo.Convert((Vec3) locecc));
