@@ -134,7 +134,7 @@ namespace Quadaria.GHopper.Materials
 			// still filled and the index stays aligned.
 			FemMaterial_Orthotropic orthoMat = mat as FemMaterial_Orthotropic;
 			if (orthoMat != null) {
-				DA.SetData(i++, new GH_Number(orthoMat.t12()));
+				DA.SetData(i++, new GH_Number(kN_cm2.toUnit(orthoMat.t12())));
 				DA.SetData(i++, new GH_Number(orthoMat.f12()));
 			} else {
 				DA.SetData(i++, new GH_Number(0.0));
