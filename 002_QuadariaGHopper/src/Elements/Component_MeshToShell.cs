@@ -188,7 +188,7 @@ namespace Quadaria.GHopper.Elements
       int nrVerticesAfterConvert = 0;
       foreach (Quadaria.Geometry.Mesh3 mesh in meshList3)
       {
-        nrVerticesAfterConvert += mesh.Faces.Count;
+        nrVerticesAfterConvert += mesh.Triangulated().Faces.Count;
       }
 
       // Report the number of quads that were split into triangles:
