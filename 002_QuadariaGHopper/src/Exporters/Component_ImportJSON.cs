@@ -86,7 +86,7 @@ namespace Quadaria.GHopper.Exporters
             // all parameters optional
             Params.Input[1].Optional = true;
 
-            // Format is chosen only by this flag; the path extension is not inspected.
+            // A file whose path ends in '.bson' is read as BSON whatever this flag says.
             pManager.AddBooleanParameter("Import from BSON?", "BSON?", "'True' if export should be to BSON.", GH_ParamAccess.item, this.DefaultFromBSON);
             Params.Input[2].Optional = true;
         }
@@ -116,9 +116,11 @@ namespace Quadaria.GHopper.Exporters
 
             GH_Boolean gh_BSON = new GH_Boolean(this.DefaultFromBSON);
             _ = DA.GetData(2, ref gh_BSON);
-            bool fromBSON = gh_BSON.Value;
+            bool fromBSON = gh_BSON.Value
+                || json_in == null && this._importPath.Trim().EndsWith(".bson", StringComparison.OrdinalIgnoreCase);
 
-            // The BSON flag decides the format for both the string input and the file.
+            // The BSON flag decides the format of the string input; a file is also read as BSON
+            // when its path ends in '.bson'.
             if (fromBSON)
             {
                 // Deserialize the model from the BSON.
