@@ -90,12 +90,71 @@ namespace Rhino.Geometry
             return !Smooth;
         }
 
+        // Each straight segment, or a smooth curve as a whole, is halved until the turn of the tangent,
+        // the distance of the curve from the chord and the chord length keep within the limits that
+        // are set (> 0); then vertices closer than minEdgeLength to the last one kept are dropped.
         public PolylineCurve ToPolyline(int mainSegmentCount, int subSegmentCount, double maxAngleRadians, double maxChordLengthRatio, double maxAspectRatio, double tolerance, double minEdgeLength, double maxEdgeLength, bool keepStartPoint)
         {
+            var t = new List<double> { T[0] };
+            foreach (double tb in Smooth ? new[] { T[T.Length - 1] } : T.Skip(1))
+                Refine(t[t.Count - 1], tb, maxAngleRadians, tolerance, maxEdgeLength, t, 0);
             var pts = new List<Point3d> { P[0] };
-            for (int i = 1; i < P.Length; i++)
-                if (i == P.Length - 1 || pts[pts.Count - 1].DistanceTo(P[i]) >= minEdgeLength) pts.Add(P[i]);
+            for (int i = 1; i < t.Count; i++)
+            {
+                Point3d p = Evaluate(t[i], out _);
+                if (i == t.Count - 1 || pts[pts.Count - 1].DistanceTo(p) >= minEdgeLength) pts.Add(p);
+            }
             return new PolylineCurve(pts);
+        }
+
+        private void Refine(double ta, double tb, double maxAngle, double tolerance, double maxEdge, List<double> t, int depth)
+        {
+            double tm = 0.5 * (ta + tb);
+            Point3d a = Evaluate(ta, out Vector3d va), b = Evaluate(tb, out Vector3d vb), m = Evaluate(tm, out _);
+            var chord = new Line(a, b);
+            bool split = depth < 16 && (
+                (chord.Length <= RhinoMath.ZeroTolerance && a.DistanceTo(m) > RhinoMath.ZeroTolerance)
+                || (maxEdge > 0 && chord.Length > maxEdge)
+                || (tolerance > 0 && chord.ClosestPoint(m, true).DistanceTo(m) > tolerance)
+                || (maxAngle > 0 && Vector3d.VectorAngle(va, b - a) + Vector3d.VectorAngle(b - a, vb) > maxAngle));
+            if (!split)
+            {
+                t.Add(tb);
+                return;
+            }
+            Refine(ta, tm, maxAngle, tolerance, maxEdge, t, depth + 1);
+            Refine(tm, tb, maxAngle, tolerance, maxEdge, t, depth + 1);
+        }
+
+        // The point and unit tangent at t: on a smooth chain on the circle through the vertices
+        // around the segment (exact for a sampled arc), elsewhere on the segment.
+        private Point3d Evaluate(double t, out Vector3d tangent)
+        {
+            int i = Segment(t);
+            Point3d p0 = P[i], p1 = P[i + 1];
+            double f = new Interval(T[i], T[i + 1]).NormalizedParameterAt(t);
+            tangent = p1 - p0;
+            tangent.Unitize();
+            if (Smooth && P.Length > 2)
+            {
+                int j = Math.Min(Math.Max(i - 1, 0), P.Length - 3);
+                Vector3d a = P[j] - P[j + 1], b = P[j + 2] - P[j + 1], n = Vector3d.CrossProduct(a, b);
+                if (!n.IsZero)
+                {
+                    Point3d c = P[j + 1] + (Vector3d.CrossProduct(n, a) * b.SquareLength + Vector3d.CrossProduct(b, n) * a.SquareLength) / (2 * n.SquareLength);
+                    Vector3d u = p0 - c, v = p1 - c;
+                    double phi = Vector3d.VectorAngle(u, v);
+                    if (phi > RhinoMath.ZeroTolerance)
+                    {
+                        Vector3d r = (Math.Sin((1 - f) * phi) * u + Math.Sin(f * phi) * v) / Math.Sin(phi);
+                        tangent = Vector3d.CrossProduct(n, r);
+                        tangent.Unitize();
+                        if (tangent * (p1 - p0) < 0) tangent = -tangent;
+                        return c + r;
+                    }
+                }
+            }
+            return p0 + f * (p1 - p0);
         }
 
         private double[] ParametersAtLengths(IEnumerable<double> lengths)
