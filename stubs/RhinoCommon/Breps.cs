@@ -247,6 +247,16 @@ namespace Rhino.Geometry
         public static Brep CreateFromCornerPoints(Point3d a, Point3d b, Point3d c, Point3d d, double tolerance) => Polygonal(a, b, c, d);
         private static Brep Polygonal(params Point3d[] pts) { var b = new Brep(); b.AddFace(new[] { pts }); return b.F.Count == 0 ? null : b; }
 
+        // Each closed curve that no other one encloses bounds a face; the curves it encloses are its holes.
+        public static Brep[] CreatePlanarBreps(IEnumerable<Curve> inputLoops, double tolerance)
+        {
+            var loops = inputLoops.Where(c => c.IsClosed).Select(c => c.P.Take(c.P.Length - 1).ToList()).ToList();
+            var faces = loops.Select(l => Polygonal(l.ToArray())).ToList();
+            bool encloses(int o, List<Point3d> l) => Polygon.Inside(loops[o].Select(faces[o].F[0].ToUV).ToList(), faces[o].F[0].ToUV(l[0]));
+            var outer = Enumerable.Range(0, loops.Count).Where(o => faces[o] != null && !loops.Where((l, i) => i != o && faces[i] != null && encloses(i, loops[o])).Any());
+            return outer.Select(o => { var b = new Brep(); b.AddFace(new[] { loops[o] }.Concat(loops.Where((l, i) => i != o && encloses(o, l)))); return b; }).ToArray();
+        }
+
         public static Brep[] JoinBreps(IEnumerable<Brep> brepsToJoin, double tolerance) => new[] { Join(brepsToJoin) };
         public static Brep[] CreateSolid(IEnumerable<Brep> breps, double tolerance) => new[] { Join(breps) };
         public static Brep[] CreateBooleanUnion(IEnumerable<Brep> breps, double tolerance) => new[] { Join(breps) };
