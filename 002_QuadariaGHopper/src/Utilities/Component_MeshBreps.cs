@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
 
-using Quadaria.CatalogNames;
 using Quadaria.Utilities;
 
 namespace Quadaria.GHopper.Utilities
