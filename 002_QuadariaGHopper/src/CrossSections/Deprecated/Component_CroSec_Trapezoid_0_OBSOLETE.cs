@@ -130,7 +130,7 @@ namespace Quadaria.GHopper.CrossSections.Deprecated
             double upper_width = cs_params[1];
             double lower_width = cs_params[2];
             var cs = new CroSec_Trapezoid(famName_c, typeName_c, string.Empty, null, null,
-                                            height, upper_width, lower_width);
+                                            height, lower_width, upper_width);
 
             foreach (var ghId in cs_ids) {
                 cs.AddElemId(ghId);
