@@ -255,19 +255,19 @@ namespace Quadaria.GHopper.CrossSections.Deprecated {
         if (DA.GetData(j + 5, ref gh_number))
           cro_sec_beam.Ipp = cm4C.toBase(gh_number.Value);
         if (DA.GetData(j + 6, ref gh_number))
-          cro_sec_beam.Wely_z_neg = 
-            cm3C.toBase(gh_number.Value);
-        if (DA.GetData(j + 7, ref gh_number))
           cro_sec_beam.Wely_z_pos = 
             cm3C.toBase(gh_number.Value);
+        if (DA.GetData(j + 7, ref gh_number))
+          cro_sec_beam.Wely_z_neg = 
+            -cm3C.toBase(gh_number.Value);
         if (DA.GetData(j + 8, ref gh_number))
           cro_sec_beam.Wply = cm3C.toBase(gh_number.Value);
         if (DA.GetData(j + 9, ref gh_number))
-          cro_sec_beam.Welz_y_neg = 
-            cm3C.toBase(gh_number.Value);
-        if (DA.GetData(j + 10, ref gh_number))
           cro_sec_beam.Welz_y_pos = 
             cm3C.toBase(gh_number.Value);
+        if (DA.GetData(j + 10, ref gh_number))
+          cro_sec_beam.Welz_y_neg = 
+            -cm3C.toBase(gh_number.Value);
         if (DA.GetData(j + 11, ref gh_number))
           cro_sec_beam.Wplz = cm3C.toBase(gh_number.Value);
         if (DA.GetData(j + 12, ref gh_number))

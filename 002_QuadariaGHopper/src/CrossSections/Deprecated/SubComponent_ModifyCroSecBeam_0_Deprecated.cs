@@ -308,15 +308,15 @@ namespace Quadaria.GHopper.CrossSections.Deprecated
           // Inputs 14 and 15, and likewise 17 and 18, are assigned here to these exact fields; any
           // change must keep the input and field pairing in step.
           if ( DA.GetData(i + 7, ref gh_n) && gh_n.Value > 0 )
-            beam_cs_.Wely_z_neg = cm3.toBase(gh_n.Value);
-          if ( DA.GetData(i + 8, ref gh_n) && gh_n.Value > 0 )
             beam_cs_.Wely_z_pos = cm3.toBase(gh_n.Value);
+          if ( DA.GetData(i + 8, ref gh_n) && gh_n.Value > 0 )
+            beam_cs_.Wely_z_neg = -cm3.toBase(gh_n.Value);
           if ( DA.GetData(i + 9, ref gh_n) && gh_n.Value > 0 )
             beam_cs_.Wply = cm3.toBase(gh_n.Value);
           if ( DA.GetData(i + 10, ref gh_n) && gh_n.Value > 0 )
-            beam_cs_.Welz_y_neg = cm3.toBase(gh_n.Value);
-          if ( DA.GetData(i + 11, ref gh_n) && gh_n.Value > 0 )
             beam_cs_.Welz_y_pos = cm3.toBase(gh_n.Value);
+          if ( DA.GetData(i + 11, ref gh_n) && gh_n.Value > 0 )
+            beam_cs_.Welz_y_neg = -cm3.toBase(gh_n.Value);
           if ( DA.GetData(i + 12, ref gh_n) && gh_n.Value > 0 )
             beam_cs_.Wplz = cm3.toBase(gh_n.Value);
           if ( DA.GetData(i + 13, ref gh_n) && gh_n.Value > 0 )

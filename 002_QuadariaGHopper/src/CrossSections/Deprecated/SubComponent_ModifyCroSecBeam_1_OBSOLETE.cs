@@ -234,19 +234,19 @@ namespace Quadaria.GHopper.CrossSections.Deprecated
             case 7:
               // Cases 7 to 12 map inputs 15 to 20 in registration order; the switch must stay
               // aligned with that order.
-              target.Wely_z_neg = cm3.toBase((double) data4.Value);
+              target.Wely_z_pos = cm3.toBase((double) data4.Value);
               continue;
             case 8:
-              target.Wely_z_pos = cm3.toBase((double) data4.Value);
+              target.Wely_z_neg = -cm3.toBase((double) data4.Value);
               continue;
             case 9:
               target.Wply = cm3.toBase((double) data4.Value);
               continue;
             case 10:
-              target.Welz_y_neg = cm3.toBase((double) data4.Value);
+              target.Welz_y_pos = cm3.toBase((double) data4.Value);
               continue;
             case 11:
-              target.Welz_y_pos = cm3.toBase((double) data4.Value);
+              target.Welz_y_neg = -cm3.toBase((double) data4.Value);
               continue;
             case 12:
               target.Wplz = cm3.toBase((double) data4.Value);
