@@ -85,6 +85,7 @@ namespace Quadaria.GHopper.Exporters
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             pManager.AddTextParameter("JSON", "JSON", "Json-string for deserializing a model. Alternatively set a path to a file to read from.", GH_ParamAccess.item);
+            Params.Input[0].Optional = true;
             pManager.AddTextParameter("Path", "Path", "Path to file for import: use '*.bson' for importing BSON-files, any other extension for importing JSON-files.", GH_ParamAccess.item, _importPath);
             // all parameters optional
             Params.Input[1].Optional = true;
