@@ -2,7 +2,6 @@ using Grasshopper;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Types;
-using Quadaria.Algorithms.Deprecated;
 using Quadaria.CrossSections;
 using Quadaria.GHopper.CrossSections;
 using Quadaria.GHopper.Models;
@@ -176,9 +175,9 @@ namespace Quadaria.GHopper.Algorithms.Deprecated
       try {
         // The solver replaces model through its out parameter, so the outputs below use the
         // optimized model rather than the input.
-        OptiCroSec_Depr_3.solve(model, nSamples.Value, elastDesign.Value,
-                            maxIter.Value, maxDispIter.Value, maxDisp,
-                            targUtil, inElIds, inElIdsIndivid, croSecs, false,
+        Quadaria.Algorithms.OptiCroSecEC3.solve(model, nSamples.Value, elastDesign.Value,
+                            maxIter.Value, maxDispIter.Value, maxDisp, null,
+                            targUtil, inElIds, inElIdsIndivid, croSecs, false, 1.0, 1.0, true,
                             out outDeform, out outEnergy, out argsError, out model);
       }
       catch (Exception e) {
