@@ -6,7 +6,6 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 
 using Quadaria.Materials;
-using Quadaria.GHopper.Base;
 using Quadaria.GHopper.Materials;
 using Quadaria.GHopper.Utilities;
 using Quadaria.Utilities;
@@ -308,17 +307,17 @@ namespace Quadaria.GHopper.CrossSections.Deprecated
     /// </summary>
     protected override void RegisterEvaluationUnits (EvaluationUnitManager mngr)
     {
-      subcomponents_.Add(new SubComponent_CroSec_I_2_OBSOLETE());
-      subcomponents_.Add(new SubComponent_CroSec_Box_2_OBSOLETE());
-      subcomponents_.Add(new SubComponent_CroSec_Circle_2_OBSOLETE());
+      subcomponents_.Add(new SubComponent_CroSec_I());
+      subcomponents_.Add(new SubComponent_CroSec_Box());
+      subcomponents_.Add(new SubComponent_CroSec_Circle());
       // Shell and RC shell sub-components are each added twice, with the flag true and false; each
       // instance registers its own unit.
-      subcomponents_.Add(new SubComponent_CroSec_Shell_2_OBSOLETE(true));
-      subcomponents_.Add(new SubComponent_CroSec_Shell_2_OBSOLETE(false));
+      subcomponents_.Add(new SubComponent_CroSec_Shell(true));
+      subcomponents_.Add(new SubComponent_CroSec_Shell(false));
       subcomponents_.Add(new SubComponent_CroSec_Shell_RCStandard_2_OBSOLETE(true));
       subcomponents_.Add(new SubComponent_CroSec_Shell_RCStandard_2_OBSOLETE(false));
       subcomponents_.Add(new SubComponent_CroSec_Spring_2_OBSOLETE());
-      subcomponents_.Add(new SubComponent_CroSec_Trapezoid_2_OBSOLETE());
+      subcomponents_.Add(new SubComponent_CroSec_Trapezoid());
 
       // allow subcomponents to register their units
 
