@@ -2,6 +2,8 @@ using Grasshopper.Kernel;
 using Quadaria.GHopper.Utilities.UIWidgets;
 using Rhino.Geometry;
 using RhinoGeom = Rhino.Geometry;
+using Mesh = Rhino.Geometry.Mesh;
+using ToSynoRo = Quadaria.GHopper.Geometry.ToSynoRo;
 using System;
 using System.Collections.Generic;
 using feb;
@@ -150,7 +152,7 @@ namespace Quadaria.GHopper.Joints.Deprecated
             List<GH_String> ghToBeamIds = new List<GH_String>();
             DA.GetDataList(1, ghToBeamIds);
 
-            List<GH_Integer> ghToNodeInds = new List<GH_Integer>();
+            List<int> ghToNodeInds = new List<int>();
             DA.GetDataList(2, ghToNodeInds);
 
             List<IGH_Goo> ghToGeos = new List<IGH_Goo>();
@@ -244,11 +246,11 @@ namespace Quadaria.GHopper.Joints.Deprecated
             }
 
             var toGeometries = new Vicinity(toPts, toCrv, toLines, toPlanes, 
-                toBreps, new List<Surface>(), toMeshes, 1.0e-10);
+                toBreps, toMeshes);
 
-            var jntAgnt = new JointAgent_0_depr(springStiffness,
+            var jntAgnt = new JointAgent(springStiffness,
                 FromGH.Values(ghAtBeamIds), FromGH.Values(ghToBeamIds),
-                FromGH.Values(ghToNodeInds), toGeometries);
+                ghToNodeInds, toGeometries);
 
             DA.SetData(0, new GH_Joint(jntAgnt));
         }
