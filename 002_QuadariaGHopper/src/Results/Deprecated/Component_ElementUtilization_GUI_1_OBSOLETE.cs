@@ -100,7 +100,7 @@ namespace Quadaria.GHopper.Results.Deprecated
 
     protected override void RegisterEvaluationUnits (UIWidgets.EvaluationUnitManager mngr)
     {
-      subcomponents_.Add (new SubComponent_ElementUtilization_Beam_Deprecated_1()); 
+      subcomponents_.Add (new SubComponent_Utilization_Beam_2_OBSOLETE()); 
       subcomponents_.Add (new SubComponent_ElementUtilization_Shell_Deprecated_1());
       foreach (var sc in subcomponents_)
         sc.registerEvaluationUnits (mngr);
