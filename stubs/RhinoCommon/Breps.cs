@@ -257,7 +257,18 @@ namespace Rhino.Geometry
             return outer.Select(o => { var b = new Brep(); b.AddFace(new[] { loops[o] }.Concat(loops.Where((l, i) => i != o && encloses(o, l)))); return b; }).ToArray();
         }
 
-        public static Brep[] JoinBreps(IEnumerable<Brep> brepsToJoin, double tolerance) => new[] { Join(brepsToJoin) };
+        // Breps that share an edge (two vertices within the tolerance) join into one; the others stay apart.
+        public static Brep[] JoinBreps(IEnumerable<Brep> brepsToJoin, double tolerance)
+        {
+            var groups = new List<List<Brep>>();
+            foreach (var b in brepsToJoin.Where(x => x != null))
+            {
+                var touching = groups.Where(g => g.Any(o => o.V.Count(v => b.V.Any(w => v.Location.DistanceTo(w.Location) <= tolerance)) >= 2)).ToList();
+                groups.RemoveAll(touching.Contains);
+                groups.Add(touching.SelectMany(g => g).Append(b).ToList());
+            }
+            return groups.Select(g => Join(g)).ToArray();
+        }
         public static Brep[] CreateSolid(IEnumerable<Brep> breps, double tolerance) => new[] { Join(breps) };
         public static Brep[] CreateBooleanUnion(IEnumerable<Brep> breps, double tolerance) => new[] { Join(breps) };
 
