@@ -25,14 +25,18 @@ namespace Quadaria.Geometry
             _faces = new List<Face3>(faceCapacity);
         }
         public Mesh3(IReadonlyMesh mesh) : this(mesh.Vertices.Count, mesh.Faces.Count) { Append(mesh); }
-        // All meshes joined into one, every vertex in the given colour.
+        // All meshes joined into one; each keeps its vertex colours, a mesh without them takes the given colour.
         public Mesh3(List<IMesh> meshes, Color color) : this()
         {
+            var colors = new List<Color>();
             foreach (var m in meshes)
                 if (m != null)
+                {
                     Append(m);
+                    colors.AddRange(m.VertexColors.Count == m.Vertices.Count ? m.VertexColors : Enumerable.Repeat(color, m.Vertices.Count));
+                }
             _colors.Clear();
-            _colors.AddRange(Enumerable.Repeat(color, _vertices.Count));
+            _colors.AddRange(colors);
         }
         protected Mesh3(SerializationInfo info, StreamingContext context)
         {
