@@ -3,22 +3,22 @@ namespace Quadaria.GHopper.Models
 {
     public enum DrawableBeamEntity
     {
-        None,
-        CrossSection,
-        ColoredCrossSectionStressBased,
-        ColoredCrossSectionUtilizationBased,
-        ColoredCrossSectionDisplacementBased
+        None = -1,
+        CrossSection = 0,
+        ColoredCrossSectionStressBased = 1,
+        ColoredCrossSectionUtilizationBased = 2,
+        ColoredCrossSectionDisplacementBased = 3
     }
 
     public enum DrawableShellEntity
     {
-        None,
-        CrossSection,
-        CrossSectionThicknessColored,
-        ElementsDisplacementColored,
-        ElementsUtilizationColored,
-        ElementsMaxPrincipalStressColored,
-        ElementsMinPrincipalStressColored,
-        ElementsVonMisesStressColored
+        None = -1,
+        CrossSection = 0,
+        CrossSectionThicknessColored = 1,
+        ElementsUtilizationColored = 2,
+        ElementsDisplacementColored = 3,
+        ElementsMaxPrincipalStressColored = 4,
+        ElementsMinPrincipalStressColored = 5,
+        ElementsVonMisesStressColored = 6
     }
 }
