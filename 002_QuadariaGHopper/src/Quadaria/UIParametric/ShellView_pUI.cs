@@ -237,7 +237,7 @@ namespace Quadaria.UIParametric
           break;
         case DrawableShellEntity.CrossSectionThicknessColored:
           ModelResult.DrawColoredCrossSectionThicknessBasedForElements2D(model, layerInd, lmesh,
-            out lLegendColors, out legendTags);
+            ref lLegendColors, ref legendTags);
           break;
       }
 
@@ -247,31 +247,31 @@ namespace Quadaria.UIParametric
           case DrawableShellEntity.ElementsDisplacementColored:
             ModelResult.DrawDisplacementBasedColoredElements2D(
               model, model.lc_super_model_results,
-              layerInd, lmesh, out lLegendColors, out legendTags);
+              layerInd, lmesh, ref lLegendColors, ref legendTags);
             break;
 
           case DrawableShellEntity.ElementsUtilizationColored:
             ModelResult.DrawUtilizationBasedColoredElements2D(
               model, model.lc_super_model_results,
-              layerInd, lmesh, out lLegendColors, out legendTags);
+              layerInd, lmesh, ref lLegendColors, ref legendTags);
             break;
 
           case DrawableShellEntity.ElementsVonMisesStressColored:
             ModelResult.DrawVonMisesBasedColoredElements2D(
               model, model.lc_super_model_results,
-              layerInd, lmesh, out lLegendColors, out legendTags);
+              layerInd, lmesh, ref lLegendColors, ref legendTags);
             break;
 
           case DrawableShellEntity.ElementsMinPrincipalStressColored:
             ModelResult.DrawMinPrincipalStressBasedColoredElements2D(
               model, model.lc_super_model_results,
-              layerInd, lmesh, out lLegendColors, out legendTags);
+              layerInd, lmesh, ref lLegendColors, ref legendTags);
             break;
 
           case DrawableShellEntity.ElementsMaxPrincipalStressColored:
             ModelResult.DrawMaxPrincipalStressBasedColoredElements2D(
               model, model.lc_super_model_results,
-              layerInd, lmesh, out lLegendColors, out legendTags);
+              layerInd, lmesh, ref lLegendColors, ref legendTags);
             break;
         }
 
@@ -279,13 +279,10 @@ namespace Quadaria.UIParametric
       if (INIReader.Instance().asBool("weld_shell_meshes_for_output", true) && lmesh.Count > 0)
       {
         Color meshColor = Color.LightBlue;
-        ShellDisplay display = model.dp.shell;
         // show cross_section results is not supported currently, so there is no need to check which results
         // kind of the shell will be displayed.
-        if (display.ShowCrossSec &&
-            display.ResType.Equals(ResultOnSurface.None) &&
-            display.ShowThickness.Equals(false))
-          meshColor = INIReader.Instance().asColor(INIKeys.shell_cross_section_color, meshColor);
+        if (_preferences.ShellEntityToDraw == DrawableShellEntity.CrossSection)
+          meshColor = INIReader.Instance().asColor("shell_cross_section_color", meshColor);
 
         lmesh = new List<IMesh>
         {
