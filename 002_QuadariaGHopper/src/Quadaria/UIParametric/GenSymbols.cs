@@ -309,11 +309,10 @@ namespace Quadaria.UIParametric
 				// transReac
 				GH_Path path0 = new GH_Path(path_react_f);
 				// Exact comparison with zero leaves out only reactions that are exactly zero; tiny
-				// numerical reactions are still drawn. Each component is already multiplied by the
-				// scale here and again inside the arrow.
+				// numerical reactions are still drawn.
 				if (transRes.X != 0.0)
 				{
-					Vector3d fx = new Vector3d((transRes.X) * scale, 0, 0);
+					Vector3d fx = new Vector3d((transRes.X), 0, 0);
 					if (style)
 						reactions_geo.Append(new GH_Brep(Arrow3D(pos, fx, scale)), path0);
 					else
@@ -322,7 +321,7 @@ namespace Quadaria.UIParametric
 
 				if (transRes.Y != 0.0)
 				{
-					Vector3d fy = new Vector3d(0, (transRes.Y) * scale, 0);
+					Vector3d fy = new Vector3d(0, (transRes.Y), 0);
 					if (style)
 						reactions_geo.Append(new GH_Brep(Arrow3D(pos, fy, scale)), path0);
 					else
@@ -331,7 +330,7 @@ namespace Quadaria.UIParametric
 
 				if (transRes.Z != 0.0)
 				{
-					Vector3d fz = new Vector3d(0, 0, (transRes.Z) * scale);
+					Vector3d fz = new Vector3d(0, 0, (transRes.Z));
 					if (style)
 						reactions_geo.Append(new GH_Brep(Arrow3D(pos, fz, scale)), path0);
 					else
@@ -805,9 +804,7 @@ namespace Quadaria.UIParametric
 
         private static Curve Arrow2D(Point3d p0, Vector3d force, double scale)
         {
-            // The force length is multiplied by the scale again here, and callers already fold the
-            // scale into the position or the vector, so the drawn length grows with the square of
-            // the scale.
+            // The force length is multiplied by the scale here; callers hand the force unscaled.
             double l1 = force.Length * scale; // Arrow lenght
 
             double w2 = l1 / 35; // width2
