@@ -219,7 +219,7 @@ namespace Quadaria.GHopper.Models
             ShellDisplay shellDisplay = m.dp.shell;
             if (shellDisplay.DisplayPrincipalStresses)
             {
-                ModelRenderer.DrawPrincipalStrainsDirectionsForElement2D(m, ra, _previewData);
+                ModelRenderer.DrawPrincipalStressesDirectionsForElement2D(m, ra, _previewData);
             }
             if (shellDisplay.DisplayLocalAxes)
             {
