@@ -39,10 +39,13 @@ namespace Quadaria.GHopper.Models {
         public double ScalingFactorJoints { get; set; } = DefaultScalingFactorJoints;
         
         /// <summary>
-        /// This default instance is shared by reference between all preference objects that keep
-        /// the default, so mutating its members affects every one of them.
+        /// Each instance starts from its own copy of the default limits.
         /// </summary>
-        public ResultsRenderLimits ResultsRange { get; set; } = DefaultResultsRenderLimits;
+        public ResultsRenderLimits ResultsRange { get; set; } = new ResultsRenderLimits {
+            LowerLimit = DefaultResultsRenderLimits.LowerLimit,
+            UpperLimit = DefaultResultsRenderLimits.UpperLimit,
+            AsPercentage = DefaultResultsRenderLimits.AsPercentage
+        };
 
         /// <summary>
         /// The properties from here on have no initializer. A new instance starts them at false or
