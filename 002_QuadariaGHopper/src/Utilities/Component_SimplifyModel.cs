@@ -168,6 +168,8 @@ namespace Quadaria.GHopper.Utilities
                     new_elems.Add(newElements[i]);
             }
             new_model.elems = new_elems;
+            // The clone still holds the input's finite element model; build it from the new elements.
+            new_model.buildFEModel(true);
             DA.SetData(0, new_model);
         }
     }
