@@ -924,6 +924,9 @@ namespace Quadaria.GHopper.Models.Deprecated
       // then points mdl back at dp.
       Model def_mdl = mdl.Clone();
       mdl.dp.basic = dp; // put back previous setting
+      // The deformation scale and the other preview options apply before the deformed geometry
+      // is collected.
+      SetPreviewOptions(mdl);
       if (def_mdl.displacementsReady())
       {
         // The deformed model gets its own deep copy of the FE model. swigCMemOwn = true gives that
@@ -951,7 +954,6 @@ namespace Quadaria.GHopper.Models.Deprecated
 
       // preview
 
-      SetPreviewOptions(mdl);
       DA.SetData(0, new GH_Model(mdl) { previewEnabled = true });
 
       DA.SetDataList(1, ToGH.Values(deformed_meshes));
