@@ -1,0 +1,28 @@
+using System;
+using System.Linq;
+using Grasshopper.Kernel;
+using Quadaria.Models;
+using Rhino.Geometry;
+using Xunit;
+
+namespace Quadaria.Tests
+{
+    // Kernel results that came out wrong: plastic class of solid sections, mechanisms, local loads in large
+    // deformation, shell bending energy. Default units: m, kN, stresses kN/cm2, Disp in cm.
+    public class KernelFaultTests
+    {
+        [Fact]
+        public void SolidTrapezoidIsCheckedPlastically()
+        {
+            // Cantilever of 4 m, 1 kN at the tip: My = 400 kNcm at the root. Trapezoid 5 cm high, 10 cm wide in S235,
+            // bending about its weak axis (no lateral torsional buckling).
+            GH_Component crosec = Host.Create("Cross Section", "Trapezoid").Wire("Material", ResultModels.Steel())
+                .Set("Height", 5.0).Set("UpperWidth", 10.0).Set("LowerWidth", 10.0);
+            GH_Component a = Chain.Assemble(Chain.Beams(Chain.P(0, 0), Chain.P(4, 0)), ("CroSec", crosec),
+                ("Support", AnalysisModels.Support(AnalysisModels.Fixed, Chain.P(0, 0))), ("Load", AnalysisModels.Load(Chain.P(4, 0), new Vector3d(0, 0, -1))));
+            GH_Component ut = Host.Create("Utilization").Wire("Model", Host.Create("Analyze").Wire("Model", a)).Set("Elast", false);
+            // A solid section is class 1: Wpl = b h^2 / 4 = 62.5 cm3 (elastic b h^2 / 6).
+            Assert.Equal(400 / 62.5 / 23.5, ut.Nums("Util-My").Single(), 9);
+        }
+    }
+}
