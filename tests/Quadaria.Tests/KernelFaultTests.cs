@@ -24,5 +24,21 @@ namespace Quadaria.Tests
             // A solid section is class 1: Wpl = b h^2 / 4 = 62.5 cm3 (elastic b h^2 / 6).
             Assert.Equal(400 / 62.5 / 23.5, ut.Nums("Util-My").Single(), 9);
         }
+
+        [Fact]
+        public void BeamsHingedAtBothEndsAreReportedAsAMechanism()
+        {
+            // Two spans of 4 m held at x = 0, 4, 8; the beams meeting at x = 2 are hinged about y at both ends,
+            // so the node at x = 2 can drop freely.
+            GH_Component beams = Host.Create("LineToBeam").Set("Line", Enumerable.Range(0, 4).Select(i => (object)new LineCurve(Chain.P(2 * i, 0), Chain.P(2 * i + 2, 0))).ToArray())
+                .Set("Id", "A", "B", "C", "D");
+            GH_Component joint = Host.Create("Beam-Joints").Set("AtElemIds", "A", "B").Set("Dofs-start", 4).Set("Dofs-end", 4);
+            GH_Component a = Chain.Assemble(beams, ("CroSec", AnalysisModels.Box()), ("Joint", joint),
+                ("Support", AnalysisModels.Support(new[] { true, true, true, true, false, false }, Chain.P(0, 0), Chain.P(4, 0), Chain.P(8, 0))),
+                ("Load", AnalysisModels.Load(Chain.P(2, 0), new Vector3d(0, 0, -1))));
+            GH_Component an = Host.Create("Analyze").Wire("Model", a);
+            an.Out("Disp");
+            Assert.Contains(an.Messages(GH_RuntimeMessageLevel.Warning), w => w.StartsWith("There is 1 rigid body mode in the system."));
+        }
     }
 }

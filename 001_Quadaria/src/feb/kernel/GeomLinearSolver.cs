@@ -39,6 +39,8 @@ namespace feb.kernel
             for (int i = 0; i < n; i++)
                 for (int k = A.ia[i]; k < A.ia[i + 1]; k++) rows[A.ja[k]][i - first[A.ja[k]]] += A.a[k];
             nNeg = nKin = 0; logDet = 0;
+            double big = 1e-300;
+            for (int r = 0; r < n; r++) big = Math.Max(big, Math.Abs(rows[r][r - first[r]]));
             for (int r = 0; r < n; r++)
             {
                 double[] R = rows[r];
@@ -57,7 +59,7 @@ namespace feb.kernel
                     d -= l * R[c - fr];
                     R[c - fr] = l;
                 }
-                if (Math.Abs(d) <= 1e-10 * Math.Max(Math.Abs(a0), 1e-300)) { nKin++; d = 1e30 * Math.Max(Math.Abs(a0), 1); }
+                if (Math.Abs(d) <= 1e-10 * big) { nKin++; d = 1e30 * Math.Max(Math.Abs(a0), 1); }
                 else { if (d < 0) nNeg++; logDet += Math.Log(Math.Abs(d)); }
                 R[r - fr] = d;
             }
