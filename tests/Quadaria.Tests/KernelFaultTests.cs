@@ -40,5 +40,24 @@ namespace Quadaria.Tests
             an.Out("Disp");
             Assert.Contains(an.Messages(GH_RuntimeMessageLevel.Warning), w => w.StartsWith("There is 1 rigid body mode in the system."));
         }
+
+        [Fact]
+        public void LocalPointLoadTurnsWithItsNodeInLargeDeformation()
+        {
+            // A spring of 1 m (stiffness c, rotational stiffness k) on a fixed node; at its free end the moment
+            // (k pi / 2, 0, 0) turns the node by 90 degrees about x, and a force of 1 kN along z moves it by 1 / c:
+            // along global z, or, turning with the node, along its local z, now -y.
+            double c = 1000, k = 100;
+            foreach (bool local in new[] { false, true })
+            {
+                GH_Component spring = Host.Create("Cross Section", "Spring").Set("Ct", new Vector3d(c, c, c)).Set("Cr", new Vector3d(k, k, k));
+                GH_Component load = AnalysisModels.Load(Chain.P(1, 0), new Vector3d(0, 0, 1), new Vector3d(k * Math.PI / 2, 0, 0)).Set("Local?", local);
+                GH_Component a = Chain.Assemble(Chain.Beams(Chain.P(0, 0), Chain.P(1, 0)), ("CroSec", spring),
+                    ("Support", AnalysisModels.Support(AnalysisModels.Fixed, Chain.P(0, 0))), ("Load", load));
+                Model m = (Model)Host.Create("LaDeform").Wire("Model", a).Set("Inc", 10).Out("Model").Single();
+                Geometry.Point3 tip = m.nodes.Single(n => n.pos.X > 0.5).pos;
+                Assert.True(tip.DistanceTo(local ? new Geometry.Point3(1, -1 / c, 0) : new Geometry.Point3(1, 0, 1 / c)) < 1e-9, tip.ToString());
+            }
+        }
     }
 }

@@ -29,6 +29,7 @@ namespace feb.kernel
         protected Vec3d[][] st;
         protected Quaternion[][] sq;
         protected Quaternion[] nq;
+        protected int lcNow;
 
         class Snap { public double[] u; public Vec3d[][] t; public Quaternion[][] q; public Quaternion[] n; }
 
@@ -153,13 +154,33 @@ namespace feb.kernel
             return F;
         }
 
+        // lam f + f0 in the current state: the local point loads of load case lcNow (times lam) and of the load cases
+        // below it that f0 holds turn with their nodes.
+        protected double[] external(double[] f, double lam, double[] f0)
+        {
+            double[] p = f.Select((v, i) => lam * v + f0[i]).ToArray();
+            int below = Math.Min(lcNow, Math.Max(1, Math.Min(nSteps, model.numLC)));
+            if (model.loads_active)
+                foreach (Node n in model.nodes)
+                    for (int k = 0; k < n.lcs.Count; k++)
+                        foreach (LoadPoint l in n.lcs[k].loads)
+                            if (l.orient == Load.loadOrientation.local && (k < below || k == lcNow))
+                            {
+                                double w = k == lcNow ? lam : 1;
+                                Vec3d df = turn(nq[n.ind], new Vec3d(l.L[0], l.L[1], l.L[2])) * w, dm = turn(nq[n.ind], new Vec3d(l.L[3], l.L[4], l.L[5])) * w;
+                                double[] g = sys.toNodal(n.ind, new[] { df.x, df.y, df.z, dm.x, dm.y, dm.z });
+                                for (int a = 0; a < 6; a++) p[6 * n.ind + a] += g[a];
+                            }
+            return p;
+        }
+
         // lam f + f0 less the internal forces on the free dofs; rn its norm, fn that of the external forces.
         protected double[] residual(Dictionary<int, double>[] K, double[] f, double lam, double[] f0, out double rn, out double fn)
         {
-            double[] F = internalForces(K), R = new double[sys.nEq];
+            double[] F = internalForces(K), R = new double[sys.nEq], P = external(f, lam, f0);
             double fe = 0;
             for (int i = 0; i < sys.nEq; i++)
-                if (sys.active[i] && !sup.ContainsKey(i)) { double p = lam * f[i] + f0[i]; R[i] = p - F[i]; fe += p * p; }
+                if (sys.active[i] && !sup.ContainsKey(i)) { double p = P[i]; R[i] = p - F[i]; fe += p * p; }
             rn = norm(R); fn = Math.Sqrt(fe);
             return R;
         }
@@ -229,6 +250,7 @@ namespace feb.kernel
             {
                 if (lc >= ns) { if (basis == null) basis = save(); else restore(basis); }
                 sup = sys.supports(lc);
+                lcNow = lc;
                 double[] f = sys.loads(lc);
                 double lam = path(lc, f, f0);
                 storeState(lc, f, lam, f0);
@@ -243,7 +265,7 @@ namespace feb.kernel
         protected void storeState(int lc, double[] f, double lam, double[] f0)
         {
             ElementState[] es = new ElementState[sys.elems.Count];
-            double[] F = internalForces(null, es), fe = f.Select((v, i) => lam * v + f0[i]).ToArray();
+            double[] F = internalForces(null, es), fe = external(f, lam, f0);
             sys.store(lc, ut, fe, F, nq);
             for (int k = 0; k < es.Length; k++)
                 if (es[k] != null) { model.states[lc].elemStates[sys.elems[k].ind_].copy(es[k], null); sys.elems[k].nII = (double[])es[k].nII.Clone(); }
