@@ -59,5 +59,20 @@ namespace Quadaria.Tests
                 Assert.True(tip.DistanceTo(local ? new Geometry.Point3(1, -1 / c, 0) : new Geometry.Point3(1, 0, 1 / c)) < 1e-9, tip.ToString());
             }
         }
+
+        [Fact]
+        public void BendingEnergyOfAPlateIsHalfTheWorkOfItsLoad()
+        {
+            // Plate 2 x 1 m in 4 x 2 quads (16 triangles), 2 cm S235, clamped along x = 0, 1 kN down at the corner (2, 1):
+            // the bending energy of all triangles is F w / 2.
+            GH_Component crosec = Host.Create("Cross Section", "Shell - Const.").Wire("Material", ResultModels.Steel()).Set("Height", 2.0);
+            GH_Component a = AnalysisModels.Plate(2, 1, 4, 2, crosec, new[] { AnalysisModels.Support(AnalysisModels.Fixed, Chain.P(0, 0), Chain.P(0, 0.5), Chain.P(0, 1)) },
+                AnalysisModels.Load(Chain.P(2, 1), new Vector3d(0, 0, -1)));
+            GH_Component an = Host.Create("Analyze").Wire("Model", a);
+            double w = ((Vector3d)Host.Create("NodeDisp").Wire("Model", an).Set("Pos|Inds", Chain.P(2, 1)).Out("Trans").Single()).Z;
+            GH_Component de = Host.Create("D-Energy").Wire("Model", an);
+            Assert.Equal(16, de.Nums("Be-Energy").Count);
+            AnalysisModels.Near(-0.5 * w, de.Nums("Be-Energy").Sum(), 1e-9);
+        }
     }
 }

@@ -535,7 +535,10 @@ namespace feb.kernel
         }
 
         // Membrane strain (eps_x, eps_y, gamma_xy) and curvature at the centre, element axes.
-        public override CroSecStrain strain(ModelState ms, double pos)
+        public override CroSecStrain strain(ModelState ms, double pos) { return strain(ms, 1.0 / 3, 1.0 / 3); }
+
+        // The same at the area coordinates (xi, eta).
+        public CroSecStrain strain(ModelState ms, double xi, double eta)
         {
             double[] d = localDisp(ms);
             ((Surface3DCroSec)crosec).ABD(out double[] A, out _, out _, out _);
@@ -545,7 +548,7 @@ namespace feb.kernel
             if (this is TriShell3D)
             {
                 local2d(out double[] x, out double[] y);
-                double[,] Bb = TriShell3D.Bdkt(x, y, 1.0 / 3, 1.0 / 3);
+                double[,] Bb = TriShell3D.Bdkt(x, y, xi, eta);
                 for (int i = 0; i < 3; i++) for (int j = 0; j < 9; j++) kap[i] += Bb[i, j] * d[bdof[j]];
             }
             return new CroSecStrain(eps, kap);
@@ -580,6 +583,9 @@ namespace feb.kernel
 
         // Orientation only: a triangle through three points.
         public TriShell3D(Vec3d p0, Vec3d p1, Vec3d p2, ElementCroSec c, Vec3d x, Vec3d z) { crosec = c; init(p0, p1, p2, x, z); }
+
+        // The stiffness's integration points (area coordinates, weight 1/3 each): the mid-sides.
+        public static readonly double[][] gp = { new[] { 0.5, 0 }, new[] { 0.5, 0.5 }, new[] { 0, 0.5 } };
 
         // DKT curvature matrix (3x9, dofs w, rx, ry per corner) at the area coordinates (xi, eta).
         public static double[,] Bdkt(double[] x, double[] y, double xi, double eta)
@@ -628,7 +634,6 @@ namespace feb.kernel
                 {
                     C[i, j] = A[3 * i + j]; C[i, j + 3] = C[i + 3, j] = B[3 * i + j]; C[i + 3, j + 3] = D[3 * i + j];
                 }
-            double[][] gp = { new[] { 0.5, 0 }, new[] { 0.5, 0.5 }, new[] { 0, 0.5 } };
             foreach (double[] g in gp)
             {
                 double[,] Bb = Bdkt(x, y, g[0], g[1]), Bg = new double[6, 18];

@@ -240,12 +240,15 @@ namespace feb.kernel
                 a = 0.5 * (k[0, 0] * d[0] * d[0] + 2 * k[0, 6] * d[0] * d[6] + k[6, 6] * d[6] * d[6]);
                 b = 0.5 * Mat.Dot(d, Mat.Mul(k, d)) - a;
             }
-            else if (e is TriElement && e.crosec is Surface3DCroSec c)
+            else if (e is TriElement t && e.crosec is Surface3DCroSec c)
             {
                 c.ABD(out double[] A, out _, out double[] D, out _);
-                CroSecStrain s = e.strain(ms, 0);
-                for (int i = 0; i < 3; i++)
-                    for (int j = 0; j < 3; j++) { a += 0.5 * e.size() * s.eps[i] * A[3 * i + j] * s.eps[j]; b += 0.5 * e.size() * s.kapa[i] * D[3 * i + j] * s.kapa[j]; }
+                foreach (double[] g in TriShell3D.gp)
+                {
+                    CroSecStrain s = t.strain(ms, g[0], g[1]);
+                    for (int i = 0; i < 3; i++)
+                        for (int j = 0; j < 3; j++) { a += e.size() / 6 * s.eps[i] * A[3 * i + j] * s.eps[j]; b += e.size() / 6 * s.kapa[i] * D[3 * i + j] * s.kapa[j]; }
+                }
                 if (e is TriMembrane3D) b = 0;
             }
         }
