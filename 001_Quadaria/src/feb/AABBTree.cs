@@ -1,9 +1,11 @@
-// Proxy of the kernel's bounding box tree over mesh faces.
 namespace feb {
 
 using System;
 using System.Runtime.InteropServices;
 
+/// <summary>
+/// Proxy of the kernel's bounding box tree over mesh faces.
+/// </summary>
 public class AABBTree : IDisposable {
   private HandleRef swigCPtr;
   protected bool swigCMemOwn;

@@ -1,9 +1,11 @@
-// Proxy of the kernel's axis aligned box.
 namespace feb {
 
 using System;
 using System.Runtime.InteropServices;
 
+/// <summary>
+/// Proxy of the kernel's axis aligned box.
+/// </summary>
 public class AABox : IDisposable {
   private HandleRef swigCPtr;
   public bool swigCMemOwn;

@@ -1,9 +1,11 @@
-// Proxy of the kernel's orthonormal coordinate system.
 namespace feb {
 
 using System;
 using System.Runtime.InteropServices;
 
+/// <summary>
+/// Proxy of the kernel's orthonormal coordinate system.
+/// </summary>
 public class CooSys : IDisposable {
   private HandleRef swigCPtr;
   public bool swigCMemOwn;

@@ -1,9 +1,11 @@
-// Proxy of the kernel's shared coordinate-system constants (one instance).
 namespace feb {
 
 using System;
 using System.Runtime.InteropServices;
 
+/// <summary>
+/// Proxy of the kernel's shared coordinate-system constants (one instance).
+/// </summary>
 public class CooSysConst : IDisposable {
   private HandleRef swigCPtr;
   protected bool swigCMemOwn;

@@ -1,9 +1,11 @@
-// Proxy: elastic EC3 utilization of straight-line elements of an analysed model (zg, eps: 0 = from the section / from fy; n_samples: sample points per element).
 namespace feb {
 
 using System;
 using System.Runtime.InteropServices;
 
+/// <summary>
+/// Proxy: elastic EC3 utilization of straight-line elements of an analysed model (zg, eps: 0 = from the section / from fy; n_samples: sample points per element).
+/// </summary>
 public class ElemSLDimElastic : IDisposable {
   private HandleRef swigCPtr;
   protected bool swigCMemOwn;

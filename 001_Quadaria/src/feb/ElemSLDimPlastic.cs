@@ -1,9 +1,11 @@
-// Proxy: plastic EC3 utilization of straight-line elements (plastic resistances for sections of class 1 and 2).
 namespace feb {
 
 using System;
 using System.Runtime.InteropServices;
 
+/// <summary>
+/// Proxy: plastic EC3 utilization of straight-line elements (plastic resistances for sections of class 1 and 2).
+/// </summary>
 public class ElemSLDimPlastic : ElemSLDimElastic {
   private HandleRef swigCPtr;
 

@@ -1,9 +1,11 @@
-// Proxy of the kernel's record of the licence in force, as LicenseValidation.license_info returns it.
 namespace feb {
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
+/// <summary>
+/// Proxy of the kernel's record of the licence in force, as LicenseValidation.license_info returns it.
+/// </summary>
 public class LicenseInfo : IDisposable {
   private HandleRef swigCPtr;
   public bool swigCMemOwn;

@@ -1,9 +1,11 @@
-// Proxy of the kernel's KD-tree of points: order() merges points closer than the limit distance.
 namespace feb {
 
 using System;
 using System.Runtime.InteropServices;
 
+/// <summary>
+/// Proxy of the kernel's KD-tree of points: order() merges points closer than the limit distance.
+/// </summary>
 public class NKDTree : IDisposable {
   private HandleRef swigCPtr;
   public bool swigCMemOwn;

@@ -1,9 +1,11 @@
-// Proxy of the kernel's KD-tree that keeps coincident fixed points apart and snaps to the least connected one.
 namespace feb {
 
 using System;
 using System.Runtime.InteropServices;
 
+/// <summary>
+/// Proxy of the kernel's KD-tree that keeps coincident fixed points apart and snaps to the least connected one.
+/// </summary>
 public class NKDTreeDupli : NKDTree {
   private HandleRef swigCPtr;
 

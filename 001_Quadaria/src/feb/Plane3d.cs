@@ -1,9 +1,11 @@
-// Proxy of the kernel's plane.
 namespace feb {
 
 using System;
 using System.Runtime.InteropServices;
 
+/// <summary>
+/// Proxy of the kernel's plane.
+/// </summary>
 public class Plane3d : aabbItem {
   private HandleRef swigCPtr;
 

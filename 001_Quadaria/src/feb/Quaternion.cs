@@ -1,9 +1,11 @@
-// Proxy of the kernel's rotation quaternion.
 namespace feb {
 
 using System;
 using System.Runtime.InteropServices;
 
+/// <summary>
+/// Proxy of the kernel's rotation quaternion.
+/// </summary>
 public class Quaternion : IDisposable {
   private HandleRef swigCPtr;
   public bool swigCMemOwn;

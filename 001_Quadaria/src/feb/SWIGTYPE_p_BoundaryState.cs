@@ -1,8 +1,10 @@
-// Opaque proxy of the kernel's boundary state of an element end (element states).
 namespace feb {
 using System;
 using System.Runtime.InteropServices;
 
+  /// <summary>
+  /// Opaque proxy of the kernel's boundary state of an element end (element states).
+  /// </summary>
   public class SWIGTYPE_p_BoundaryState {
     private HandleRef swigCPtr;
 

@@ -1,8 +1,10 @@
-// Opaque proxy of the kernel's iterator over a space of beam sections.
 namespace feb {
 using System;
 using System.Runtime.InteropServices;
 
+  /// <summary>
+  /// Opaque proxy of the kernel's iterator over a space of beam sections.
+  /// </summary>
   public class SWIGTYPE_p_CroSecDesign__CroSecSpaceIteratorT_Beam3DCroSecYZSymm_p_t {
     private HandleRef swigCPtr;
 

@@ -1,8 +1,10 @@
-// Opaque proxy of the kernel's iterator over a space of cross sections.
 namespace feb {
 using System;
 using System.Runtime.InteropServices;
 
+  /// <summary>
+  /// Opaque proxy of the kernel's iterator over a space of cross sections.
+  /// </summary>
   public class SWIGTYPE_p_CroSecDesign__CroSecSpaceIteratorT_ElementCroSec_p_t {
     private HandleRef swigCPtr;
 

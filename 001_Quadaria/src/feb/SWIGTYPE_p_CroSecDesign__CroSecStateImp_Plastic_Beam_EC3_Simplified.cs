@@ -1,8 +1,10 @@
-// Opaque proxy of a cross-section state implementation of the kernel (Plastic_Beam_EC3_Simplified).
 namespace feb {
 using System;
 using System.Runtime.InteropServices;
 
+  /// <summary>
+  /// Opaque proxy of a cross-section state implementation of the kernel (Plastic_Beam_EC3_Simplified).
+  /// </summary>
   public class SWIGTYPE_p_CroSecDesign__CroSecStateImp_Plastic_Beam_EC3_Simplified {
     private HandleRef swigCPtr;
 

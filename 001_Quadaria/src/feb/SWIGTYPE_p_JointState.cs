@@ -1,8 +1,10 @@
-// Opaque proxy of the kernel's state of the joints of an element.
 namespace feb {
 using System;
 using System.Runtime.InteropServices;
 
+  /// <summary>
+  /// Opaque proxy of the kernel's state of the joints of an element.
+  /// </summary>
   public class SWIGTYPE_p_JointState {
     private HandleRef swigCPtr;
 

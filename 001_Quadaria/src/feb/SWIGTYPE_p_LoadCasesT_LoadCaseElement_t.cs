@@ -1,8 +1,10 @@
-// Opaque proxy of the kernel's load cases of an element.
 namespace feb {
 using System;
 using System.Runtime.InteropServices;
 
+  /// <summary>
+  /// Opaque proxy of the kernel's load cases of an element.
+  /// </summary>
   public class SWIGTYPE_p_LoadCasesT_LoadCaseElement_t {
     private HandleRef swigCPtr;
 

@@ -1,8 +1,10 @@
-// Opaque proxy of the kernel's dof mapper (the numbering of the equations of a model).
 namespace feb {
 using System;
 using System.Runtime.InteropServices;
 
+  /// <summary>
+  /// Opaque proxy of the kernel's dof mapper (the numbering of the equations of a model).
+  /// </summary>
   public class SWIGTYPE_p_Mapper {
     private HandleRef swigCPtr;
 

@@ -1,8 +1,10 @@
-// Opaque proxy of a dense real matrix of the kernel.
 namespace feb {
 using System;
 using System.Runtime.InteropServices;
 
+  /// <summary>
+  /// Opaque proxy of a dense real matrix of the kernel.
+  /// </summary>
   public class SWIGTYPE_p_MatReal {
     private HandleRef swigCPtr;
 

@@ -1,8 +1,10 @@
-// Opaque proxy of a symmetric sparse matrix (CSR, upper triangle) of the kernel.
 namespace feb {
 using System;
 using System.Runtime.InteropServices;
 
+  /// <summary>
+  /// Opaque proxy of a symmetric sparse matrix (CSR, upper triangle) of the kernel.
+  /// </summary>
   public class SWIGTYPE_p_MatSparse__MatSymCSR {
     private HandleRef swigCPtr;
 

@@ -1,8 +1,10 @@
-// Opaque proxy of a calendar date of the kernel (licence dates, compiled_at).
 namespace feb {
 using System;
 using System.Runtime.InteropServices;
 
+  /// <summary>
+  /// Opaque proxy of a calendar date of the kernel (licence dates, compiled_at).
+  /// </summary>
   public class SWIGTYPE_p_boost__gregorian__date {
     private HandleRef swigCPtr;
 

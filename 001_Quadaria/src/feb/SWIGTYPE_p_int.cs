@@ -1,8 +1,10 @@
-// Opaque proxy of a array of integers of the kernel.
 namespace feb {
 using System;
 using System.Runtime.InteropServices;
 
+  /// <summary>
+  /// Opaque proxy of a array of integers of the kernel.
+  /// </summary>
   public class SWIGTYPE_p_int {
     private HandleRef swigCPtr;
 

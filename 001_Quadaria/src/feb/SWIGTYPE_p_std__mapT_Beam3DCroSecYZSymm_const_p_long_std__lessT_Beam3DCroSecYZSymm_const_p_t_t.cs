@@ -1,8 +1,10 @@
-// Opaque proxy of the kernel's map beam section -> uid.
 namespace feb {
 using System;
 using System.Runtime.InteropServices;
 
+  /// <summary>
+  /// Opaque proxy of the kernel's map beam section -> uid.
+  /// </summary>
   public class SWIGTYPE_p_std__mapT_Beam3DCroSecYZSymm_const_p_long_std__lessT_Beam3DCroSecYZSymm_const_p_t_t {
     private HandleRef swigCPtr;
 

@@ -1,8 +1,10 @@
-// Opaque proxy of the kernel's map cross section -> uid.
 namespace feb {
 using System;
 using System.Runtime.InteropServices;
 
+  /// <summary>
+  /// Opaque proxy of the kernel's map cross section -> uid.
+  /// </summary>
   public class SWIGTYPE_p_std__mapT_ElementCroSec_const_p_long_std__lessT_ElementCroSec_const_p_t_t {
     private HandleRef swigCPtr;
 

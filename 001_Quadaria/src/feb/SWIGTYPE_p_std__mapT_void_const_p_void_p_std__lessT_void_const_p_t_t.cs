@@ -1,8 +1,10 @@
-// Opaque proxy of a pointer map of the kernel's deep cloning (original -> clone).
 namespace feb {
 using System;
 using System.Runtime.InteropServices;
 
+  /// <summary>
+  /// Opaque proxy of a pointer map of the kernel's deep cloning (original -> clone).
+  /// </summary>
   public class SWIGTYPE_p_std__mapT_void_const_p_void_p_std__lessT_void_const_p_t_t {
     private HandleRef swigCPtr;
 

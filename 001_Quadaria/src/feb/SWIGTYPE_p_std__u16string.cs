@@ -1,8 +1,10 @@
-// Opaque proxy of a UTF-16 string of the kernel.
 namespace feb {
 using System;
 using System.Runtime.InteropServices;
 
+  /// <summary>
+  /// Opaque proxy of a UTF-16 string of the kernel.
+  /// </summary>
   public class SWIGTYPE_p_std__u16string {
     private HandleRef swigCPtr;
 

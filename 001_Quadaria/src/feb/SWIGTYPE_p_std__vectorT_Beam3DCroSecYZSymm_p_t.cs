@@ -1,8 +1,10 @@
-// Opaque proxy of the kernel's vector of beam sections.
 namespace feb {
 using System;
 using System.Runtime.InteropServices;
 
+  /// <summary>
+  /// Opaque proxy of the kernel's vector of beam sections.
+  /// </summary>
   public class SWIGTYPE_p_std__vectorT_Beam3DCroSecYZSymm_p_t {
     private HandleRef swigCPtr;
 

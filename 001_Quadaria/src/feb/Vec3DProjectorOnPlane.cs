@@ -1,9 +1,11 @@
-// Proxy of the kernel's projector onto the plane with the given normal.
 namespace feb {
 
 using System;
 using System.Runtime.InteropServices;
 
+/// <summary>
+/// Proxy of the kernel's projector onto the plane with the given normal.
+/// </summary>
 public class Vec3DProjectorOnPlane : Vec3dProjector {
   private HandleRef swigCPtr;
 

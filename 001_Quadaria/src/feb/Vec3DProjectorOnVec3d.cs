@@ -1,9 +1,11 @@
-// Proxy of the kernel's projector onto the given direction.
 namespace feb {
 
 using System;
 using System.Runtime.InteropServices;
 
+/// <summary>
+/// Proxy of the kernel's projector onto the given direction.
+/// </summary>
 public class Vec3DProjectorOnVec3d : Vec3dProjector {
   private HandleRef swigCPtr;
 

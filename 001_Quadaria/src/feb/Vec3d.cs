@@ -1,9 +1,11 @@
-// Proxy of the kernel's 3D vector.
 namespace feb {
 
 using System;
 using System.Runtime.InteropServices;
 
+/// <summary>
+/// Proxy of the kernel's 3D vector.
+/// </summary>
 public class Vec3d : IDisposable {
   private HandleRef swigCPtr;
   public bool swigCMemOwn;

@@ -1,9 +1,11 @@
-// Proxy of the kernel's displacement projector (the plain one keeps the vector).
 namespace feb {
 
 using System;
 using System.Runtime.InteropServices;
 
+/// <summary>
+/// Proxy of the kernel's displacement projector (the plain one keeps the vector).
+/// </summary>
 public class Vec3dProjector : IDisposable {
   private HandleRef swigCPtr;
   public bool swigCMemOwn;

@@ -1,4 +1,3 @@
-// Proxies of the kernel's std::vector types. Items cross as values (numbers) or as object pointers.
 namespace feb {
 
 using System;
@@ -6,6 +5,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
+/// <summary>
+/// Proxies of the kernel's std::vector types. Items cross as values (numbers) or as object pointers.
+/// </summary>
 public abstract class VectBase<T> : IDisposable, IEnumerable<T> {
   private HandleRef swigCPtr;
   public bool swigCMemOwn;

@@ -1,9 +1,11 @@
-// Proxy of the kernel's item of an axis aligned bounding box tree.
 namespace feb {
 
 using System;
 using System.Runtime.InteropServices;
 
+/// <summary>
+/// Proxy of the kernel's item of an axis aligned bounding box tree.
+/// </summary>
 public class aabbItem : IDisposable {
   private HandleRef swigCPtr;
   public bool swigCMemOwn;

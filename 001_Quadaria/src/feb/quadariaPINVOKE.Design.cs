@@ -1,4 +1,3 @@
-// Entry points of the design area: force collections, cross-section states, EC3 checkers and their details, section families, design loops.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,6 +6,9 @@ using K = feb.kernel;
 
 namespace feb {
 
+/// <summary>
+/// Entry points of the design area: force collections, cross-section states, EC3 checkers and their details, section families, design loops.
+/// </summary>
 partial class quadariaPINVOKE {
   static Dictionary<object, object> DMap(HandleRef h) { return O<Dictionary<object, object>>(h); }
   static List<K.Element> DEl(HandleRef h) { return O<List<K.Element>>(h) ?? new List<K.Element>(); }

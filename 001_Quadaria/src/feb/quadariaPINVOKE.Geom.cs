@@ -1,4 +1,3 @@
-// Entry points of the geometry area: Vec3d, the Vect* containers, geometry classes, KD-trees, ReorderHandler, Mesh, LinearSystemSolver, the quadaria module.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -7,6 +6,9 @@ using feb.kernel;
 
 namespace feb {
 
+/// <summary>
+/// Entry points of the geometry area: Vec3d, the Vect* containers, geometry classes, KD-trees, ReorderHandler, Mesh, LinearSystemSolver, the quadaria module.
+/// </summary>
 partial class quadariaPINVOKE {
   // Vec3d
   public static IntPtr new_Vec3d(double x, double y, double z) { return P(new kernel.Vec3d(x, y, z)); }

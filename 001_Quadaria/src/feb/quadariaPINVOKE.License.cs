@@ -1,9 +1,11 @@
-// Entry points of the licence (LicenseValidation, LicenseInfo, LicenseInfoFloating) and the licence and date functions and constants of the quadaria module.
 using System;
 using System.Runtime.InteropServices;
 
 namespace feb {
 
+/// <summary>
+/// Entry points of the licence (LicenseValidation, LicenseInfo, LicenseInfoFloating) and the licence and date functions and constants of the quadaria module.
+/// </summary>
 partial class quadariaPINVOKE {
   static long TimeOf(HandleRef h) { return (long)O<object>(h); }
 

@@ -1,4 +1,3 @@
-// Entry points of the results area: shell mesh results, resultants, stresses and strains, line-field strategies, stream- and iso-lines.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -6,6 +5,9 @@ using K = feb.kernel;
 
 namespace feb {
 
+/// <summary>
+/// Entry points of the results area: shell mesh results, resultants, stresses and strains, line-field strategies, stream- and iso-lines.
+/// </summary>
 partial class quadariaPINVOKE {
   static List<double> LR(HandleRef h) { return O<List<double>>(h); }
   static List<K.Vec3d> LV(HandleRef h) { return O<List<K.Vec3d>>(h); }

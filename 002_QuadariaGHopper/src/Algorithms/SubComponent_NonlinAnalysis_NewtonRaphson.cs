@@ -1,4 +1,3 @@
-// Newton-Raphson solution procedure of Component_NonlinAnalyze (inputs follow the model at DA index 0).
 using System;
 using System.Collections.Generic;
 
@@ -15,6 +14,9 @@ using Model = Quadaria.Models.Model;
 
 namespace Quadaria.GHopper.Algorithms
 {
+  /// <summary>
+  /// Newton-Raphson solution procedure of Component_NonlinAnalyze (inputs follow the model at DA index 0).
+  /// </summary>
   public class SubComponent_NonlinAnalysis_NewtonRaphson : SubComponent
   {
     const int default_n_load_steps = 1;

@@ -1,4 +1,3 @@
-// Process-wide lazy table of the cross sections read from CrossSections/CrossSectionValues.csv beside the plug-in.
 using System.Collections.Generic;
 using System.IO;
 using Quadaria.CrossSections;
@@ -6,6 +5,9 @@ using Quadaria.GHopper.Utilities;
 
 namespace Quadaria.GHopper.CrossSections
 {
+    /// <summary>
+    /// Process-wide lazy table of the cross sections read from CrossSections/CrossSectionValues.csv beside the plug-in.
+    /// </summary>
     public sealed class Default_CroSec_Table
     {
         public List<GH_CrossSection> gh_crosecs;

@@ -1,4 +1,3 @@
-// Goo and parameter for cross sections.
 using System;
 using System.Drawing;
 using Quadaria.CrossSections;
@@ -6,6 +5,9 @@ using Quadaria.GHopper.Utilities;
 
 namespace Quadaria.GHopper.CrossSections
 {
+    /// <summary>
+    /// Goo and parameter for cross sections.
+    /// </summary>
     public class GH_CrossSection : GH_QuadariaGoo<CroSec>
     {
         public GH_CrossSection()

@@ -1,4 +1,3 @@
-// Evaluation unit of the Cross Section component for I-sections; its input registration and output serve the trapezoid unit too.
 using System.Collections.Generic;
 using System.Drawing;
 using Grasshopper.Kernel;
@@ -14,6 +13,9 @@ using Vec3 = Rhino.Geometry.Vector3d;
 
 namespace Quadaria.GHopper.CrossSections
 {
+    /// <summary>
+    /// Evaluation unit of the Cross Section component for I-sections; its input registration and output serve the trapezoid unit too.
+    /// </summary>
     public class SubComponent_CroSec_I : SubComponent
     {
         private static readonly double[] default_values = { 10, 10, 10, 0.5, 0.5, 0.3, 0 };

@@ -1,4 +1,3 @@
-// Evaluation unit of the Cross Section component for shells: one height and material, or lists of them mapped on the faces.
 using System.Collections.Generic;
 using System.Drawing;
 using Grasshopper.Kernel;
@@ -12,6 +11,9 @@ using Quadaria.Utilities;
 
 namespace Quadaria.GHopper.CrossSections
 {
+    /// <summary>
+    /// Evaluation unit of the Cross Section component for shells: one height and material, or lists of them mapped on the faces.
+    /// </summary>
     public class SubComponent_CroSec_Shell : SubComponent
     {
         private static readonly double default_height = 1.0;

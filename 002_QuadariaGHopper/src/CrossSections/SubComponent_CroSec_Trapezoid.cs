@@ -1,4 +1,3 @@
-// Evaluation unit of the Cross Section component for solid trapezoid sections.
 using System.Collections.Generic;
 using System.Drawing;
 using Grasshopper.Kernel;
@@ -8,6 +7,9 @@ using Quadaria.Materials;
 
 namespace Quadaria.GHopper.CrossSections
 {
+    /// <summary>
+    /// Evaluation unit of the Cross Section component for solid trapezoid sections.
+    /// </summary>
     public class SubComponent_CroSec_Trapezoid : SubComponent
     {
         private static readonly double[] default_values = { 10, 5, 5 };

@@ -1,4 +1,3 @@
-// Goo and parameters for elements (beams, shells) and element sets.
 using System;
 using System.Drawing;
 using Quadaria.Elements;
@@ -6,6 +5,9 @@ using Quadaria.GHopper.Utilities;
 
 namespace Quadaria.GHopper.Elements
 {
+    /// <summary>
+    /// Goo and parameters for elements (beams, shells) and element sets.
+    /// </summary>
     public class GH_Element : GH_QuadariaGoo<BuilderElement>
     {
         public GH_Element()

@@ -1,4 +1,3 @@
-// Points, curves, lines, planes, breps and meshes that points are pulled to: a point within limit_dist goes to its nearest target point.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,6 +6,9 @@ using Quadaria.Geometry;
 
 namespace Quadaria.GHopper.Geometry
 {
+    /// <summary>
+    /// Points, curves, lines, planes, breps and meshes that points are pulled to: a point within limit_dist goes to its nearest target point.
+    /// </summary>
     [Serializable]
     public class Vicinity : IVicinityPointsToCurve
     {

@@ -1,10 +1,12 @@
-// The shells of a model seen from a point: the line through the nearest shell point along the normal of the nearest face.
 using System.Linq;
 using Quadaria.Geometry;
 using Quadaria.Models;
 
 namespace Quadaria.GHopper.Geometry
 {
+    /// <summary>
+    /// The shells of a model seen from a point: the line through the nearest shell point along the normal of the nearest face.
+    /// </summary>
     public class VicinityMesh
     {
         private readonly Model model_;

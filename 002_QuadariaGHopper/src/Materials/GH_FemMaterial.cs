@@ -1,4 +1,3 @@
-// Goo and parameter for materials.
 using System;
 using System.Drawing;
 using Quadaria.GHopper.Utilities;
@@ -6,6 +5,9 @@ using Quadaria.Materials;
 
 namespace Quadaria.GHopper.Materials
 {
+    /// <summary>
+    /// Goo and parameter for materials.
+    /// </summary>
     public class GH_FemMaterial : GH_QuadariaGoo<FemMaterial>
     {
         public GH_FemMaterial()

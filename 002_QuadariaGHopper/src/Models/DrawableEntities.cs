@@ -1,6 +1,8 @@
-// What the beam and shell views draw; the values are stored as integers in the saved preferences.
 namespace Quadaria.GHopper.Models
 {
+    /// <summary>
+    /// What the beam and shell views draw; the values are stored as integers in the saved preferences.
+    /// </summary>
     public enum DrawableBeamEntity
     {
         None = -1,

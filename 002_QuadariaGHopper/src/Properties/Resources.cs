@@ -1,8 +1,10 @@
-// Icons and texts the plug-in shows: icons are blank 24x24 placeholders, the disclaimer is plain text.
 using System.Drawing;
 
 namespace Quadaria.Properties
 {
+    /// <summary>
+    /// Icons and texts the plug-in shows: icons are blank 24x24 placeholders, the disclaimer is plain text.
+    /// </summary>
     public static class Resources
     {
         static Bitmap Blank() => new Bitmap(24, 24);

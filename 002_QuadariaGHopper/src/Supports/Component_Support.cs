@@ -1,4 +1,3 @@
-// Component that creates a support at a node given by position or index, with its six conditions and an optional plane.
 using System;
 using System.Collections.Generic;
 using Grasshopper.Kernel;
@@ -10,6 +9,9 @@ using GhGeometry = Quadaria.GHopper.Geometry.ToSynoRo;
 
 namespace Quadaria.GHopper.Supports
 {
+    /// <summary>
+    /// Component that creates a support at a node given by position or index, with its six conditions and an optional plane.
+    /// </summary>
     public class Component_Support : GH_Component
     {
         public Component_Support()

@@ -1,4 +1,3 @@
-// Goo and parameter for supports.
 using System;
 using System.Drawing;
 using Quadaria.GHopper.Utilities;
@@ -6,6 +5,9 @@ using Quadaria.Supports;
 
 namespace Quadaria.GHopper.Supports
 {
+    /// <summary>
+    /// Goo and parameter for supports.
+    /// </summary>
     public class GH_Support : GH_QuadariaGoo<Support>
     {
         public GH_Support()

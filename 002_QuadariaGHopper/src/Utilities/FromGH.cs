@@ -1,4 +1,3 @@
-// Converters from Grasshopper goo lists to the core's values (counterpart of ToGH); null items are left out.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -20,6 +19,9 @@ using GhGeometry = Quadaria.GHopper.Geometry.ToSynoRo;
 
 namespace Quadaria.GHopper.Utilities
 {
+    /// <summary>
+    /// Converters from Grasshopper goo lists to the core's values (counterpart of ToGH); null items are left out.
+    /// </summary>
     public static class FromGH
     {
         static List<T> Of<G, T>(IEnumerable<G> in_list, Func<G, T> value) where G : class

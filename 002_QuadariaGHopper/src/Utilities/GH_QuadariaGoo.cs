@@ -1,4 +1,3 @@
-// Base of the plug-in's goo and parameter types: wraps one core object, stored binary-serialised.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,6 +8,9 @@ using Grasshopper.Kernel.Types;
 
 namespace Quadaria.GHopper.Utilities
 {
+    /// <summary>
+    /// Base of the plug-in's goo and parameter types: wraps one core object, stored binary-serialised.
+    /// </summary>
     public abstract class GH_QuadariaGoo<T> : GH_Goo<T> where T : class
     {
         protected GH_QuadariaGoo()

@@ -1,5 +1,3 @@
-// BESO of beams and trusses: groups of elements are soft-killed or revived by their weighted internal forces until the
-// target mass ratio is reached and the set of active groups settles.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,6 +7,10 @@ using Model = Quadaria.Models.Model;
 
 namespace Quadaria.Algorithms
 {
+    /// <summary>
+    /// BESO of beams and trusses: groups of elements are soft-killed or revived by their weighted internal forces until the
+    /// target mass ratio is reached and the set of active groups settles.
+    /// </summary>
     public static class BESOBeam
     {
         private class Group

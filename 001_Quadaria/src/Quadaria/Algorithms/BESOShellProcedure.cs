@@ -1,4 +1,3 @@
-// BESO of shells: the faces of a shell mesh as design variables (soft-killed or not) and the sensitivity filter.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,6 +8,9 @@ using Model = Quadaria.Models.Model;
 
 namespace Quadaria.Algorithms
 {
+    /// <summary>
+    /// BESO of shells: the faces of a shell mesh as design variables (soft-killed or not) and the sensitivity filter.
+    /// </summary>
     public static class BESOShellProcedure
     {
         // Activation, volume, area and centre of each face, and the sensitivities and compliance of the last analysis.

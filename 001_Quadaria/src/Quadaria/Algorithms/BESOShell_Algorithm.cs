@@ -1,10 +1,12 @@
-// BESO update of shell faces: the volume moves by er towards the target, the faces of highest filtered sensitivity stay.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace Quadaria.Algorithms
 {
+    /// <summary>
+    /// BESO update of shell faces: the volume moves by er towards the target, the faces of highest filtered sensitivity stay.
+    /// </summary>
     public class BESOShell_Algorithm
     {
         private readonly BESOShellProcedure.MeshFebBeso pr_;

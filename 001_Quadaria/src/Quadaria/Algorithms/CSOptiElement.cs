@@ -1,4 +1,3 @@
-// Cross-section optimisation entries: groups of model elements handed to the kernel's CSOptiElements, and the write-back of the chosen sections.
 using System.Collections.Generic;
 using System.Linq;
 using feb;
@@ -8,6 +7,9 @@ using Model = Quadaria.Models.Model;
 
 namespace Quadaria.Algorithms
 {
+    /// <summary>
+    /// Cross-section optimisation entries: groups of model elements handed to the kernel's CSOptiElements, and the write-back of the chosen sections.
+    /// </summary>
     public abstract class CSOptiElement
     {
         protected readonly List<feb.CSOptiElement> feb_elems_ = new List<feb.CSOptiElement>();

@@ -1,4 +1,3 @@
-// Reinforcement design of shells: sandwich model with the yield conditions of orthogonal reinforcement (k = 1) per cover layer.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,6 +9,9 @@ using Model = Quadaria.Models.Model;
 
 namespace Quadaria.Algorithms
 {
+    /// <summary>
+    /// Reinforcement design of shells: sandwich model with the yield conditions of orthogonal reinforcement (k = 1) per cover layer.
+    /// </summary>
     public abstract class RCOptiElement
     {
         protected readonly List<feb.CSOptiElement> feb_elems_ = new List<feb.CSOptiElement>();

@@ -1,10 +1,12 @@
-// Alias names of cross sections for exports: each row holds a name followed by its aliases.
 using System.Collections.Generic;
 using System.Linq;
 using Quadaria.Utilities;
 
 namespace Quadaria.CrossSections
 {
+    /// <summary>
+    /// Alias names of cross sections for exports: each row holds a name followed by its aliases.
+    /// </summary>
     public class CroSecAliasNameTable : CSVReader
     {
         public Dictionary<string, List<string>> alias_names { get; } = new Dictionary<string, List<string>>();

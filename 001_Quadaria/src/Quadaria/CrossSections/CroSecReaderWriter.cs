@@ -1,10 +1,12 @@
-// Reads binary cross section tables: a count, then per section shape, family, name, country and CroSec.read data.
 using System;
 using System.Collections.Generic;
 using System.IO;
 
 namespace Quadaria.CrossSections
 {
+    /// <summary>
+    /// Reads binary cross section tables: a count, then per section shape, family, name, country and CroSec.read data.
+    /// </summary>
     public static class CroSecReaderWriter
     {
         public static List<CroSec> read(BinaryReader reader)

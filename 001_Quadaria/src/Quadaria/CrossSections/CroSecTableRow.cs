@@ -1,4 +1,3 @@
-// Cross section table row: columns 1-6 family;name;country;shape;product;verified(0/1), then 10 dims and 19 props in base units.
 using System;
 using System.Globalization;
 using System.Collections.Generic;
@@ -6,6 +5,9 @@ using System.Linq;
 
 namespace Quadaria.CrossSections
 {
+    /// <summary>
+    /// Cross section table row: columns 1-6 family;name;country;shape;product;verified(0/1), then 10 dims and 19 props in base units.
+    /// </summary>
     public class CroSecTableRow
     {
         const int firstDim = 7, nDims = 10, nProps = 19;

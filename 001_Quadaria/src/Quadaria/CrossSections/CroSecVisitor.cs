@@ -1,6 +1,8 @@
-// Visitor over the cross section kinds; each visit does nothing unless overridden.
 namespace Quadaria.CrossSections
 {
+    /// <summary>
+    /// Visitor over the cross section kinds; each visit does nothing unless overridden.
+    /// </summary>
     public abstract class CroSecVisitor
     {
         public virtual void VisitCroSecBeam(CroSec_Beam crosec) { }

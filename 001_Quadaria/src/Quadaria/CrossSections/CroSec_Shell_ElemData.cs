@@ -1,4 +1,3 @@
-// The layers of a shell cross section at one mesh face.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,6 +6,9 @@ using Quadaria.Utilities;
 
 namespace Quadaria.CrossSections
 {
+    /// <summary>
+    /// The layers of a shell cross section at one mesh face.
+    /// </summary>
     [Serializable]
     public class CroSec_Shell_ElemData : ICloneable
     {

@@ -1,4 +1,3 @@
-// Solid trapezoid of given height and upper/lower width (dims as for the box, thicknesses zero).
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -8,6 +7,9 @@ using Model = Quadaria.Models.Model;
 
 namespace Quadaria.CrossSections
 {
+    /// <summary>
+    /// Solid trapezoid of given height and upper/lower width (dims as for the box, thicknesses zero).
+    /// </summary>
     [Serializable]
     public class CroSec_Trapezoid : CroSec_Box
     {

@@ -1,9 +1,11 @@
-// One layer of a shell cross section: thickness, offset from the mid-plane, material and direction.
 using System;
 using Quadaria.Materials;
 
 namespace Quadaria.CrossSections
 {
+    /// <summary>
+    /// One layer of a shell cross section: thickness, offset from the mid-plane, material and direction.
+    /// </summary>
     [Serializable]
     public class ShellLayer : ICloneable
     {

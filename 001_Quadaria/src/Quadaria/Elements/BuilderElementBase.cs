@@ -1,9 +1,11 @@
-// Serializable root of the builder elements; it holds no data of its own.
 using System;
 using System.Runtime.Serialization;
 
 namespace Quadaria.Elements
 {
+    /// <summary>
+    /// Serializable root of the builder elements; it holds no data of its own.
+    /// </summary>
     [Serializable]
     public abstract class BuilderElementBase : ISerializable
     {

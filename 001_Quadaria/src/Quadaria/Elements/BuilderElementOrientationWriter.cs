@@ -1,4 +1,3 @@
-// Writers work on copies of an orientation's lists; Reader returns the changed orientation.
 using System.Collections.Generic;
 using System.Linq;
 using Quadaria.Geometry;
@@ -6,6 +5,9 @@ using Quadaria.Utilities;
 
 namespace Quadaria.Elements
 {
+    /// <summary>
+    /// Writers work on copies of an orientation's lists; Reader returns the changed orientation.
+    /// </summary>
     public class BuilderElementOrientationWriter : IBuilderElementOrientationWriter
     {
         protected readonly List<ExtendedList<Vector3>> Ori;

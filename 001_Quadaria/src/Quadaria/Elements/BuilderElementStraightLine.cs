@@ -1,4 +1,3 @@
-// Builder of two-node elements: position, joint and buckling lengths (user value, else minus the estimate).
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
@@ -9,6 +8,9 @@ using Joint = Quadaria.Joints.Joint;
 
 namespace Quadaria.Elements
 {
+    /// <summary>
+    /// Builder of two-node elements: position, joint and buckling lengths (user value, else minus the estimate).
+    /// </summary>
     [Serializable]
     public abstract class BuilderElementStraightLine : BuilderElement
     {

@@ -1,10 +1,12 @@
-// Local axes of a straight element: x along it, z up in the vertical plane (vertical: y = X x x), turned by alpha.
 using System;
 using Quadaria.Geometry;
 using Quadaria.Utilities;
 
 namespace Quadaria.Elements
 {
+    /// <summary>
+    /// Local axes of a straight element: x along it, z up in the vertical plane (vertical: y = X x x), turned by alpha.
+    /// </summary>
     public static class BuilderElementStraightLineOrientation
     {
         public static Vector3[] localCoordinateSystem(Vector3 dir, double alpha)

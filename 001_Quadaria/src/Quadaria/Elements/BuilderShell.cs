@@ -1,4 +1,3 @@
-// Builder of a shell on a mesh: mesh vertex i becomes the element's node i once snapped.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,6 +8,9 @@ using Quadaria.Utilities;
 
 namespace Quadaria.Elements
 {
+    /// <summary>
+    /// Builder of a shell on a mesh: mesh vertex i becomes the element's node i once snapped.
+    /// </summary>
     [Serializable]
     public class BuilderShell : BuilderElement
     {

@@ -1,10 +1,12 @@
-// A named set of element ids; elements in it get the set id as secondary id and its colour if set.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 
 namespace Quadaria.Elements
 {
+    /// <summary>
+    /// A named set of element ids; elements in it get the set id as secondary id and its colour if set.
+    /// </summary>
     [Serializable]
     public class ElemSet
     {

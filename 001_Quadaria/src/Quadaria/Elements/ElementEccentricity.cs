@@ -1,10 +1,12 @@
-// Local and global offset of an element's axis; a change gives a new guid, Default is kernel eccentricity 0.
 using System;
 using Quadaria.Geometry;
 using Quadaria.Utilities;
 
 namespace Quadaria.Elements
 {
+    /// <summary>
+    /// Local and global offset of an element's axis; a change gives a new guid, Default is kernel eccentricity 0.
+    /// </summary>
     [Serializable]
     public class ElementEccentricity : ICloneable
     {

@@ -1,9 +1,11 @@
-// Orientation of a builder element and the writer that makes a changed copy of it.
 using System.Collections.Generic;
 using Quadaria.Geometry;
 
 namespace Quadaria.Elements
 {
+    /// <summary>
+    /// Orientation of a builder element and the writer that makes a changed copy of it.
+    /// </summary>
     public interface IBuilderElementOrientation
     {
         double Alpha { get; }

@@ -1,4 +1,3 @@
-// Where a builder element lies: as node indexes or as points (see BuilderElementPositionBy*).
 using System.Collections.Generic;
 using feb;
 using Quadaria.Geometry;
@@ -7,6 +6,9 @@ using Node = Quadaria.Nodes.Node;
 
 namespace Quadaria.Elements
 {
+    /// <summary>
+    /// Where a builder element lies: as node indexes or as points (see BuilderElementPositionBy*).
+    /// </summary>
     public interface IBuilderElementPosition
     {
         IReadOnlyList<int> Indexes();

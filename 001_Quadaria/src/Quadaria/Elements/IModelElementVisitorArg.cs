@@ -1,6 +1,8 @@
-// Visitor of the model element kinds that passes an argument and returns nothing.
 namespace Quadaria.Elements
 {
+    /// <summary>
+    /// Visitor of the model element kinds that passes an argument and returns nothing.
+    /// </summary>
     public interface IModelElementVisitor<T>
     {
         void VisitBeam(ModelBeam e, T arg);

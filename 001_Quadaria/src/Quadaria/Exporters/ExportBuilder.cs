@@ -1,4 +1,3 @@
-// Builder steps driven by ExportDirector; subclasses write one export format and log what they cannot export.
 using System.Text;
 using Quadaria.Models;
 using Quadaria.Elements;
@@ -10,6 +9,9 @@ using Quadaria.Supports;
 
 namespace Quadaria.Exporters
 {
+  /// <summary>
+  /// Builder steps driven by ExportDirector; subclasses write one export format and log what they cannot export.
+  /// </summary>
   public abstract class ExportBuilder
   {
     private readonly StringBuilder _log = new StringBuilder();

@@ -1,9 +1,11 @@
-// Axis-aligned box in three dimensions.
 using System;
 using System.Runtime.Serialization;
 
 namespace Quadaria.Geometry
 {
+    /// <summary>
+    /// Axis-aligned box in three dimensions.
+    /// </summary>
     [Serializable, DataContract]
     public struct BoundingBox3
     {

@@ -1,6 +1,8 @@
-// Type of a Brep trim; values match the host's BrepTrimType.
 namespace Quadaria.Geometry
 {
+    /// <summary>
+    /// Type of a Brep trim; values match the host's BrepTrimType.
+    /// </summary>
     public enum BrepTrimType3 : int
     {
         Unknown = 0,

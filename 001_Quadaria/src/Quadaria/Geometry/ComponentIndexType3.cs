@@ -1,6 +1,8 @@
-// Type of a component addressed by ComponentIndex3; values match the host's ComponentIndexType.
 namespace Quadaria.Geometry
 {
+    /// <summary>
+    /// Type of a component addressed by ComponentIndex3; values match the host's ComponentIndexType.
+    /// </summary>
     public enum ComponentIndexType3 : int
     {
         InvalidType = 0,

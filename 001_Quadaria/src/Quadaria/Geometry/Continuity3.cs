@@ -1,6 +1,8 @@
-// Continuity type tested by ICurve.GetNextDiscontinuity; values match the host's Continuity.
 namespace Quadaria.Geometry
 {
+    /// <summary>
+    /// Continuity type tested by ICurve.GetNextDiscontinuity; values match the host's Continuity.
+    /// </summary>
     public enum Continuity3 : int
     {
         None = 0,

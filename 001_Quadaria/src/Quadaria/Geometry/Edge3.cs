@@ -1,6 +1,8 @@
-// Mesh edge between the vertex indices A and B.
 namespace Quadaria.Geometry
 {
+    /// <summary>
+    /// Mesh edge between the vertex indices A and B.
+    /// </summary>
     public struct Edge3
     {
         public int A { get; set; }

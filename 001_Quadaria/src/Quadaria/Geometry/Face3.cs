@@ -1,9 +1,11 @@
-// Mesh face by vertex indices; a triangle has D equal to C.
 using System;
 using System.Runtime.Serialization;
 
 namespace Quadaria.Geometry
 {
+    /// <summary>
+    /// Mesh face by vertex indices; a triangle has D equal to C.
+    /// </summary>
     [Serializable, DataContract]
     public struct Face3
     {

@@ -1,10 +1,12 @@
-// Straight line segment from PointAtStart to PointAtEnd.
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 
 namespace Quadaria.Geometry
 {
+    /// <summary>
+    /// Straight line segment from PointAtStart to PointAtEnd.
+    /// </summary>
     [Serializable, DataContract]
     public struct Line3
     {

@@ -1,4 +1,3 @@
-// Mesh of triangles and quads with per-vertex colours and normals.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -9,6 +8,9 @@ using feb;
 
 namespace Quadaria.Geometry
 {
+    /// <summary>
+    /// Mesh of triangles and quads with per-vertex colours and normals.
+    /// </summary>
     [Serializable]
     public class Mesh3 : IMesh
     {

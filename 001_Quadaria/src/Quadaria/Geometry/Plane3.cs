@@ -1,9 +1,11 @@
-// Plane as a frame: origin and three axes (unit and orthogonal unless given directly as an axis array).
 using System;
 using System.Runtime.Serialization;
 
 namespace Quadaria.Geometry
 {
+    /// <summary>
+    /// Plane as a frame: origin and three axes (unit and orthogonal unless given directly as an axis array).
+    /// </summary>
     [Serializable, DataContract]
     public class Plane3
     {

@@ -1,8 +1,10 @@
-// Point in two dimensions; Point2 - Point2 gives a Vector2.
 using System;
 
 namespace Quadaria.Geometry
 {
+    /// <summary>
+    /// Point in two dimensions; Point2 - Point2 gives a Vector2.
+    /// </summary>
     [Serializable]
     public struct Point2
     {

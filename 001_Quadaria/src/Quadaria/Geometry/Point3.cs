@@ -1,10 +1,12 @@
-// Point in three dimensions; Point3 - Point3 gives a Vector3.
 using System;
 using System.Globalization;
 using System.Runtime.Serialization;
 
 namespace Quadaria.Geometry
 {
+    /// <summary>
+    /// Point in three dimensions; Point3 - Point3 gives a Vector3.
+    /// </summary>
     [Serializable, DataContract]
     public partial struct Point3 : IEquatable<Point3>
     {

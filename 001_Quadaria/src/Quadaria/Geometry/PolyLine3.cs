@@ -1,10 +1,12 @@
-// Open or closed polyline through a list of points.
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 
 namespace Quadaria.Geometry
 {
+    /// <summary>
+    /// Open or closed polyline through a list of points.
+    /// </summary>
     [Serializable, DataContract]
     public class PolyLine3
     {

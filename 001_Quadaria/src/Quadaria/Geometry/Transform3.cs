@@ -1,8 +1,10 @@
-// 4x4 affine or projective transformation, applied to column points as M * (x, y, z, 1).
 using System;
 
 namespace Quadaria.Geometry
 {
+    /// <summary>
+    /// 4x4 affine or projective transformation, applied to column points as M * (x, y, z, 1).
+    /// </summary>
     [Serializable]
     public class Transform3
     {

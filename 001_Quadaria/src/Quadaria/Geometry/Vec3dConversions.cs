@@ -1,8 +1,10 @@
-// Conversions of Point3 and Vector3 from and to the kernel's Vec3d (the only geometry part that needs feb).
 using feb;
 
 namespace Quadaria.Geometry
 {
+    /// <summary>
+    /// Conversions of Point3 and Vector3 from and to the kernel's Vec3d (the only geometry part that needs feb).
+    /// </summary>
     public partial struct Point3
     {
         public Point3(Vec3d v) : this(v.x(), v.y(), v.z()) { }

@@ -1,8 +1,10 @@
-// Vector in two dimensions: * of two vectors is the dot product, Cross the z of the cross product.
 using System;
 
 namespace Quadaria.Geometry
 {
+    /// <summary>
+    /// Vector in two dimensions: * of two vectors is the dot product, Cross the z of the cross product.
+    /// </summary>
     [Serializable]
     public struct Vector2
     {

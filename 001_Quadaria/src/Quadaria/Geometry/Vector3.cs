@@ -1,10 +1,12 @@
-// Vector in three dimensions: * of two vectors is the dot product, ^ the cross product.
 using System;
 using System.Globalization;
 using System.Runtime.Serialization;
 
 namespace Quadaria.Geometry
 {
+    /// <summary>
+    /// Vector in three dimensions: * of two vectors is the dot product, ^ the cross product.
+    /// </summary>
     [Serializable, DataContract]
     public partial struct Vector3 : IEquatable<Vector3>
     {

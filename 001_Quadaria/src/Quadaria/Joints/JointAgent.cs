@@ -1,4 +1,3 @@
-// A joint the model builder puts at those ends of the 'At' beams that touch 'To' elements, nodes or geometry.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,6 +9,9 @@ using Quadaria.Utilities;
 
 namespace Quadaria.Joints
 {
+    /// <summary>
+    /// A joint the model builder puts at those ends of the 'At' beams that touch 'To' elements, nodes or geometry.
+    /// </summary>
     [Serializable]
     public class JointAgent : Joint
     {

@@ -1,4 +1,3 @@
-// Maps result values between a lower and an upper limit onto a colour gradient and gives the legend's limits and colours.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -6,6 +5,9 @@ using Quadaria.Utilities;
 
 namespace Quadaria.Results
 {
+  /// <summary>
+  /// Maps result values between a lower and an upper limit onto a colour gradient and gives the legend's limits and colours.
+  /// </summary>
   public class ColorRange
   {
     private readonly double _min;

@@ -1,4 +1,3 @@
-// Reads semicolon-separated tables row by row; lines starting with '#' and empty lines are skipped.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -8,6 +7,9 @@ using System.Linq;
 
 namespace Quadaria.Utilities
 {
+    /// <summary>
+    /// Reads semicolon-separated tables row by row; lines starting with '#' and empty lines are skipped.
+    /// </summary>
     public class CSVReader
     {
         readonly List<List<string>> _items = new List<List<string>>();

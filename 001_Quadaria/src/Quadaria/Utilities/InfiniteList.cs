@@ -1,10 +1,12 @@
-// A list whose reads past its end give the last item (see ExtendedList); used for per-face data.
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 
 namespace Quadaria.Utilities
 {
+    /// <summary>
+    /// A list whose reads past its end give the last item (see ExtendedList); used for per-face data.
+    /// </summary>
     [Serializable]
     public class InfiniteList<T> : ExtendedList<T>
     {

@@ -1,9 +1,11 @@
-// Collects messages line by line for the caller to report; message() joins them with line breaks.
 using System.Collections.Generic;
 using System.Linq;
 
 namespace Quadaria.Utilities
 {
+    /// <summary>
+    /// Collects messages line by line for the caller to report; message() joins them with line breaks.
+    /// </summary>
     public class MessageLogger
     {
         readonly List<string> _lines = new List<string>();

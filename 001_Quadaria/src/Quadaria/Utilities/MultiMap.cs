@@ -1,10 +1,12 @@
-// A dictionary from keys to lists of values; reading a missing key adds it with an empty list.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace Quadaria.Utilities
 {
+    /// <summary>
+    /// A dictionary from keys to lists of values; reading a missing key adds it with an empty list.
+    /// </summary>
     [Serializable]
     public class MultiMap<K, V>
     {

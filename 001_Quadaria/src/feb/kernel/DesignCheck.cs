@@ -1,4 +1,3 @@
-// Kernel: EN 1993-1-1 checks of beam and shell sections and the records of their utilization and calculation values.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,7 +5,10 @@ using MathNet.Numerics.LinearAlgebra;
 
 namespace feb.kernel
 {
-    // Shares of N, My, Mz in a bending interaction (EN 1993-1-1 6.2.1 / 6.3.3).
+    /// <summary>
+    /// Kernel: EN 1993-1-1 checks of beam and shell sections and the records of their utilization and calculation values.
+    /// Shares of N, My, Mz in a bending interaction (EN 1993-1-1 6.2.1 / 6.3.3).
+    /// </summary>
     public class UtilBendingBeam
     {
         public double fac_N, fac_My, fac_Mz;

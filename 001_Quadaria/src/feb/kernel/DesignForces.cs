@@ -1,13 +1,15 @@
-// Kernel: cross-section forces of elements over load cases (action visitor, force collection) for the design checks.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace feb.kernel
 {
-    // Cross-section forces of elements in chosen load cases, each case scaled by its factor. A sample of a line element
-    // is (N, Vy, Vz, Mt, My, Mz) at a point of its axis, span loads included; of a surface element the section forces per
-    // unit width (n x, y, xy, m x, y, xy) from the strains and the section it was analysed with.
+    /// <summary>
+    /// Kernel: cross-section forces of elements over load cases (action visitor, force collection) for the design checks.
+    /// Cross-section forces of elements in chosen load cases, each case scaled by its factor. A sample of a line element
+    /// is (N, Vy, Vz, Mt, My, Mz) at a point of its axis, span loads included; of a surface element the section forces per
+    /// unit width (n x, y, xy, m x, y, xy) from the strains and the section it was analysed with.
+    /// </summary>
     public class CSForceSource
     {
         public Model model;

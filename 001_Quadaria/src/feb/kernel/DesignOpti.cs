@@ -1,11 +1,13 @@
-// Kernel: utilization checkers, section families with linear / bisection search, and the section optimisation loops.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace feb.kernel
 {
-    // Checkers of an element with a given section under the forces of a collection (EN 1993-1-1).
+    /// <summary>
+    /// Kernel: utilization checkers, section families with linear / bisection search, and the section optimisation loops.
+    /// Checkers of an element with a given section under the forces of a collection (EN 1993-1-1).
+    /// </summary>
     public abstract class UtilChecker : DeepCloneable
     {
         public CSForceCollection action;

@@ -1,11 +1,13 @@
-// Kernel: elastic and plastic EC3 utilization of single straight-line elements from the member forces of a response.
 using System;
 using System.Collections.Generic;
 
 namespace feb.kernel
 {
-    // Utilization of an element in one load case by EC3.checkBeam, with the estimated buckling lengths where it can buckle;
-    // zg and eps 0 take them from the section and from fy; n_samples is the number of sample points along the element.
+    /// <summary>
+    /// Kernel: elastic and plastic EC3 utilization of single straight-line elements from the member forces of a response.
+    /// Utilization of an element in one load case by EC3.checkBeam, with the estimated buckling lengths where it can buckle;
+    /// zg and eps 0 take them from the section and from fy; n_samples is the number of sample points along the element.
+    /// </summary>
     public class ElemSLDimElastic
     {
         public Response resp;

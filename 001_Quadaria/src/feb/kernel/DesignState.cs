@@ -1,11 +1,13 @@
-// Kernel: cross-section states (elastic, plastic, simplified EC3) of element groups, their implementations and visitors.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace feb.kernel
 {
-    // The check of one kind of section (beam or shell, elastic or plastic) with the details of its governing result.
+    /// <summary>
+    /// Kernel: cross-section states (elastic, plastic, simplified EC3) of element groups, their implementations and visitors.
+    /// The check of one kind of section (beam or shell, elastic or plastic) with the details of its governing result.
+    /// </summary>
     public abstract class CroSecStateImp
     {
         public UtilDetailsEC3 util = new UtilDetailsEC3();

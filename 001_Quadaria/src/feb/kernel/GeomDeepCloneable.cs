@@ -1,9 +1,11 @@
-// Kernel base of cloning with a pointer map (original -> clone), so shared referents are cloned once.
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 
 namespace feb.kernel
 {
+    /// <summary>
+    /// Kernel base of cloning with a pointer map (original -> clone), so shared referents are cloned once.
+    /// </summary>
     public class DeepCloneable
     {
         sealed class RefEq : IEqualityComparer<object>

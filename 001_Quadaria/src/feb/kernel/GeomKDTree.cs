@@ -1,11 +1,13 @@
-// Kernel KD-trees of points: merging of near points (order), snapping, nearest queries.
 using System;
 using System.Collections.Generic;
 
 namespace feb.kernel
 {
-    // NKDTree: order() merges each point into the nearest earlier kept point closer than the limit
-    // distance; the kept points, by insertion index, are the output points.
+    /// <summary>
+    /// Kernel KD-trees of points: merging of near points (order), snapping, nearest queries.
+    /// NKDTree: order() merges each point into the nearest earlier kept point closer than the limit
+    /// distance; the kept points, by insertion index, are the output points.
+    /// </summary>
     public class NKDTree
     {
         protected List<Vec3d> pts;

@@ -1,10 +1,12 @@
-// Kernel symmetric sparse matrix and the direct LDL^T solver behind LinearSystemSolver.
 using System;
 using MathNet.Numerics.LinearAlgebra;
 
 namespace feb.kernel
 {
-    // The upper triangle (j >= i) row by row, 0-based.
+    /// <summary>
+    /// Kernel symmetric sparse matrix and the direct LDL^T solver behind LinearSystemSolver.
+    /// The upper triangle (j >= i) row by row, 0-based.
+    /// </summary>
     public class MatSymCSR
     {
         public int n;

@@ -1,12 +1,14 @@
-// Kernel mesh of faces with its topology, triangle faces and their geometry info.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace feb.kernel
 {
-    // Mesh: finalizeConstruction() numbers the vertexes in order of first appearance and builds the
-    // face/vertex topology.
+    /// <summary>
+    /// Kernel mesh of faces with its topology, triangle faces and their geometry info.
+    /// Mesh: finalizeConstruction() numbers the vertexes in order of first appearance and builds the
+    /// face/vertex topology.
+    /// </summary>
     public class Mesh : DeepCloneable
     {
         public List<VertexSet> faces = new List<VertexSet>();

@@ -1,8 +1,10 @@
-// Kernel numbering of the active part of a model: active elements and nodes, node graph, connected parts.
 using System.Collections.Generic;
 
 namespace feb.kernel
 {
+    /// <summary>
+    /// Kernel numbering of the active part of a model: active elements and nodes, node graph, connected parts.
+    /// </summary>
     public class ReorderHandler
     {
         public class NodeInfo

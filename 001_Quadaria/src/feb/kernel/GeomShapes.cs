@@ -1,9 +1,11 @@
-// Kernel geometry: module constants and functions, coordinate systems, quaternions, boxes, lines, segments, planes, triangles, projectors.
 using System;
 using System.Collections.Generic;
 
 namespace feb.kernel
 {
+    /// <summary>
+    /// Kernel geometry: module constants and functions, coordinate systems, quaternions, boxes, lines, segments, planes, triangles, projectors.
+    /// </summary>
     public static class Geom
     {
         public const int all_loadcases = -1;

@@ -1,8 +1,10 @@
-// Kernel Vec3d arithmetic: operators, dot, cross, length, normalize, indexer.
 using System;
 
 namespace feb.kernel
 {
+    /// <summary>
+    /// Kernel Vec3d arithmetic: operators, dot, cross, length, normalize, indexer.
+    /// </summary>
     public partial class Vec3d
     {
         public Vec3d(Vec3d v) { x = v.x; y = v.y; z = v.z; }

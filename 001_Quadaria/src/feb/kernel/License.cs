@@ -1,4 +1,3 @@
-// The licence: the free limits, licence files (each refused, since no verification key ships with this build), floating records.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -9,6 +8,9 @@ using System.Text;
 
 namespace feb.kernel
 {
+    /// <summary>
+    /// The licence: the free limits, licence files (each refused, since no verification key ships with this build), floating records.
+    /// </summary>
     public class LicenseInfo
     {
         public static readonly DateTime Epoch = new DateTime(1970, 1, 1);

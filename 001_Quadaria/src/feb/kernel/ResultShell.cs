@@ -1,4 +1,3 @@
-// Shell results from the model states: section forces, layer stresses and strains, nodal values (averaged over the adjacent elements) and line fields.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -109,7 +108,10 @@ namespace feb.kernel
         public Vec3d dir(double a) { return e.cs.ax[0] * Math.Cos(a) + e.cs.ax[1] * Math.Sin(a); }
     }
 
-    // The result queries of a ShellMesh; nodal values are indexed like the mesh vertexes.
+    /// <summary>
+    /// Shell results from the model states: section forces, layer stresses and strains, nodal values (averaged over the adjacent elements) and line fields.
+    /// The result queries of a ShellMesh; nodal values are indexed like the mesh vertexes.
+    /// </summary>
     public static class ShellResults
     {
         static List<ShellElemState> states(ShellMesh sm, Model m, IList<double> facs, bool with_shear = false)

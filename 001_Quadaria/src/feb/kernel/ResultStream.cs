@@ -1,11 +1,13 @@
-// Stream lines of nodal vector fields and iso-lines of nodal scalar fields over a triangle mesh at given vertex positions.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace feb.kernel
 {
-    // A point of a flow path and the face it lies in.
+    /// <summary>
+    /// Stream lines of nodal vector fields and iso-lines of nodal scalar fields over a triangle mesh at given vertex positions.
+    /// A point of a flow path and the face it lies in.
+    /// </summary>
     public class FlowPathPos
     {
         public Vec3d pos_disp;

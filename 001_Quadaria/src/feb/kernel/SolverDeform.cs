@@ -1,11 +1,13 @@
-// Kernel: first and second order analysis of a model per load case, its response (displacements, member forces) and strain energies.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace feb.kernel
 {
-    // First order analysis: one solution per load case, written into the model's states. Error codes: 31 no active elements.
+    /// <summary>
+    /// Kernel: first and second order analysis of a model per load case, its response (displacements, member forces) and strain energies.
+    /// First order analysis: one solution per load case, written into the model's states. Error codes: 31 no active elements.
+    /// </summary>
     public class Deform
     {
         public Model model;

@@ -1,4 +1,3 @@
-// Kernel: eigen modes of the stiffness, buckling modes and natural vibrations by subspace iteration.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,8 +6,11 @@ using MathNet.Numerics.LinearAlgebra.Factorization;
 
 namespace feb.kernel
 {
-    // Eigenpairs of K x = nu M x on the free dofs, K being given by its factor: the q wanted ones are those with the smallest
-    // |nu| of the given sign (> 0 positive, < 0 negative, 0 both), iterated until they change by less than eps (relative).
+    /// <summary>
+    /// Kernel: eigen modes of the stiffness, buckling modes and natural vibrations by subspace iteration.
+    /// Eigenpairs of K x = nu M x on the free dofs, K being given by its factor: the q wanted ones are those with the smallest
+    /// |nu| of the given sign (> 0 positive, &lt; 0 negative, 0 both), iterated until they change by less than eps (relative).
+    /// </summary>
     public static class SubspaceIteration
     {
         public static void solve(FESystem.Factor F, Func<double[], double[]> M, int q, int maxIter, double eps, int sign, out List<double> nu, out List<double[]> X)

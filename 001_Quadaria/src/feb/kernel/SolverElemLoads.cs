@@ -1,10 +1,12 @@
-// Kernel: the loads of an element in a load case as equivalent node forces, its end forces and the share of span loads in its section forces.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace feb.kernel
 {
+    /// <summary>
+    /// Kernel: the loads of an element in a load case as equivalent node forces, its end forces and the share of span loads in its section forces.
+    /// </summary>
     public abstract partial class Element
     {
         static readonly double[] gx = { -0.8611363115940526, -0.3399810435848563, 0.3399810435848563, 0.8611363115940526 };

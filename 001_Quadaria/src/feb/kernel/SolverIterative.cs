@@ -1,12 +1,14 @@
-// Kernel: iterative solver of symmetric systems (conjugate gradients with Jacobi preconditioning) in place of the direct one.
 using System;
 using System.Linq;
 using MathNet.Numerics.LinearAlgebra;
 
 namespace feb.kernel
 {
-    // Iterates until the residual is below relTol times the right hand side or maxIter steps are done. It does not report
-    // the inertia of the matrix (no negative eigenvalues or kinematic modes counted).
+    /// <summary>
+    /// Kernel: iterative solver of symmetric systems (conjugate gradients with Jacobi preconditioning) in place of the direct one.
+    /// Iterates until the residual is below relTol times the right hand side or maxIter steps are done. It does not report
+    /// the inertia of the matrix (no negative eigenvalues or kinematic modes counted).
+    /// </summary>
     public class IterativeSolver_RCIISS : LinearSystemSolver
     {
         public int maxIter;

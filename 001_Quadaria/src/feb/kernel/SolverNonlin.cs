@@ -1,4 +1,3 @@
-// Kernel: geometrically nonlinear analysis with co-rotated elements: Newton iterations with bisection, arc-length method, dynamic relaxation, form finding.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,9 +13,12 @@ namespace feb.kernel
         public SolutionInfo(double lam, int step) { load_fac = lam; load_step_ind = step; }
     }
 
-    // Each element moves with a frame through its displaced nodes (bars and beams: chord and mean twist; triangles: first
-    // edge and normal) and deforms elastically within it (small strains, reference stiffness). The first nSteps load cases
-    // are added one after the other (load factor 0 to 1 each); each later one is added alone to the state they reached.
+    /// <summary>
+    /// Kernel: geometrically nonlinear analysis with co-rotated elements: Newton iterations with bisection, arc-length method, dynamic relaxation, form finding.
+    /// Each element moves with a frame through its displaced nodes (bars and beams: chord and mean twist; triangles: first
+    /// edge and normal) and deforms elastically within it (small strains, reference stiffness). The first nSteps load cases
+    /// are added one after the other (load factor 0 to 1 each); each later one is added alone to the state they reached.
+    /// </summary>
     public abstract class NonlinDeform : Deform
     {
         public List<SolutionInfo> info = new List<SolutionInfo>();

@@ -1,12 +1,14 @@
-// Kernel: the equation system of a model: dof numbering, assembly, loads, supports and the direct solution.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace feb.kernel
 {
-    // Dofs: 6 per node in the nodal axes (global where a node has none), plus the released dofs of joints on surface
-    // elements. An element (global matrices, 6 per node) meets them through slots: its dofs at a node are t * u[eq].
+    /// <summary>
+    /// Kernel: the equation system of a model: dof numbering, assembly, loads, supports and the direct solution.
+    /// Dofs: 6 per node in the nodal axes (global where a node has none), plus the released dofs of joints on surface
+    /// elements. An element (global matrices, 6 per node) meets them through slots: its dofs at a node are t * u[eq].
+    /// </summary>
     public class FESystem
     {
         public class Slot { public int[] eq; public double[,] t; }

@@ -1,4 +1,3 @@
-// Context-menu choice of a colour gradient for result plots; no choice (index -1) leaves the plot colours to the model.
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
@@ -7,6 +6,9 @@ using Grasshopper.Kernel;
 
 namespace Quadaria.GHopper.Utilities.UIWidgets
 {
+    /// <summary>
+    /// Context-menu choice of a colour gradient for result plots; no choice (index -1) leaves the plot colours to the model.
+    /// </summary>
     public class ColorGradientMenu
     {
         static readonly string[] s_names = { "Spectrum", "Heat", "Blue-White-Red", "Greyscale" };

@@ -1,4 +1,3 @@
-// An evaluation unit of a switcher component: its own inputs, outputs and menus, added after the shared ones while it is active.
 using System.Collections.Generic;
 using System.Drawing;
 using Grasshopper.Kernel;
@@ -6,6 +5,9 @@ using Grasshopper.Kernel.Types;
 
 namespace Quadaria.GHopper.Utilities.UIWidgets
 {
+    /// <summary>
+    /// An evaluation unit of a switcher component: its own inputs, outputs and menus, added after the shared ones while it is active.
+    /// </summary>
     public class ExtendedPlug
     {
         public ExtendedPlug(IGH_Param parameter)

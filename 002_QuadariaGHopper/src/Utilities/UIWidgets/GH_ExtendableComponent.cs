@@ -1,4 +1,3 @@
-// A component whose attributes carry menus of widgets (set up once in Setup); the widget values are kept with the component.
 using System.Collections.Generic;
 using System.Linq;
 using GH_IO.Serialization;
@@ -7,6 +6,9 @@ using Grasshopper.Kernel.Attributes;
 
 namespace Quadaria.GHopper.Utilities.UIWidgets
 {
+    /// <summary>
+    /// A component whose attributes carry menus of widgets (set up once in Setup); the widget values are kept with the component.
+    /// </summary>
     public class GH_ExtendableComponentAttributes : GH_ComponentAttributes
     {
         public GH_ExtendableComponentAttributes(GH_ExtendableComponent owner) : base(owner) { }

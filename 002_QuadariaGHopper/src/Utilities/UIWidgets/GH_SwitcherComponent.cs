@@ -1,10 +1,12 @@
-// A component with shared inputs/outputs and a choice of evaluation units; the active unit's plugs follow the shared ones.
 using System.Linq;
 using GH_IO.Serialization;
 using Grasshopper.Kernel;
 
 namespace Quadaria.GHopper.Utilities.UIWidgets
 {
+    /// <summary>
+    /// A component with shared inputs/outputs and a choice of evaluation units; the active unit's plugs follow the shared ones.
+    /// </summary>
     public abstract class GH_SwitcherComponent : GH_Component
     {
         protected GH_SwitcherComponent(string name, string nickname, string description, string category, string subCategory)

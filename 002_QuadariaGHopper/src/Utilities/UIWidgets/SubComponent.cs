@@ -1,8 +1,10 @@
-// One evaluation unit of a switcher component: registers its unit, solves it and reacts to the host's calls.
 using Grasshopper.Kernel;
 
 namespace Quadaria.GHopper.Utilities.UIWidgets
 {
+    /// <summary>
+    /// One evaluation unit of a switcher component: registers its unit, solves it and reacts to the host's calls.
+    /// </summary>
     public abstract class SubComponent
     {
         public abstract string name();

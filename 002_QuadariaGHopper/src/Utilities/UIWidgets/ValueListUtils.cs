@@ -1,4 +1,3 @@
-// "Expand ValueLists": value-list sources for enum-like inputs, kept filled with the current option names.
 using System.Collections.Generic;
 using System.Linq;
 using Grasshopper.Kernel;
@@ -7,6 +6,9 @@ using Grasshopper.Kernel.Special;
 
 namespace Quadaria.GHopper.Utilities.UIWidgets
 {
+    /// <summary>
+    /// "Expand ValueLists": value-list sources for enum-like inputs, kept filled with the current option names.
+    /// </summary>
     public static class ValueListUtils
     {
         // Gives the input a value list as source (unless it has one) and fills it with the options.

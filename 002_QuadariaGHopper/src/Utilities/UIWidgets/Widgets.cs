@@ -1,4 +1,3 @@
-// The menus and their controls; setting a control's value raises its ValueChanged, restoring a saved value does not.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,6 +7,9 @@ namespace Quadaria.GHopper.Utilities.UIWidgets
 {
     public delegate void ValueChangeEventHandler(object sender, EventArgs e);
 
+    /// <summary>
+    /// The menus and their controls; setting a control's value raises its ValueChanged, restoring a saved value does not.
+    /// </summary>
     public abstract class GH_Attr_Widget
     {
         protected GH_Attr_Widget() { }
