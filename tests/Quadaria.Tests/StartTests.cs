@@ -14,7 +14,8 @@ namespace Quadaria.Tests
             Assert.Equal("CyveBex", info.Name);
             Assert.StartsWith("Quadaria3D", info.Version);
             var components = Host.ComponentTypes.Select(t => (GH_Component)System.Activator.CreateInstance(t)).ToList();
-            Assert.True(components.Count > 100);
+            // Every component class of the plug-in, current and older versions.
+            Assert.Equal(118, components.Count);
             Assert.Equal(components.Count, components.Select(c => c.ComponentGuid).Distinct().Count());
         }
     }
