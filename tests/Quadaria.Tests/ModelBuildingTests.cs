@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Linq;
 using Grasshopper.Kernel;
+using Quadaria.Elements;
+using Quadaria.GHopper.CrossSections.Deprecated;
 using Quadaria.GHopper.Materials;
 using Quadaria.Materials;
 using Rhino.Geometry;
@@ -63,6 +65,24 @@ namespace Quadaria.Tests
             iso.Set("G12", 600.0);
             Assert.Single(iso.Out("Mat"));
             Assert.Contains(iso.Messages(GH_RuntimeMessageLevel.Warning), w => w.Contains("G must be larger than E/3 and smaller than E/2"));
+        }
+
+        [Fact]
+        public void TsaiWuCoefficientIsTakenWithoutUnit()
+        {
+            var mat = (FemMaterial_Orthotropic)Assert.Single(Props("Orthotropic", "Ply", "P6").Set("F12", 0.1).Out("Mat"));
+            Assert.Equal(0.1, mat.f12(), 12);
+        }
+
+        [Fact]
+        public void OlderCrossSectionsGiveEveryListedBeamTheSection()
+        {
+            // The hidden older component (saved definitions still load it): created by its type.
+            var crosec = new Component_CroSec_2_OBSOLETE();
+            crosec.SwitchUnit("I");
+            crosec.Set("Name", "X").Set("Elems|Ids", "B1", "B2");
+            GH_Component beams = Chain.Beams(Chain.P(0, 0), Chain.P(1, 0), Chain.P(1, 0), Chain.P(2, 0)).Set("Id", "B1", "B2");
+            Assert.All(Chain.Model(Chain.Assemble(beams, ("CroSec", crosec))).elems, e => Assert.Equal("X", ((ModelBeam)e).crosec.name));
         }
 
         [Fact]

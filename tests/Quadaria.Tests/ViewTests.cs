@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using Grasshopper.Kernel;
+using Grasshopper.Kernel.Special;
 using Grasshopper.Kernel.Types;
 using Quadaria.GHopper.Models;
 using Quadaria.GHopper.Models.Deprecated;
@@ -81,6 +83,16 @@ namespace Quadaria.Tests
             // A new parametric Model View starts from the full range (0 to 100 %), not from the first one's 30 %.
             GH_Component full = new BeamView_pUI().Wire("Model", new ModelView_pUI().Wire("Model", model)).Set("ResProps", 1);
             Assert.Equal(S.ToString("0.00e+00"), Tags(full).Last());
+        }
+
+        [Fact]
+        public void ParametricBeamViewDropDownSelectsWhatItsLabelNames()
+        {
+            GH_Component bv = new BeamView_pUI().Wire("Model", new ModelView_pUI().Wire("Model", ResultModels.Cantilever()));
+            typeof(BeamView_pUI).GetMethod("ExpandValueLists", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(bv, new object[] { null, EventArgs.Empty });
+            GH_ValueList list = Host.Input(bv, "ResProps").Sources.OfType<GH_ValueList>().Single();
+            list.SelectItem(list.ListItems.FindIndex(i => i.Name == "Axial Stress"));
+            Assert.Equal("stress[kN/cm2]", Tags(bv)[0]);
         }
 
         [Fact]

@@ -321,7 +321,6 @@ namespace Quadaria.GHopper.Materials
             // Despite its name, ft holds input 18, the Tsai-Wu coefficient F12.
             double ft = 0;
             DA.GetData(18, ref ft);
-            ft = convFactorStress.toBase(ft);
 
             GH_String strHypo = new GH_String("MISES");
             DA.GetData(19, ref strHypo);

@@ -202,8 +202,8 @@ namespace Quadaria.GHopper.CrossSections.Deprecated
       DA.GetData(1, ref id_name);
       crosec_name = id_name.Value;
 
-      List<IGH_Goo> ids = new List<IGH_Goo>();
-      DA.GetDataList(2, ids);
+      IGH_Goo ids = new GH_String(string.Empty);
+      DA.GetData(2, ref ids);
       GHUtils.readElementIDs(ids, out elem_ids, true);
 
       color = null;
@@ -279,7 +279,7 @@ namespace Quadaria.GHopper.CrossSections.Deprecated
       Params.Input[1].Optional=(true);
       pManager.AddGenericParameter("Elements|Identifiers", "Elems|Ids",
         "Identifiers of beams or beams with identifiers to attach cross section to.",
-        GH_ParamAccess.list);
+        GH_ParamAccess.item);
       Params.Input[2].Optional=(true);
       pManager.AddColourParameter("Color",
         "Color",

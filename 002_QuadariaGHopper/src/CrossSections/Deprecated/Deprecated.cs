@@ -578,8 +578,8 @@ namespace Quadaria.GHopper.CrossSections.Deprecated
             DA.GetData(1, ref id);
 
             List<string> beam_ids;
-            List<IGH_Goo> elem_ids = new List<IGH_Goo>();
-            DA.GetDataList(2, elem_ids);
+            IGH_Goo elem_ids = new GH_String(string.Empty);
+            DA.GetData(2, ref elem_ids);
             GHUtils.readElementIDs(elem_ids, out beam_ids, true);
 
             Color? color = null;

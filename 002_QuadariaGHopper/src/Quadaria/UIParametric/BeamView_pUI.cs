@@ -206,10 +206,10 @@ namespace Quadaria.UIParametric
     protected override void BeforeSolveInstance()
     {
       // Input 11 is the "Response Properties" integer. The five labels follow the dropdown order,
-      // so "None" sits next to -1 and "Displacement" next to 3.
+      // so "None" carries -1 and "Displacement" 3.
       ValueListUtils.updateValueLists(this, 11, 
         new List<string>() { "None", "Cross Section", "Axial Stress", "Utilization", "Displacement" },
-        null, Grasshopper.Kernel.Special.GH_ValueListMode.DropDown);
+        new List<string>() { "-1", "0", "1", "2", "3" }, Grasshopper.Kernel.Special.GH_ValueListMode.DropDown);
     }
 
     protected override void AppendAdditionalComponentMenuItems(System.Windows.Forms.ToolStripDropDown menu)
