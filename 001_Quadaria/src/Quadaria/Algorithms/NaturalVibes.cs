@@ -73,9 +73,9 @@ namespace Quadaria.Algorithms
             // partCoeff_R is empty when the task did not run.
             foreach (double k in partCoeff_R)
                 participation_facs_disp.Add(k);
-            // These reads use natvibtask without a null check, so they assume max_iter > 0.
-            modalMass = natvibtask.modalMass();
-            partCoeff = natvibtask.partCoeff();
+            // These reads fall back to empty vectors when the task did not run.
+            modalMass = natvibtask != null ? natvibtask.modalMass() : new VectReal();
+            partCoeff = natvibtask != null ? natvibtask.partCoeff() : new VectVec3d();
             modal_masses = new List<double>(modalMass.Count);
             participation_facs = new List<Vector3>(partCoeff.Count);
             nat_frequencies = new List<double>();
@@ -89,7 +89,7 @@ namespace Quadaria.Algorithms
             }
 
             lumped_masses = new List<Vector3>();
-            if (with_lumped_masses)
+            if (with_lumped_masses && natvibtask != null)
                 lumped_masses.AddRange(natvibtask.nodalLumpedTranslationalMass().Select(lumped_masses_vec => ToSynoRo.Convert(lumped_masses_vec)));
             model.result_type = ResultType.VibeMode.ToString();
 
