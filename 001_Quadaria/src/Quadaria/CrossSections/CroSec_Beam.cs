@@ -312,7 +312,7 @@ namespace Quadaria.CrossSections
 
       double yNeg = 1;
       double yPos = 1;
-      double weMin = Math.Min(Welz_y_neg, Welz_y_pos);
+      double weMin = Math.Min(Math.Abs(Welz_y_neg), Math.Abs(Welz_y_pos));
 
       // The FE section takes the smaller of the two y-side moduli, so the weaker fibre governs;
       // yNeg and yPos are passed as fixed values of 1.
