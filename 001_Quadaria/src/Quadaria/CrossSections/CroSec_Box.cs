@@ -331,7 +331,7 @@ namespace Quadaria.CrossSections
             else
             {
                 // calculateProperties_General also writes Wt_ directly in its open-profile branch.
-                // Wt is overwritten further below in any case.
+                // Wt is overwritten further below only for closed sections.
                 double zm; // intermediate value needed to calculate warping.
                 // implicitly uses the variables of this class.
                 calculateProperties_General
@@ -397,7 +397,8 @@ namespace Quadaria.CrossSections
             double hmwmmTe2 = hm * wm - 0.8584073464102069 * ti * ti;
             double TAopen = (this.w_thick * this._height * 2.0 + this.uf_thick * this.uf_width + this.lf_thick * this.lf_width)
                             / (this._height * 2.0 + this.uf_width + this.lf_width);
-            this.Wt = Ipp / (2.0 * hmwmmTe2 / hmwmm + TAopen * 0.5);
+            if (Math.Abs(w_thick) > 1e-20 && Math.Abs(lf_thick) > 1e-20 && Math.Abs(uf_thick) > 1e-20)
+                this.Wt = Ipp / (2.0 * hmwmmTe2 / hmwmm + TAopen * 0.5);
 
             // Buckling imperfection factors: 0.21 for hot-finished, 0.49 when the production is
             // unknown, and 0.34 for all others, including rolled and user-defined.
@@ -534,9 +535,9 @@ namespace Quadaria.CrossSections
             double yi = H / 2 - 0.22336793894575216 * ro;
             double zi = B / 2 - 0.22336793894575216 * ro;
             double yh = (H - 2 * T) / 2 - 0.22336793894575216 * ri;
-            // zh uses H rather than B, so for a rectangular box Izz and Wplz use the height-based
+            // zh uses B, so for a rectangular box Izz and Wplz use the width-based
             // inner distance.
-            double zh = (H - 2 * T) / 2 - 0.22336793894575216 * ri;
+            double zh = (B - 2 * T) / 2 - 0.22336793894575216 * ri;
             double I1 = 0.0075451156415966 * Math.Pow(ro, 4);
             double I2 = 0.0075451156415966 * Math.Pow(ri, 4);
 
@@ -600,8 +601,8 @@ namespace Quadaria.CrossSections
             double ATl          = Tl * Bl;
             double ATw          = 2 * webLength * Tw;
 
-            // Four corners each lose the outer and the inner fillet area.
-            A                   = ATu + ATl + ATw - (ab2xri2 + ab2xli2) * 4;
+            // Four corners each lose the outer fillet area and gain the inner fillet area.
+            A                   = ATu + ATl + ATw - (ab2xri2 - ab2xli2) * 4;
 
             double yri          = 0.22337 * ro;
             double yri4         = 0.00755 * Math.Pow(ro, 4);
