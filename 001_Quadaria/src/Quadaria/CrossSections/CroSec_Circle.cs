@@ -215,9 +215,9 @@ namespace Quadaria.CrossSections
 	    Welz_y_pos_      =  Wely_z_pos;
 
             // For a circular tube the torsion modulus is Ipp/(D/2) = 2·Wel. It is taken from the
-            // negative-side modulus, so Wt and Cw are negative here.
-            Wt_ = 2 * Wely_z_neg;
-            Cw_ = 2 * Wely_z_neg;
+            // positive-side modulus, so Wt and Cw are positive here.
+            Wt_ = 2 * Wely_z_pos;
+            Cw_ = 2 * Wely_z_pos;
             double alphav;
             // Below a diameter ratio of 0.1 a Timoshenko-style shear factor with ν = 0.3 is used;
             // at 0 it gives 6·1.3/8.8 ≈ 0.886. Otherwise the thin-wall value 2/π is used.
