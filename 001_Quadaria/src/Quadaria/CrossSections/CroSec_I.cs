@@ -536,9 +536,9 @@ namespace Quadaria.CrossSections {
                    + (Math.Pow(dzp - uf_thick, 2) + Math.Pow(uf_thick + height - dzp, 2)) * 0.5 * w_thick
                    + (uf_thick + height + lf_thick * 0.5 - dzp) * A1;
       } else {
-        dzp = (A * 0.5 - A2 - A3 + 2 * C1 - 4 * C2) / uf_thick + (this._height - uf_thick);
+        dzp = (A * 0.5 - A2 - A3 + 2 * C1 - 4 * C2) / lf_width + (this._height - lf_thick);
         this.Wply_ = (dzp - uf_thick * 0.5) * A2 + (dzp - uf_thick - height * 0.5) * A3
-                   + (Math.Pow(dzp - uf_thick - height, 2) + Math.Pow(this._height - dzp, 2)) * 0.5 * uf_thick;
+                   + (Math.Pow(dzp - uf_thick - height, 2) + Math.Pow(this._height - dzp, 2)) * 0.5 * lf_width;
       }
       // Fillet and toe rounding areas are added about the plastic axis with their lever arms.
       if (hasUf) {
