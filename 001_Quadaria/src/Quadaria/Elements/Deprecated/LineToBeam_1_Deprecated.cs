@@ -88,6 +88,12 @@ namespace Quadaria.Elements.Deprecated
                     }
                 }
 
+                // A line with an end point near no node is skipped.
+                if (node_srtSnd[0] == -1 || node_srtSnd[1] == -1)
+                {
+                    continue;
+                }
+
                 // Both ends on the same node means the line is shorter than the limit, so it is
                 // dropped and counted as removed.
                 if (node_srtSnd[0] == node_srtSnd[1])
