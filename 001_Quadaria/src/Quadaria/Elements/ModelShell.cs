@@ -124,7 +124,7 @@ namespace Quadaria.Elements
         /// <returns> the list of n1, n2, .. corresponding to nodes 1 2 ... </returns>
         public override IEnumerable<Vector3> dispNormalVectors(Model model)
         {
-            model.febmodel.triMesh( fe_id);
+            model.febmodel?.triMesh( fe_id);
             var ret = new List<Vector3>(node_inds.Count);
             this.mesh.ComputeNormals();
             // Normals are indexed by mesh vertex, and mesh vertex i maps to node_inds[i]. Once
