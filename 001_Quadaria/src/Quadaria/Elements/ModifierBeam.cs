@@ -205,11 +205,14 @@ namespace Quadaria.Elements
                 clone.Ori = this.Ori;
             }
 
-            // Every buckling length is copied onto the clone, whether or not it is a user value,
-            // so the modifier's buckling lengths replace those of the element.
+            // Only buckling lengths that are user values are copied onto the clone,
+            // so those of the modifier replace the ones of the element.
             foreach (BucklingDir bkldir in Enum.GetValues(typeof(BucklingDir)))
             {
-                clone.BucklingLength_Set(bkldir, BucklingLength(bkldir, 0.0));
+                if (BucklingLength_IsUserValue(bkldir))
+                {
+                    clone.BucklingLength_Set(bkldir, BucklingLength(bkldir, 0.0));
+                }
             }
 
             return clone;
