@@ -654,8 +654,8 @@ namespace Quadaria.Exporters
               if(getLoadCaseInst(pl_lc, out lc))
                 addInstruction(
                 "ELEMENT_ACTION($,(#" + elem_inst.ToString() + "),#" + lc.ToString() +
-                ",.WCS_ECS.,0.0," + (mel.elementLength(model) * to_mm).ToString() +
-                ",.X.,.TEMPERATURE.," + ptemp.ToString() + "," + ptemp.ToString() + ");");
+                ",.WCS_ECS.,0.0," + (mel.elementLength(model) * to_mm).ToStringInv() +
+                ",.X.,.TEMPERATURE.," + ptemp.ToStringInv() + "," + ptemp.ToStringInv() + ");");
             }
           }
           else
