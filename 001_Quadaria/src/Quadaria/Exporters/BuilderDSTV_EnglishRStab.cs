@@ -104,8 +104,13 @@ namespace Quadaria.Exporters
                 {
                     foreach (int loadCase in lcIndexer.lc_inds(s.LcName))
                     {
-                        // Unlike buildPointLoad, this lookup is not checked, so a load case
-                        // missing from _loadcase_inst throws here.
+                        // As in buildPointLoad, a load case missing from _loadcase_inst is
+                        // logged and stops the remaining entries of this support.
+                        if (!this._loadcase_inst.ContainsKey(loadCase))
+                        {
+                            this.logErrorMsg("Error when exporting support: load-case[" + loadCase + "] was not found.");
+                            return;
+                        }
                         int lc = this._loadcase_inst[loadCase];
 
                         // Indices 0 to 2 are translations, scaled to millimetres; 3 to 5 are
