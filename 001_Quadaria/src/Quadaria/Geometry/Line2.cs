@@ -52,10 +52,11 @@ namespace Quadaria.Geometry
       {
         if (considerCollinearOverlapAsIntersect)
         {
-          // Overlap means o2 projects into l0 within [0, |e1|²], or o1 projects into l1 within [0,
+          // Overlap means o2 or d2 projects into l0 within [0, |e1|²], or o1 projects into l1 within [0,
           // |e2|²].
           if (
             ((o2 - o1) * e1 >= 0 && (o2 - o1) * e1 <= e1 * e1) ||
+            ((d2 - o1) * e1 >= 0 && (d2 - o1) * e1 <= e1 * e1) ||
             ((o1 - o2) * e2 >= 0 && (o1 - o2) * e2 <= e2 * e2)
           )
             return true;
