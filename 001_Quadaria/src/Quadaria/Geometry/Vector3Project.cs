@@ -54,6 +54,12 @@ namespace Quadaria.Geometry
             init();
         }
 
+        [OnDeserialized]
+        internal void OnDeserializedOnPlane3(StreamingContext context)
+        {
+            init();
+        }
+
         private void init()
         {
             // With a null plane, the plain projector from the base constructor stays in place.
@@ -78,6 +84,12 @@ namespace Quadaria.Geometry
             // Replaces the plain projector set by the base constructor with one built from vec_.
             init();
         }
+        [OnDeserialized]
+        internal void OnDeserializedOnVector3(StreamingContext context)
+        {
+            init();
+        }
+
         private void init()
         {
             projector_ = new Vec3DProjectorOnVec3d(vec_.ConvertToFebVec3d());
