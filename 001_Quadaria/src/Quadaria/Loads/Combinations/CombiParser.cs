@@ -45,7 +45,7 @@ namespace Quadaria.Loads.Combinations {
 
       // Create terminals
       ITerminal<object> realConstant = 
-        configurator.CreateTerminal(@"-?\d*(\.\d+)?", t => GetVal(t));
+        configurator.CreateTerminal(@"-?(\d+(\.\d+)?|\.\d+)", t => GetVal(t));
       ITerminal<object> label = 
         configurator.CreateTerminal(@"[a-zA-Z_][a-zA-Z0-9_]*?", t => t);
       ITerminal<object> singleQuotedLabel =
