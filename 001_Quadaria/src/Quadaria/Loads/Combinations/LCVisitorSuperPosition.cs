@@ -14,7 +14,7 @@ namespace Quadaria.Loads.Combinations {
     /// </summary>
     readonly IReadOnlyList<string> load_case_ids_;
     MultiMap<string, LCSuperPosition> id_2_super_;
-    readonly MultiMap<string, CombinationSentence> id_2_expr_ = new MultiMap<string, CombinationSentence>();
+    MultiMap<string, CombinationSentence> id_2_expr_ = new MultiMap<string, CombinationSentence>();
     /// <summary>
     /// Under stop, an undefined name throws. Otherwise a warning is recorded and the name is used
     /// as a plain load case.
@@ -47,10 +47,14 @@ namespace Quadaria.Loads.Combinations {
     /// </summary>
     public MultiMap<string, LCSuperPosition> Visit(MultiMap<string, CombinationSentence> id_2_expr) {
       this.id_2_super_ = new MultiMap<string, LCSuperPosition>();
+      this.id_2_expr_ = id_2_expr;
       foreach (var loadCaseName in this.load_case_ids_)
         this.id_2_super_.Add(loadCaseName, new LCSuperPosition(loadCaseName));
 
       foreach (var superPositionName in id_2_expr.Keys) {
+        // A combination already visited through a reference from an earlier one is not added again.
+        if (this.id_2_super_.ContainsKey(superPositionName) && !this.load_case_ids_.Contains(superPositionName))
+          continue;
         // All sentences sharing a name are collected as alternatives of that name (each sentence adds its own).
         VisitSentences(id_2_expr[superPositionName]);
       }
@@ -74,6 +78,8 @@ namespace Quadaria.Loads.Combinations {
       }
       if (terms.Count == 0)
         return new LCSuperPositionCollection();
+      if (terms.Count == 1)
+        return new LCSuperPositionCollection(new List<LCSuperPosition>(terms[0].upper));
 
       List<LCSuperPosition> up_up = new List<LCSuperPosition>();
       // Each operand in turn supplies its upper set, while all the others supply their lower sets.
