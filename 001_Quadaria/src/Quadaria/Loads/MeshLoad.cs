@@ -328,6 +328,8 @@ namespace Quadaria.Loads
 
                     if (do_calculation)
                         model_unit_mesh_loads[mul] = mul;
+                    else
+                        ml.SetModelUnitLoads(model_unit_mesh_loads[mul]);
                 }
 
                 // Runs outside the lock; other loads with an equal key get the stored instance
