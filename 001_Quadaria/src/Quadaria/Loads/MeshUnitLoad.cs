@@ -241,15 +241,17 @@ namespace Quadaria.Loads
       n.Unitize();
 
       // find verticality based unit-vector
-      if (Math.Abs(n.X / normLength) >= 1.0 / Utils.verticality_tol)
+      if (Math.Abs(n.X) >= 1.0 / Utils.verticality_tol)
         localCoSys[0].Y = 1;
       else
         localCoSys[0].X = 1;
 
       localCoSys[1] = Vector3.CrossProduct(n, localCoSys[0]);
+      localCoSys[1].Unitize();
       // The second cross product makes axis 0 exactly perpendicular to n. Axis 1 comes from a seed
-      // not made perpendicular first, so it may need unitizing elsewhere.
+      // not made perpendicular first, so it is unitized here.
       localCoSys[0] = Vector3.CrossProduct(localCoSys[1], n);
+      localCoSys[0].Unitize();
 
       localCoSys[2] = n;
       return localCoSys;
