@@ -37,10 +37,9 @@ namespace Quadaria.Loads
                 n_len = 1.0;
             }
             n.Unitize();
-            // n_len still holds the length from before Unitize, so when n is not the substituted
-            // axis this ratio is not the unit X component. When the test holds, global Y is used
-            // as the reference; otherwise global X is.
-            if (Math.Abs(n.X / n_len) >= (1.0 / Utils.verticality_tol))
+            // n now has unit length, so n.X is the unit X component. When the test holds, global Y
+            // is used as the reference; otherwise global X is.
+            if (Math.Abs(n.X) >= (1.0 / Utils.verticality_tol))
             {
                 v[0].Y = 1.0; // support direction
             }
