@@ -169,6 +169,9 @@ namespace Quadaria.Loads
       d = _meshUnitLoads.mean_edge_length * 0.33; // distance between sampling points
       var d_err = d * 1e-8;
 
+      if (nTree == null)
+        nTree = new NKDTree(eListInds.Count);
+
       foreach (var eListInd in eListInds)
       {
         if (elems[eListInd] is ModelElementStraightLine elem)
@@ -176,8 +179,7 @@ namespace Quadaria.Loads
           // sampling the element axis . . .
           foreach (var p in elem.pointsOnAxis(nodes, d, d_err))
           {
-            // When point generation is off, nTree is still null here, so element sampling needs
-            // gen_type[0].
+            // When point generation is off, nTree holds only the element sample points.
             nTree.insert(p.X, p.Y, p.Z);
             locations.Add(p);
             // All sample points of one element map to the single item added after the loop, so the
