@@ -212,9 +212,9 @@ namespace Quadaria.Materials {
         }
 
         /// <summary>
-        /// The arrays are assigned, not copied, so after Copy both materials share E_, G3_, ft_,
-        /// fc_ and alphaT_, and a write through setMaterialProperties or readBaseProperties changes
-        /// both.
+        /// The arrays are copied, so after Copy each material holds its own E_, G3_, ft_, fc_ and
+        /// alphaT_, and a write through setMaterialProperties or readBaseProperties changes only
+        /// that material.
         /// </summary>
         override public void Copy(FemMaterial other_) {
             FemMaterial_Orthotropic other = other_ as FemMaterial_Orthotropic;
@@ -223,25 +223,31 @@ namespace Quadaria.Materials {
             }
             family_ = other.family;
             name_ = other.name;
-            E_ = other.E_;
-            G3_ = other.G3_;
+            E_ = (double[])other.E_.Clone();
+            G3_ = (double[])other.G3_.Clone();
             G12_ = other.G12_;
             nue12_ = other.nue12_;
             gamma_ = other.gamma();
-            ft_ = other.ft_;
-            fc_ = other.fc_;
+            ft_ = (double[])other.ft_.Clone();
+            fc_ = (double[])other.fc_.Clone();
             t12_ = other.t12_;
             f12_ = other.f12_;
             flowHypo_ = other.flowHypo_;
-            alphaT_ = other.alphaT_;
+            alphaT_ = (double[])other.alphaT_.Clone();
             _elem_ids = other._elem_ids;
             color_ = other.color_;
         }
 
         override public object Clone() {
-            // MemberwiseClone is shallow: the clone shares its arrays and element id list with
-            // this material.
-            return this.MemberwiseClone();
+            // MemberwiseClone is shallow, so the property arrays are copied; the clone shares its
+            // element id list with this material.
+            FemMaterial_Orthotropic c = (FemMaterial_Orthotropic)this.MemberwiseClone();
+            c.E_ = (double[])E_.Clone();
+            c.G3_ = (double[])G3_.Clone();
+            c.ft_ = (double[])ft_.Clone();
+            c.fc_ = (double[])fc_.Clone();
+            c.alphaT_ = (double[])alphaT_.Clone();
+            return c;
         }
 
         /// <summary>
