@@ -824,10 +824,10 @@ namespace Quadaria.Models
 
             foreach (Joint joint in joints.Where(joint => joint.MatchIds(ids)))
             {
-                // A JointAgent or JointLine stops joint handling: the beam is returned without the
-                // joints that follow it.
-                if (joint is JointAgent) return femBeam;
-                if (joint is JointLine) return femBeam;
+                // A JointAgent or JointLine is not added to the beam; the joints that follow it
+                // are still handled.
+                if (joint is JointAgent) continue;
+                if (joint is JointLine) continue;
                 joint?.addTo(femBeam);
             }
 
