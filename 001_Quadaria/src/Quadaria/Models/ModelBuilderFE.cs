@@ -122,10 +122,10 @@ namespace Quadaria.Models
             }
 
             // With soft_kill false, inactive elements are switched off in the solver. This loop
-            // assumes the first solver elements correspond one to one with model_.elems.
+            // walks model_.elems and looks up each solver element by its fe_id.
             if (!soft_kill)
             {
-                for (int ii = 0; ii < femodel.numberOfElements(); ii++)
+                for (int ii = 0; ii < model_.elems.Count; ii++)
                 {
                     if (!model_.elems[ii].IsActive)
                     {
