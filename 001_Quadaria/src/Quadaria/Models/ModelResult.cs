@@ -30,6 +30,8 @@ namespace Quadaria.Models
             // Display settings are read from the model at call time, so a change to model.dp
             // between calls changes which force types are drawn.
             var dp = model.dp;
+            List<Geometry.IMesh> resultMeshes = null;
+            List<Geometry.PolyLine3> resultCurves = null;
 
             // One pass per beam degree of freedom whose flag is set in displayCroSecForces. The
             // flag array is indexed by the integer value of each BeamDofs member, so that array
@@ -40,10 +42,14 @@ namespace Quadaria.Models
                 // dof. Every pass therefore builds the same result.
                 var cfv = new Results.BeamCrossSectionForcesVisitor(model, model.dp.Element1DCrossSectionStates);
                 cfv.VisitElements();
-                // The out arguments rebind only the local parameters. The lists the caller passed
-                // in are not filled by this call.
-                cfv.Result(out meshes, out curves);
+                // The visitor output is held in locals and copied into the caller's lists once,
+                // after the last pass.
+                cfv.Result(out resultMeshes, out resultCurves);
             }
+            if (resultMeshes != null)
+                meshes.AddRange(resultMeshes);
+            if (resultCurves != null)
+                curves.AddRange(resultCurves);
         }
 
         /// <summary>
