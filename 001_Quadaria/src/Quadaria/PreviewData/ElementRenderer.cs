@@ -97,6 +97,7 @@ namespace Quadaria.PreviewData
         private static void DrawEccentricitiesSymbol(ModelElementStraightLine e, RenderArg args, IModelPreviewData previewData)
         {
             if (!e.hasEccent || !e.is_visible || !e.IsActive) return;
+            if (args.Model.febmodel == null) return;
 
             Element feb_e = args.Model.febmodel.element (e.fe_id);
             // Positions are measured along the element, 0 at the start and the characteristic
