@@ -122,11 +122,11 @@ namespace Quadaria.PreviewData
             previewData.AddAnnotation(annoPt, string.Format("psi0Y|Z=<" + arg.Item1.Props.Load_number_fmt + "," + arg.Item1.Props.Load_number_fmt + ">[rad]",
                     load.psi0.Y * loadFactor, load.psi0.Z * loadFactor),
                 load.CharColor, 20, TextAlignment.MiddleJustified, arg.Item1.Props.Annotation_offset);
-            // This is the factor for 1000 m in the current length unit, which matches the "/1000"
-            // label.
+            // This turns a curvature in base units into thousandths of the displayed unit, which
+            // matches the "/1000" label.
             double factor = UnitsConversionFactory.Conv()._m().toUnit(1000);
             previewData.AddAnnotation(annoPt, string.Format("kappa0Y|0Z=<" + arg.Item1.Props.Load_number_fmt + "," + arg.Item1.Props.Load_number_fmt + ">/1000" + lengthConv.unitB,
-                    lengthConv.toUnit(load.kappa0.Y * loadFactor) * factor, lengthConv.toUnit(load.kappa0.Z * loadFactor) * factor),
+                    load.kappa0.Y * loadFactor * factor, load.kappa0.Z * loadFactor * factor),
                 load.CharColor, 20, TextAlignment.MiddleJustified, arg.Item1.Props.Annotation_offset + 20);
         }
 
