@@ -130,7 +130,7 @@ namespace Quadaria.Results
           }
           catch
           {
-            mesh.AddVertexColor(col_range.colorAt(_res_values[res_ind-1]));
+            mesh.AddVertexColor(col_range.colorAt(_res_values.LastOrDefault()));
           }
         }
         mesh.ComputeNormals();
