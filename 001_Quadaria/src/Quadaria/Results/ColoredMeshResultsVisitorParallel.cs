@@ -91,7 +91,7 @@ namespace Quadaria.Results
               }
               catch
               {
-                iMesh.AddVertexColor(coloredNumberRange.colorAt(values[num10 - 1]));
+                iMesh.AddVertexColor(coloredNumberRange.colorAt(values.LastOrDefault()));
               }
             }
             iMesh.ComputeNormals();
