@@ -44,9 +44,19 @@ namespace Quadaria.Results
       this._lines.Add(new Line3(pos1, pos2));
     }
 
-    public override void VisitMembrane(ModelMembrane membrane) => this._meshes.Add(membrane.mesh);
+    public override void VisitMembrane(ModelMembrane membrane)
+    {
+      if (!membrane.IsActive || !membrane.is_visible && this.visibleOnly)
+        return;
+      this._meshes.Add(membrane.mesh);
+    }
 
-    public override void VisitShell(ModelShell shell) => this._meshes.Add(shell.mesh);
+    public override void VisitShell(ModelShell shell)
+    {
+      if (!shell.IsActive || !shell.is_visible && this.visibleOnly)
+        return;
+      this._meshes.Add(shell.mesh);
+    }
 
     public override void VisitSpring(ModelSpring spring) => this.VisitElementStraightLine((ModelElementStraightLine) spring);
 
