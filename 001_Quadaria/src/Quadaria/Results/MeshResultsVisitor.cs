@@ -34,20 +34,22 @@ namespace Quadaria.Results
 
     public virtual void result(List<IMesh> meshes, ref List<String> legend_tags, ref List<Color> legend_colors)
     {
+      List<IMesh> visited_meshes = new List<IMesh>();
       foreach (var mesh in _meshes)
       {
         if (mesh == null)
           continue;
 
         mesh.ComputeNormals();
-        meshes.Add(mesh);
+        visited_meshes.Add(mesh);
       }
 
       legend_tags = new List<string>();
       legend_colors = new List<Color>();
 
       // add caps
-      AddCaps(meshes);
+      AddCaps(visited_meshes);
+      meshes.AddRange(visited_meshes);
     }
 
     #region ModelElementVisitor
@@ -88,15 +90,14 @@ namespace Quadaria.Results
       bool weld_meshes_per_element = INIReader.Instance().asBool("weld_meshes_per_element_for_output", true);
 
       // Caps join consecutive pairs of meshes, so an odd count cannot be capped.
-      if (_meshes.Count % 2 != 0)
+      if (meshes.Count % 2 != 0)
       {
         throw new ArgumentException("Number of meshes us uneven: capping of boundary not possible");
       }
 
       List<IMesh> added_meshes = new List<IMesh>();
-      // Indexing uses meshes, the output list, while the count comes from _meshes, so the two must
-      // line up for pairs to match.
-      for (int i = 0; i < _meshes.Count; i += 2)
+      // Indexing and the count both use meshes, the list whose pairs are capped.
+      for (int i = 0; i < meshes.Count; i += 2)
       {
         Mesh3 cap = Mesh3.CapMesh(meshes[i], meshes[i + 1]);
         // A cap whose normals cannot be computed is left out, and only the pair itself is kept.
