@@ -207,8 +207,8 @@ namespace Quadaria.Results.ShellSection
       double v3v1AreaP = 0.5 * (v3v1 ^ v3p).Length;
 
       // For a point outside, the sub-areas add up to more than the face, and a gap above 1e-12
-      // rejects it. This absolute limit depends on the scale of the model.
-      if (Math.Abs(sumTriAreas - v2v3AreaP - v3v1AreaP - v1v2AreaP) > 1e-12)
+      // rejects it. The limit grows with the face area once that exceeds 1, so it follows the model scale.
+      if (Math.Abs(sumTriAreas - v2v3AreaP - v3v1AreaP - v1v2AreaP) > 1e-12 * Math.Max(1.0, sumTriAreas))
       {
         throw new Exception("Points ");
       }
