@@ -45,7 +45,7 @@ namespace Quadaria.Results.ShellSection
           // product, unitized and then scaled.
           vec[0] = scale * (polyline[j + 1] - polyline[j]).Unitized;
           vec[2] = scale * polyNormals[j];
-          vec[1] = scale * (vec[0] ^ vec[2]).Unitized;
+          vec[1] = scale * (vec[2] ^ vec[0]).Unitized;
           AxesList.Add(vec);
           Origins.Add(point);
         }
