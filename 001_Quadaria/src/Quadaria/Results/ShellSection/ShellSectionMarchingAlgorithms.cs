@@ -497,6 +497,8 @@ namespace Quadaria.Results.ShellSection
             {
               new_Xpos = subNormVerticeVector[0];
               bc.CurrentFaceIndex = subNormVerticeIndx[0];
+              FindOppositeEdge(info.MeshGroup, bc.CurrentFaceIndex, Xedge.A, out opEdgeIndx, out opEdge);
+              exit_code = PlaneEdgeIntersection(opEdge[0], opEdge[1], base_x, segment.Start, info.Tolerance, out _);
               // if is the first vertice to reach a barrier
               // the march restart from that vertice
               if (bc.IsSwitchActive)
