@@ -76,8 +76,8 @@ namespace Quadaria.Results
 
         foreach (int eleIndex in retElemInds)
         {
-          // Elements that are not straight lines are left out completely, so output positions do
-          // not line up with the requested IDs.
+          // Elements that are not straight lines get an empty slot, so output positions line up
+          // with the requested IDs.
           if (model.elems[eleIndex] is ModelElementStraightLine ele)
           {
             List<double> peek_ts = ele.GetCrossSectionsPositions(model);
@@ -102,6 +102,8 @@ namespace Quadaria.Results
             
             loadcaseState.Add(elementState);
           }
+          else
+            loadcaseState.Add(new List<List<double>>());
         }
 
         modelState.Add(loadcaseState);
