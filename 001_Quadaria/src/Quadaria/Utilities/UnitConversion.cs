@@ -395,7 +395,7 @@ namespace Quadaria.Utilities {
 			double unit_conv_t_to_volWt = unit_conv_kg_to_volWt * TToKg;
 			double unit_conv_daG_to_volWt = CmToM * unit_conv_kg_to_volWt;
 			double unit_conv_g_to_volWt = unit_conv_kg_to_volWt * KgToT;
-			double unit_conv_mug_to_volWt = MueToM * unit_conv_kg_to_volWt;
+			double unit_conv_mug_to_volWt = MueToM * KgToT * unit_conv_kg_to_volWt;
 
 			double unit_conv_lbmass_to_volWt = LbToKg * unit_conv_kg_to_volWt;
 			double unit_conv_kipmass_to_volWt = KipToKg * unit_conv_kg_to_volWt;
@@ -435,8 +435,8 @@ namespace Quadaria.Utilities {
 			Add(1 / conv_L_in_to_i, "rad/in");
 			Add(1 / conv_L_ft_to_i, "rad/ft");
 			Add(MmToM, "mm/m");
-			// This equals the mm/m factor.
-			Add(MmToM, "µstrain");
+			// One millionth, a thousandth of the mm/m factor.
+			Add(MueToM, "µstrain");
 			Add(CmToM, "%");
 			Add(1.0, "");
 
