@@ -173,12 +173,13 @@ namespace SynoRo.Utilities
                     {
                         Point3 p0 = points[i];
                         Point3 p1 = points[i + 1];
-                        // Edges lying fully at or below Z = 0 contribute nothing. Only points with
-                        // Z >= 0 and crossing points are kept, so the result is the part above the
-                        // axis.
+                        // Edges lying fully at or below Z = 0 contribute only an end point lying
+                        // exactly on the axis. Only points with Z >= 0 and crossing points are kept,
+                        // so the result is the part above the axis.
                         if (p0.Z <= 0 && p1.Z <= 0)
                         {
-                            //Nichts
+                            if (p1.Z == 0)
+                                new_points.Add(p1);
                         }
                         else if (p0.Z < 0 && p1.Z > 0)
                         {
@@ -241,9 +242,9 @@ namespace SynoRo.Utilities
             var crossProp = crosecProperties(plines);
             Vector3 inertia = crossProp.inertia;
 
-            // When Iyy and Izz are equal within a relative 1e-10, the principal direction is not
-            // defined and alpha is set to 0.
-            if (Math.Abs(inertia.X - inertia.Y) / Math.Max(Math.Max(inertia.X, inertia.Y), 1e-10) > 1e-10)
+            // When Iyy and Izz are equal and Iyz is zero within a relative 1e-10, the principal
+            // direction is not defined and alpha is set to 0.
+            if (Math.Max(Math.Abs(inertia.X - inertia.Y), 2 * Math.Abs(inertia.Z)) / Math.Max(Math.Max(inertia.X, inertia.Y), 1e-10) > 1e-10)
                 crossProp.alpha = Math.Atan2(2 * inertia.Z, inertia.X - inertia.Y) * 0.5;
             else
                 crossProp.alpha = 0;
