@@ -197,6 +197,7 @@ public class TriangulationFCsharp
     int n = t.Length / 2;
     setboundarytriangulationF (a, n, t, vertexids);
     GC.KeepAlive(t);
+    GC.KeepAlive(this);
   }
 
   public int[] getVertexIds()
