@@ -78,7 +78,9 @@ public class CroSecStrain : IDisposable {
   }
 
   public Vec3d stressAt(double z, Material material) {
-    return new Vec3d(quadariaPINVOKE.CroSecStrain_stressAt(swigCPtr, z, Material.getCPtr(material)), true);
+    Vec3d ret = new Vec3d(quadariaPINVOKE.CroSecStrain_stressAt(swigCPtr, z, Material.getCPtr(material)), true);
+    if (quadariaPINVOKE.SWIGPendingException.Pending) throw quadariaPINVOKE.SWIGPendingException.Retrieve();
+    return ret;
   }
 
   public double kapa_y() {
