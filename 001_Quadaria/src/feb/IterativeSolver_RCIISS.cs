@@ -48,10 +48,10 @@ public class IterativeSolver_RCIISS : LinearSystemSolver {
   }
 
   public override LinearSystemSolver clone() {
-    // A zero pointer from native code comes back as null. Otherwise the wrapper does not own the
-    // clone, so disposing it frees nothing.
+    // A zero pointer from native code comes back as null. Otherwise the wrapper owns the
+    // clone, so disposing it frees the native copy.
     IntPtr cPtr = quadariaPINVOKE.IterativeSolver_RCIISS_clone(swigCPtr);
-    return (cPtr == IntPtr.Zero) ? null : new IterativeSolver_RCIISS(cPtr, false);
+    return (cPtr == IntPtr.Zero) ? null : new IterativeSolver_RCIISS(cPtr, true);
   }
 
   public override void init(SWIGTYPE_p_MatSparse__MatSymCSR a) {
