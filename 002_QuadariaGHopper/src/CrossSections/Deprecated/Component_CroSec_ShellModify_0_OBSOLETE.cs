@@ -88,10 +88,10 @@ namespace Quadaria.GHopper.CrossSections.Deprecated
         croSecBeam.ecce_loc = cm.toBase(ToSynoRo.Convert(data3.Value));
       double height = 0.0;
       // Heights and thickness are applied without a >0 check, after conversion from centimetres.
-      if (DA.GetData<double>(5, ref height))
+      if (this.Params.Input.Count > 5 && DA.GetData<double>(5, ref height))
         croSecBeam.modifyHeight(cm.toBase(height));
       double thick = 0.0;
-      if (DA.GetData<double>(6, ref thick))
+      if (this.Params.Input.Count > 6 && DA.GetData<double>(6, ref thick))
         croSecBeam.modifyThickness(cm.toBase(thick));
       DA.SetData(0, (object) new GH_CrossSection((CroSec) croSecBeam));
     }
