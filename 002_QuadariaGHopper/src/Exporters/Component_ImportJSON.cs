@@ -132,8 +132,10 @@ namespace Quadaria.GHopper.Exporters
                 }
                 else if ( this._importPath != string.Empty )
                 {
-                    StreamReader stream_wrt = new StreamReader( this._importPath );
-                    mdl_out = ModelSerializer.FromBson(stream_wrt.BaseStream);
+                    using (StreamReader stream_wrt = new StreamReader( this._importPath ))
+                    {
+                        mdl_out = ModelSerializer.FromBson(stream_wrt.BaseStream);
+                    }
                 }
                 else { throw new Exception("There is no data to deserialize."); }
             }
