@@ -119,8 +119,10 @@ namespace Quadaria.GHopper.Exporters
             if (this._importPath.Trim().ToUpper().EndsWith("BSON"))
             {
                 // Deserialize the model from the BSON.
-                StreamReader stream_wrt = new StreamReader(this._importPath);
-                mdl_out = ModelSerializer.FromBson(stream_wrt.BaseStream);
+                using (StreamReader stream_wrt = new StreamReader(this._importPath))
+                {
+                    mdl_out = ModelSerializer.FromBson(stream_wrt.BaseStream);
+                }
             }
             else
             {
@@ -160,7 +162,7 @@ namespace Quadaria.GHopper.Exporters
                 Params.Input[1].ClearData();
                 // The chosen file name replaces the Path input's volatile data and the solution is
                 // rerun.
-                Params.Input[1].AddVolatileData(paths, 1, new GH_String(dlg.FileName));
+                Params.Input[1].AddVolatileData(paths, 0, new GH_String(dlg.FileName));
                 ExpirePreview(true);
                 ExpireSolution(true);
             }
