@@ -120,9 +120,8 @@ namespace Quadaria.GHopper.Loads.Beam
             bool gotRot = DA.GetData(++inCounter, ref rotation);
 
             double t = double.NaN;
-            // The return value is ignored, unlike the concentrated load; if no t arrives, t stays
-            // NaN, both range comparisons are false with NaN, and NaN reaches the gap objects.
-            DA.GetData(++inCounter, ref t);
+            // As for the concentrated load, without a t value nothing is emitted.
+            if (!DA.GetData(++inCounter, ref t)) return;
 
             // Inclusive bounds: gaps exactly at the element ends pass.
             if (t < 0.0 || t > 1.0)
