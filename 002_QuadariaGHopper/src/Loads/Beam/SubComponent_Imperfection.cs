@@ -93,8 +93,8 @@ namespace Quadaria.GHopper.Loads.Beam
 
             GH_Vector psi = new GH_Vector();
             DA.GetData(++inCounter, ref psi);
-            // psi0 is passed without conversion, unlike kappa0.
-            Vector3 psi0 = psi.Value.Convert();
+            // Inclination is converted from the display unit into base radians, like kappa0.
+            Vector3 psi0 = UnitsConversionFactory.Conv().rad().toBase(psi.Value.Convert());
 
             GH_Vector kappa = new GH_Vector();
             DA.GetData(++inCounter, ref kappa);
