@@ -108,6 +108,7 @@ namespace Quadaria.GHopper.Loads.Beam
 
             GH_Vector directionVec = null;
             if (!DA.GetData(++inCounter, ref directionVec)) return;
+            level = GH_RuntimeMessageLevel.Remark;
             // Only the direction of the vector is kept; its length is discarded because the
             // magnitudes come from the value lists.
             Vector3 direction = directionVec.Value.Convert().Unitized;
