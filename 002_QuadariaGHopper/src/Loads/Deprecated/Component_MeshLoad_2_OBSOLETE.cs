@@ -78,10 +78,10 @@ namespace Quadaria.GHopper.Loads.Deprecated {
         "Mesh-loads");
 
     /// <summary>
-    /// Not an override, so it runs only when something else calls it; otherwise the orientation
-    /// list and group stay unset.
+    /// Runs when the attributes are created, so the orientation list and group exist before a
+    /// saved definition is read.
     /// </summary>
-    protected void Setup(EvaluationUnit unit) {
+    protected override void Setup(GH_ExtendableComponentAttributes unit) {
       loadOrientation_ = new List<bool>(3);
       for (int i = 0; i < 3; i++) loadOrientation_.Add(false);
       // Starts as local orientation, matching the Active local button.
