@@ -125,6 +125,7 @@ namespace Quadaria.GHopper.Loads {
                 }
             }
             catch (Exception) {
+                return false;
             }
             return base.Write(writer);
         }
