@@ -388,6 +388,7 @@ namespace Quadaria.GHopper.Models.Deprecated
       int index = 0;
       DA.GetData(1, ref index);
       sdp.layerInd = index;
+      _preferences.ShellLayerIndex = index;
 
       // The FE model is built only when it is missing, so one already built upstream is reused.
       if (model.febmodel == null)
