@@ -77,9 +77,9 @@ namespace Quadaria.GHopper.Models
 
         public BoundingBox ClippingBox => Boundingbox;
 
-        public override bool IsGeometryLoaded => m_value.IsValid;
+        public override bool IsGeometryLoaded => m_value != null && m_value.IsValid;
 
-        public override bool IsValid => m_value.IsValid;
+        public override bool IsValid => m_value != null && m_value.IsValid;
 
         public override string TypeDescription  => "Model";
 
@@ -153,6 +153,7 @@ namespace Quadaria.GHopper.Models
 
         public override void ClearCaches()
         {
+            _previewData = null;
         }
         public void CreatePreviewGeometry()
         {
