@@ -272,6 +272,8 @@ namespace Quadaria.GHopper.Models
 
         private BoundingBox? _boundingBoxTransformed;
 
+        private Transform _boundingBoxTransform;
+
         #region Public Methods
 
         public BoundingBox Boundingbox()
@@ -317,7 +319,7 @@ namespace Quadaria.GHopper.Models
 
         public BoundingBox Boundingbox(Transform xform)
         {
-            if (_boundingBoxTransformed.HasValue)
+            if (_boundingBoxTransformed.HasValue && _boundingBoxTransform.Equals(xform))
                 return _boundingBoxTransformed.Value;
 
             BoundingBox rc = BoundingBox.Empty;
@@ -371,6 +373,7 @@ namespace Quadaria.GHopper.Models
                 rc.Union(c.BoundingBox);
             }
 
+            _boundingBoxTransform = xform;
             _boundingBoxTransformed = rc;
             return rc;
         }
