@@ -34,7 +34,7 @@ namespace Quadaria.GHopper.Models
            annotation.Text,
            annotation.Color,
            position,
-           annotation.TextAlignment == Quadaria.PreviewData.TextAlignment.Left,
+           annotation.TextAlignment != Quadaria.PreviewData.TextAlignment.Left,
            annotation.TextHeight
         );
       }
