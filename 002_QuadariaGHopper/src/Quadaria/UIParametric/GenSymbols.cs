@@ -1029,7 +1029,7 @@ namespace Quadaria.UIParametric
                 {
                     if (condition[3])
                     {
-                        Brep jntCyl = JointCyl_RxRyRz(p0, myPlane, worldY, scale, condition[5]);
+                        Brep jntCyl = JointCyl_RxRyRz(p0, myPlane, worldY, scale, false);
                         if (has_localCoSys)
                         {
                             jntCyl.Transform(Transform.PlaneToPlane(myPlane, local_CoSys));
@@ -1342,8 +1342,7 @@ namespace Quadaria.UIParametric
             jntCyl.Height2 = h_joint_rot * scale;
             Brep jCyl = jntCyl.ToBrep(true, true);
             // When the z release is set, a cylinder whose circle lies in the XY plane keeps its Z
-            // axis; otherwise it is turned a quarter turn about the given axis, so the same flag
-            // decides the orientation of the x and y release cylinders too.
+            // axis; otherwise it is turned a quarter turn about the given axis.
             if (!z)
                 jCyl.Transform(Transform.Rotation(Math.PI / 2, axis, p0));
             return jCyl;
