@@ -71,9 +71,9 @@ namespace Quadaria.GHopper.Results
       foreach (ModelElement el in ModelElements) {
         // Weight is a force, converted to mass in base units and then to kg.
         mass.Add( unitsConverter.kg().toUnit( unitsConverter.force2mass().toBase( el.weight(model.nodes) ) ) );
-        // Area and volume are reported without conversion, unlike mass.
-        area.Add( el.SurfaceArea( model.nodes ) );
-        volume.Add( el.Volume(model.nodes) );
+        // Area and volume are converted from base units, like mass.
+        area.Add( unitsConverter.m2().toUnit( el.SurfaceArea( model.nodes ) ) );
+        volume.Add( unitsConverter.m3().toUnit( el.Volume(model.nodes) ) );
       }
       DA.SetData( 0, new GH_Model( model ) );
       DA.SetDataList( 1, mass );
