@@ -133,7 +133,7 @@ namespace Quadaria.GHopper.Results {
         return;
       }
       string load_case = GHUtils.ReadLCInput(2, DA,
-                             gh_mdl.Value.lc_combinator, 0);
+                             mdl.lc_combinator, 0);
       List<Plane3> ps;
       List<List<Vector3>> Fs, Ms;
       List<Vector3> TotF, TotM;
