@@ -175,9 +175,10 @@ namespace Quadaria.GHopper.Results.Deprecated
 
       double max_sec_len = default_max_sec_len;
       DA.GetData(5, ref max_sec_len);
-      // The sign check below runs on the converted value, so a negative count is also scaled by
-      // the unit conversion.
-      max_sec_len = conv.toBase(max_sec_len);
+      // Only a non-negative length is converted to base units. A negative value is a segment
+      // count and stays unscaled.
+      if (max_sec_len >= 0)
+        max_sec_len = conv.toBase(max_sec_len);
 
       double d_Atol = default_dAtol;
       DA.GetData(6, ref d_Atol);
