@@ -110,7 +110,7 @@ namespace Quadaria.GHopper.Results.Deprecated
       // segment length
       double dLMETER = default_dLtol;
       DA.GetData(2, ref dLMETER);
-      // The conversion happens before the sign check, so the count uses base-unit magnitude.
+      // The conversion happens before the sign check, but the count uses the input value.
       double dL = convM.toBase(dLMETER);
 
       // max. angular deviation between segments
@@ -121,7 +121,7 @@ namespace Quadaria.GHopper.Results.Deprecated
       int maxSeg = INIReader.Instance().asInt("maximum_mesh_lines_per_element", 500);
       // For example, -5.9 gives 5 segments. The solver still receives the negative dL.
       if (dL < 0)
-        maxSeg = (int)(-dL);
+        maxSeg = (int)(-dLMETER);
 
       // calculate lines
       Model mod = gh_mod.Value;
