@@ -129,6 +129,7 @@ namespace Quadaria.GHopper.Results
             // arg 3: length of line segments:
             double seg_len = default_dLtol;
             DA.GetData(3, ref seg_len);
+            double seg_len_input = seg_len;
             seg_len = mconv.toBase(seg_len);
 
             // arg 4: optional max angle between the segments of the lines
@@ -145,8 +146,8 @@ namespace Quadaria.GHopper.Results
             // A negative Seg-L turns into a segment count. For example, -12 gives at most 12
             // segments; -12.7 also gives 12, because the cast truncates. Otherwise the limit comes
             // from the INI setting, which defaults to 500.
-            if (seg_len < 0)
-                max_n_segs = (int)(-seg_len);
+            if (seg_len_input < 0)
+                max_n_segs = (int)(-seg_len_input);
 
             var mdl = gh_mod.Value;
 
