@@ -163,6 +163,7 @@ namespace Quadaria.GHopper.Results
 
       double dLtol = default_dLtol;
       DA.GetData(indxDLSource, ref dLtol);
+      double dLinput = dLtol;
       // Conversion keeps the sign, so a negative Seg-L still reaches the segment-count rule below.
       dLtol = uc.toBase(dLtol);
 
@@ -177,7 +178,7 @@ namespace Quadaria.GHopper.Results
       // A negative Seg-L is a segment count: -12.7 gives max_pts = 12, since the cast truncates
       // toward zero; a value between -1 and 0 gives 0.
       if (dLtol < 0.0)
-        max_pts = (int)(-dLtol);
+        max_pts = (int)(-dLinput);
 
       double layer_pos = default_layer_pos;
       DA.GetData(indxResultsPosInp, ref layer_pos);
