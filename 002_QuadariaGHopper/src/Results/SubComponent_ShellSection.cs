@@ -23,7 +23,7 @@ namespace Quadaria.GHopper.Results
     public abstract class SubComponent_ShellSection : SubComponent
     {
         /// <summary>
-        /// Filled from the model's load ids only when a stored state is read, and pushed into the
+        /// Filled from the model's load ids on every solve, and pushed into the
         /// drop-down at input index 2 before the next solve.
         /// </summary>
         private List<string> load_case_options = new List<string>();
@@ -73,6 +73,7 @@ namespace Quadaria.GHopper.Results
             GH_Model ghmodel = null;
             if (!DA.GetData(0, ref ghmodel)) return;
             if (null == ghmodel) return;
+            load_case_options = ghmodel.Value.lc_combinator.load_ids.ToList();
             // Works on a clone so fe2model does not alter the model held by the upstream
             // component.
             Model model = ghmodel.Value.Clone() as Model;
@@ -101,9 +102,9 @@ namespace Quadaria.GHopper.Results
             // state is read again. If neither flag is set, nothing is output.
             if(_baseComponent.UpdateStates)
             {
-                // The uncloned ghmodel.Value is passed here, not the converted clone.
+                // The converted clone is passed here, not the uncloned ghmodel.Value.
                 ComputeState(DA, ref msg, ref level, 
-                    ghmodel.Value, surfaceIds, surfaceGuids, lcName, karpoly, proj_vect);
+                    model, surfaceIds, surfaceGuids, lcName, karpoly, proj_vect);
             }
             else if (_baseComponent.UpdateMesh)
             {
