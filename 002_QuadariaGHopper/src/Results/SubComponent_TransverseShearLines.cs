@@ -148,6 +148,7 @@ namespace Quadaria.GHopper.Results
 
       double dLtol = default_dLtol;
       DA.GetData(indxDLSource, ref dLtol);
+      double dLtolInput = dLtol;
       // Conversion keeps the sign, so the negative-value rule below still applies.
       dLtol = uc.toBase(dLtol);
 
@@ -162,7 +163,7 @@ namespace Quadaria.GHopper.Results
       // A negative Seg-L gives the segment count: -8.9 yields 8 after truncation; a value between
       // -1 and 0 yields 0.
       if ( dLtol < 0.0)
-        max_pts = (int) (-dLtol); 
+        max_pts = (int) (-dLtolInput); 
 
       Model model = gH_Model.Value;
       // Indexed as [source element][line piece][segment].
