@@ -80,8 +80,17 @@ namespace Quadaria.GHopper.Utilities
             List<ModelElement> elements = model.elems;
             //organize the list of elements to a list of vertexes list of directions to other vertexes
             List<ModelElement> newElements = new List<ModelElement>();
+            // Only beams are merged; the nodes of any other element are kept as they are.
+            bool[] fixed_node = new bool[model.nodes.Count];
             for (int e = 0; e < elements.Count; e++)
             {
+                if (!(elements[e] is ModelBeam))
+                {
+                    foreach (int n in elements[e].node_inds)
+                        fixed_node[n] = true;
+                    newElements.Add((ModelElement)elements[e].Clone());
+                    continue;
+                }
                 int a = elements[e].node_inds[0];
                 int b = elements[e].node_inds[1];
                 Beam_Edge_Wrapper beam_sa = new Beam_Edge_Wrapper(e, a, 0);
@@ -92,7 +101,7 @@ namespace Quadaria.GHopper.Utilities
                 vertexes[b].Add(beam_sa);
                 // The clones are edited and replaced, leaving the input model's elements
                 // unchanged.
-                newElements.Add((ModelBeam)elements[e].Clone());
+                newElements.Add((ModelElement)elements[e].Clone());
             }
             //go through all vertices with two neighbors and straighten them
             int[] id_start = new int[model.nodes.Count];
@@ -100,7 +109,7 @@ namespace Quadaria.GHopper.Utilities
             for (int i=0;i< model.nodes.Count; i++)
             {
                 // Only nodes of degree two are merged; ends and junctions keep their beams.
-                if (vertexes[i].Count==2)
+                if (vertexes[i].Count==2 && !fixed_node[i])
                 {
                     //there are two edges that go into this vertex (from to1 and to2)
                     int to1 = vertexes[i][0].to_vertex;
@@ -150,6 +159,7 @@ namespace Quadaria.GHopper.Utilities
                                 // the surviving beam, so a later merge through to2 edits the
                                 // surviving element.
                                 toaB2[j].id = remove_beam.id;
+                                toaB2[j].index_to_change = 1 - remove_beam.index_to_change;
                                 toaB2[j].to_vertex = to1;
                                 break;
                             }
