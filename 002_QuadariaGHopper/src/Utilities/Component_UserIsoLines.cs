@@ -168,7 +168,7 @@ namespace Quadaria.GHopper.Utilities
                 {
                     GH_Path j_tp = i_tp.AppendElement(j);
                     for (int z = 0; z < iso_lines[i][j].Count; z++)
-                        DT_lines.Add(new GH_Curve(ToRhino.Convert(iso_lines[i][j][z])), i_tp);
+                        DT_lines.Add(new GH_Curve(ToRhino.Convert(iso_lines[i][j][z])), j_tp);
                     DT_vals.Add(trim_values[i][j], j_tp);
                 }
             }
