@@ -702,7 +702,7 @@ namespace Quadaria.CrossSections {
       List<feb.ElementCroSec> result = new List<feb.ElementCroSec>();
       double factor = 1.0;
       double factor_w = 1.0;
-      double Wel = Math.Min(Welz_y_neg, Welz_y_pos);
+      double Wel = Math.Min(Math.Abs(Welz_y_neg), Math.Abs(Welz_y_pos));
       var ecs = new feb.Beam3DCroSec_I(
         fe_model.material(model.material_ind(material)),
         _height, w_thick, uf_width, uf_thick, lf_width, lf_thick,
