@@ -460,8 +460,8 @@ namespace Quadaria.CrossSections
             // Both are fixed at 1.0 here and are passed to the solver as they stand.
             double opening = 1.0; double fai_w = 1.0;
 
-            // Welz_y_neg is negative, so the minimum always takes the negative-side modulus.
-            double iomega = Math.Min(Welz_y_neg, Welz_y_pos);
+            // The smaller of the two z-moduli governs; Welz_y_neg is stored negative.
+            double iomega = Math.Min(Math.Abs(Welz_y_neg), Math.Abs(Welz_y_pos));
 
             // The radius passed is fillet_r − w_thick/2, the corner radius at the wall midline.
             // swigCMemOwn = false hands ownership of the native object to the FE model, so the
