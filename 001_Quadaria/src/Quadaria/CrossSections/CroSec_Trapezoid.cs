@@ -52,7 +52,7 @@ namespace Quadaria.CrossSections
         public override List<feb.ElementCroSec> FECroSecs(Model model, feb.Model fe_model, int family_id)
         {
             var cs = new feb.Beam3DCroSecZSymm(fe_model.material(model.material_ind(material)),
-                A, Iyy, Izz, Ipp, 1, 1, family_id, Wely_z_neg, Wely_z_pos, iy, Math.Min(Welz_y_neg, Welz_y_pos), iz,
+                A, Iyy, Izz, Ipp, 1, 1, family_id, Wely_z_neg, Wely_z_pos, iy, Math.Min(Math.Abs(Welz_y_neg), Math.Abs(Welz_y_pos)), iz,
                 alpha_y, alpha_z, Wply, Wplz, Wt, Ay, Az, Cw, alpha_lt, zg) { swigCMemOwn = false };
             if (hasEccent) cs.eccentricity(new feb.Vec3d(eccent_.X, eccent_.Y, eccent_.Z));
             return new List<feb.ElementCroSec> { cs };
