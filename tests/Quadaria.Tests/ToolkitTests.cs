@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Quadaria.Elements;
 using Quadaria.Geometry;
@@ -30,6 +31,23 @@ namespace Quadaria.Tests
             // F L^3 / (3 EI) + F L / (G Az) [m], with G = 8076 kN/cm2 of the default steel.
             double w = 10 * 64 / (3 * AnalysisModels.EI) + 10 * AnalysisModels.L / (8.076e7 * AnalysisModels.Az);
             Assert.Equal(w, disp[0], 9);
+        }
+
+        [Fact]
+        public void SectionPropertiesOfOutlines()
+        {
+            // Rhombus with its corners on the axes, half-diagonals 1: Wply = 2 (1 x 1/3), twice the
+            // first moment of the upper triangle.
+            var rhombus = new PolyLine3(new[] { new Point3(0, 0, -1), new Point3(0, 1, 0), new Point3(0, 0, 1), new Point3(0, -1, 0) });
+            Assert.Equal(2.0 / 3, SynoRo.Utilities.CroSecProperties.solve(new List<PolyLine3> { rhombus }).Wply, 12);
+
+            // Equal-leg angle 10 x 10 x 1: Iyy = Izz, so the principal axes lie at 45 degrees and the
+            // product moment about them vanishes.
+            var angle = new PolyLine3(new[] { new Point3(0, 0, 0), new Point3(0, 10, 0), new Point3(0, 10, 1), new Point3(0, 1, 1),
+                new Point3(0, 1, 10), new Point3(0, 0, 10) });
+            var p = SynoRo.Utilities.CroSecProperties.solve(new List<PolyLine3> { angle });
+            Assert.Equal(Math.PI / 4, Math.Abs(p.alpha), 12);
+            Assert.Equal(0, p.inertia_princ.Z, 9);
         }
     }
 }
