@@ -118,5 +118,23 @@ namespace Quadaria.Tests
             Assert.All(lines, l => { Assert.Equal(0.3, l.From.Y, 9); Assert.Equal(0.3, l.To.Y, 9); });
             Assert.Equal(2.0, lines.Sum(l => l.Length), 9);
         }
+
+        [Fact]
+        public void SimplifiedChainsJoinTheirEndsAndLeaveShellsAsTheyAre()
+        {
+            // Chain (0,0)-(1,0)-(2,0)-(3,0) drawn as 2->1, 2->3, 0->1, fixed at the origin, 1 kN down at (3,0): both middle
+            // nodes merge away, one beam of 3 m is left, w = F L^3 / (3 EI) + F L / (G Az) [cm].
+            GH_Component chain = AnalysisModels.Frame(new[] { Chain.P(2, 0), Chain.P(1, 0), Chain.P(2, 0), Chain.P(3, 0), Chain.P(0, 0), Chain.P(1, 0) }, true,
+                new[] { AnalysisModels.Support(AnalysisModels.Fixed, Chain.P(0, 0)) }, AnalysisModels.Load(Chain.P(3, 0), new Vector3d(0, 0, -1)));
+            double L = 3, w = L * L * L / (3 * AnalysisModels.EI) + L / (AnalysisModels.G * AnalysisModels.Az);
+            Assert.Equal(100 * w, Host.Create("Analyze").Wire("Model", Host.Create("Simplify").Wire("Model", chain)).D("Disp").Single(), 9);
+
+            // A clamped plate 2 x 1 m with a beam hanging from its edge node (0.5, 0): nothing is merged.
+            GH_Component crosec = Host.Create("Cross Section", "Shell - Const.").Wire("Material", Host.Create("MatSelect").Set("Name|Ind", "S235")).Set("Height", 2.0);
+            GH_Component plate = AnalysisModels.Plate(2, 1, 4, 2, crosec, new[] { AnalysisModels.Support(AnalysisModels.Fixed, Chain.P(0, 0), Chain.P(0, 0.5), Chain.P(0, 1)) },
+                AnalysisModels.Load(Chain.P(0.5, -1), new Vector3d(0, 0, -1))).Wire("Elem", Chain.Beams(Chain.P(0.5, 0), Chain.P(0.5, -1))).Wire("CroSec", AnalysisModels.Box());
+            Assert.Equal(Host.Create("Analyze").Wire("Model", plate).D("Disp").Single(),
+                Host.Create("Analyze").Wire("Model", Host.Create("Simplify").Wire("Model", plate)).D("Disp").Single(), 9);
+        }
     }
 }
