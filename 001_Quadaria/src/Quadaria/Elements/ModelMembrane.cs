@@ -185,7 +185,7 @@ namespace Quadaria.Elements
         /// <returns>Normal vectors</returns>
         public virtual IEnumerable<Vector3> dispNormalVectors(Model model)
         {
-            feb.ShellMesh shell_mesh = model.febmodel.triMesh(fe_id);
+            feb.ShellMesh shell_mesh = model.febmodel?.triMesh(fe_id);
             var nds = new List<Vector3>(node_inds.Count);
             mesh.ComputeNormals();
             return mesh.Normals;
