@@ -102,9 +102,9 @@ namespace Quadaria.GHopper.Loads.Beam
             bool hasMoment = DA.GetData(++i, ref t2);
 
             double t0 = double.NaN;
-            DA.GetData(++i, ref t0);
-            // Positions are relative along the element and must lie within 0 to 1; NaN passes
-            // these comparisons when nothing was read.
+            // Positions are relative along the element and must lie within 0 to 1; without a
+            // value nothing is emitted.
+            if (!DA.GetData(++i, ref t0)) return;
             if (t0 < 0.0 || t0 > 1.0)
             {
                 level = GH_RuntimeMessageLevel.Error;
@@ -113,7 +113,7 @@ namespace Quadaria.GHopper.Loads.Beam
             }
 
             double t1_p = double.NaN;
-            DA.GetData(++i, ref t1_p);
+            if (!DA.GetData(++i, ref t1_p)) return;
             if (t1_p < 0.0 || t1_p > 1.0)
             {
                 level = GH_RuntimeMessageLevel.Error;
