@@ -137,10 +137,9 @@ namespace Quadaria.GHopper.Loads.Beam
             Rhino.Geometry.Vector3d load1 = Rhino.Geometry.Vector3d.Unset;
             bool set_load1 = DA.GetData(++i, ref load1);
 
-            // A NaN that stays unread passes the range check, because comparisons with NaN are
-            // false.
+            // Without a position value nothing is emitted.
             double t0 = double.NaN;
-            DA.GetData(++i, ref t0);
+            if (!DA.GetData(++i, ref t0)) return;
             // Any position outside [0, 1] stops the solve with a warning and outputs nothing, not
             // even the load whose inputs were valid.
             if (t0 < 0 || t0 > 1)
@@ -151,7 +150,7 @@ namespace Quadaria.GHopper.Loads.Beam
             }
 
             double t1 = double.NaN;
-            DA.GetData(++i, ref t1);
+            if (!DA.GetData(++i, ref t1)) return;
             if (t1 < 0 || t1 > 1)
             {
                 level = GH_RuntimeMessageLevel.Warning;
@@ -160,7 +159,7 @@ namespace Quadaria.GHopper.Loads.Beam
             }
 
             double t2 = double.NaN;
-            DA.GetData(++i, ref t2);
+            if (!DA.GetData(++i, ref t2)) return;
             if (t2 < 0 || t2 > 1)
             {
                 level = GH_RuntimeMessageLevel.Warning;
@@ -169,7 +168,7 @@ namespace Quadaria.GHopper.Loads.Beam
             }
 
             double t3 = double.NaN;
-            DA.GetData(++i, ref t3);
+            if (!DA.GetData(++i, ref t3)) return;
             if (t3 < 0 || t3 > 1)
             {
                 level = GH_RuntimeMessageLevel.Warning;
