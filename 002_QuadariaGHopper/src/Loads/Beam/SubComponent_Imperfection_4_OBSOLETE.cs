@@ -89,14 +89,14 @@ namespace Quadaria.GHopper.Loads.Beam
             msg = "";
             level = GH_RuntimeMessageLevel.Blank;
 
-            // rad_m is used for curvature only; psi0 passes through without any unit conversion.
+            // rad_m is used for curvature, rad for the inclination psi0.
             Quadaria.Utilities.UnitConversion radConv = Quadaria.Utilities.UnitsConversionFactory.Conv().rad_m();
 
             // Get start rotation inputs ////////////////
 
             var psi0_ = new GH_Vector();
             DA.GetData(0, ref psi0_);
-            Quadaria.Geometry.Vector3 psi0 = ToSynoRo.Convert(psi0_.Value);
+            Quadaria.Geometry.Vector3 psi0 = Quadaria.Utilities.UnitsConversionFactory.Conv().rad().toBase(ToSynoRo.Convert(psi0_.Value));
 
             // Get curve rotation ///////////////////////
 
