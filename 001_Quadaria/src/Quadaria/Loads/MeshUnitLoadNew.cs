@@ -48,6 +48,7 @@ namespace Quadaria.Loads
                 v[0].X = 1.0;
             }
             v[1] = Vector3.CrossProduct(n, v[0]); // support axis
+            v[1].Unitize();
             // Recomputing v[0] from v[1] and n makes the first two axes perpendicular to n.
             v[0] = Vector3.CrossProduct(v[1], n);
             v[2] = -n;
