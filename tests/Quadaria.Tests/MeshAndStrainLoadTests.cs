@@ -77,5 +77,26 @@ namespace Quadaria.Tests
                 dis.Messages(GH_RuntimeMessageLevel.Warning));
             Assert.Equal(4, ((Mesh)dis.Out("Mesh").Single()).Vertices.Count);
         }
+
+        [Fact]
+        public void LocalInPlaneMeshLoadsKeepTheirSize()
+        {
+            // One face of 2 m2 between beams along y at its two long edges, all four corners fixed; 1 kN/m2 in the plane
+            // of the face along y gives 2 kN: on a face normal to x (local x) and on one tilted by 37 degrees from z (local y).
+            foreach (var (top, load) in new[] { (new Point3d(0, 0, 1), new Vector3d(1, 0, 0)), (new Point3d(-0.6, 0, 0.8), new Vector3d(0, 1, 0)) })
+            {
+                var m = new Mesh();
+                m.Vertices.Add(new Point3d(0, 0, 0));
+                m.Vertices.Add(new Point3d(0, 2, 0));
+                m.Vertices.Add(top + new Vector3d(0, 2, 0));
+                m.Vertices.Add(top);
+                m.Faces.AddFace(0, 1, 2, 3);
+                GH_Component a = AnalysisModels.Frame(new[] { new Point3d(0, 0, 0), new Point3d(0, 2, 0), top, top + new Vector3d(0, 2, 0) }, true,
+                    new[] { AnalysisModels.Support(AnalysisModels.Fixed, new Point3d(0, 0, 0), new Point3d(0, 2, 0), top, top + new Vector3d(0, 2, 0)) },
+                    Host.Create("Loads", "MeshLoad -Const.").Set("Vec", load).Set("Mesh", m));
+                Vector3d sum = Host.Create("React").Wire("Model", Host.Create("Analyze").Wire("Model", a)).Set("LCase", "0").V("SumRF");
+                Assert.Equal(2, System.Math.Abs(sum.Y), 6);
+            }
+        }
     }
 }
