@@ -1038,7 +1038,7 @@ namespace Quadaria.UIParametric
                     }
                     if (condition[4])
                     {
-                        Brep jntCyl2 = JointCyl_RxRyRz(p0, myPlane, worldX, scale, condition[5]);
+                        Brep jntCyl2 = JointCyl_RxRyRz(p0, myPlane, worldX, scale, false);
                         if (has_localCoSys)
                         {
                             jntCyl2.Transform(Transform.PlaneToPlane(myPlane, local_CoSys));
