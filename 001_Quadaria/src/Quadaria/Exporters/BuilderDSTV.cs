@@ -375,8 +375,15 @@ namespace Quadaria.Exporters
         {
           foreach (int lc in lcIndexer.lc_inds(s.LcName))
           {
-            // The indexer throws if the load case was not built. Unlike the point-load path,
-            // nothing checks for this here.
+            // As in buildPointLoad, a load case that was not built is logged and stops the
+            // remaining entries of this support.
+            if (!_loadcase_inst.ContainsKey(lc))
+            {
+              logErrorMsg(
+                $"Error when exporting support: load-case[{lc}] was not found.");
+              return;
+            }
+
             int lc_inst = _loadcase_inst[lc];
 
             if (i >= 3)
