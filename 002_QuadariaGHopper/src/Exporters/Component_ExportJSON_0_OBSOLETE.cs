@@ -181,7 +181,7 @@ namespace Quadaria.GHopper.Exporters
                 Params.Input[1].ClearData();
                 // The chosen file name replaces the Path input's volatile data and the solution is
                 // rerun.
-                Params.Input[1].AddVolatileData(paths, 1, new GH_String(dlg.FileName));
+                Params.Input[1].AddVolatileData(paths, 0, new GH_String(dlg.FileName));
                 ExpirePreview(true);
                 ExpireSolution(true);
             }
