@@ -435,7 +435,7 @@ public class LinearSystemSolver : IDisposable {
 
   public virtual LinearSystemSolver clone() {
     IntPtr cPtr = quadariaPINVOKE.LinearSystemSolver_clone(swigCPtr);
-    LinearSystemSolver ret = (cPtr == IntPtr.Zero) ? null : new LinearSystemSolver(cPtr, false);
+    LinearSystemSolver ret = (cPtr == IntPtr.Zero) ? null : new LinearSystemSolver(cPtr, true);
     return ret;
   }
 
