@@ -181,6 +181,7 @@ public class TriangulationFCsharp
 
     IntPtr pointer = pinnedArray.AddrOfPinnedObject();
     commitHashTriangulationF(a, pointer);
+    GC.KeepAlive(this);
     var retval = Marshal.PtrToStringAnsi(pointer);
 
     pinnedArray.Free();
@@ -213,6 +214,7 @@ public class TriangulationFCsharp
   {
     addHoletriangulationF (a, t.Length / 2, t, ids);
     GC.KeepAlive(t);
+    GC.KeepAlive(this);
   }
 
   /// <summary>
