@@ -109,6 +109,23 @@ namespace Quadaria.Tests
         }
 
         [Fact]
+        public void BoxOfTheDrawnModelFollowsTheTransform()
+        {
+            // The Model View's cantilever with its preview drawn (axes, supports, load arrow) reaches below the beam.
+            // Boxed at two offsets the box moves along; moved up 10 m, nothing stays at the old place.
+            GH_Component mv = Host.Create("ModelView").Wire("Model", ResultModels.Cantilever());
+            mv.Out("Model");
+            var model = (GH_Model)mv.Params.Output[0].VolatileData.AllData(true).Single();
+            model.DrawViewportWires(new GH_PreviewWireArgs(new RhinoViewport(), new DisplayPipeline(), Color.Black, 1));
+            Func<double, Transform> up = z => Transform.Translation(new Vector3d(0, 0, z));
+            double low = model.GetBoundingBox(up(0)).Min.Z;
+            Assert.True(low < 0);
+            Assert.Equal(low + 10, model.GetBoundingBox(up(10)).Min.Z, 9);
+            model.Transform(up(10));
+            Assert.Equal(10, model.GetBoundingBox(up(0)).Min.Z, 9);
+        }
+
+        [Fact]
         public void SimplifiedFrameIsAnalysedAsTheStraightBeam()
         {
             // L-frame (0,0)-(4,0)-(4,3), fixed at the origin, 1 kN down at (4,3). The corner has two neighbours: the
