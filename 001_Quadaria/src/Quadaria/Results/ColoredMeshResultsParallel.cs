@@ -114,6 +114,7 @@ namespace Quadaria.Results
       legend_tags.Add(string.Empty); // additional text to be edited later by the caller
 
       // create vertex colors
+      List<IMesh> visited_meshes = new List<IMesh>();
       int res_ind = 0;
       foreach (Mesh3 mesh in _meshes)
       {
@@ -134,13 +135,14 @@ namespace Quadaria.Results
           }
         }
         mesh.ComputeNormals();
-        meshes.Add(mesh);
+        visited_meshes.Add(mesh);
       }
 
       legend_colors = _legend_colors;
 
       // add caps
-      AddCaps(meshes);
+      AddCaps(visited_meshes);
+      meshes.AddRange(visited_meshes);
     } // result
 
     #endregion result
