@@ -168,9 +168,9 @@ namespace Quadaria.Elements
                             mesh.AddVertex(p);
                             mesh.AddVertex(elemStatesOld.BasePoints[j]);
 
-                            // Colour follows the sign of the scaled value, so the Mz colours swap
-                            // relative to the raw moment because of its negative scale.
-                            if (val > 0.0)
+                            // Colour follows the sign of the force; the Mz scale is negative, so
+                            // its scaled value is negated back.
+                            if ((i == 5 ? -val : val) > 0.0)
                             {
                                 mesh.AddVertexColor(color[i]);
                                 mesh.AddVertexColor(color[i]);
