@@ -95,10 +95,14 @@ namespace Quadaria.Results
 
         foreach (int ei in ret_elem_inds)
         {
-          // Elements that are not straight lines are skipped with no placeholder. The element
-          // positions in the output then no longer match ret_elem_ids.
+          // Elements that are not straight lines get an empty slot, so the element positions in
+          // the output match ret_elem_ids.
           if(!(model.elems[ei] is ModelElementStraightLine ele))
+          {
+            loadcase_trans.Add(new List<Vector3>());
+            loadcase_rot.Add(new List<Vector3>());
             continue;
+          }
           
           List<Vector3> element_trans = new List<Vector3>();
           List<Vector3> element_rot = new List<Vector3>();
@@ -185,10 +189,14 @@ namespace Quadaria.Results
 
         foreach (int ei in retElemInds)
         {
-          // Skipped elements leave no entry, so the element count per load case can be smaller
-          // than the number requested.
+          // Skipped elements keep an empty entry, so the element count per load case matches the
+          // number requested.
           if(!(model.elems[ei] is ModelElementStraightLine ele))
+          {
+            loadcaseTrans.Add(new List<Vector3>());
+            loadcaseRot.Add(new List<Vector3>());
             continue;
+          }
           
           List<Vector3> elementTrans = new List<Vector3>();
           List<Vector3> elementRot = new List<Vector3>();
