@@ -2,14 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Grasshopper.Kernel;
+using Grasshopper.Kernel.Data;
+using Grasshopper.Kernel.Types;
+using Quadaria.GHopper.Results;
 using Rhino.Geometry;
 using Xunit;
 
 namespace Quadaria.Tests
 {
     // Results that went wrong off the axes and under other units: Node Forces on an inclined beam,
-    // Shell Forces Principal with shells wired in, the older principal stress directions, a shell
-    // moment in imperial units.
+    // Shell Forces Principal with shells wired in, the older principal stress directions, beam results
+    // beside a shell, Element Query in other units, a shell moment in imperial units.
     public class ResultFaultTests
     {
         [Fact]
@@ -55,6 +58,56 @@ namespace Quadaria.Tests
             ps.Wire("Model", Host.Create("ModelView").Wire("Model", ResultModels.Tension()));
             Assert.Equal(16, ps.Out("P").Count);
             Assert.Empty(ps.Messages(GH_RuntimeMessageLevel.Error));
+        }
+
+        [Fact]
+        public void BeamResultsKeepTheirPlaceBesideAShell()
+        {
+            // A shell (element 0), fixed at its corners, beside the cantilever 'B' (element 1); all elements queried:
+            // the beam's results sit in the branch of element 1, none in the shell's.
+            var m = new Mesh();
+            foreach (Point3d p in new[] { Chain.P(0, 2), Chain.P(1, 2), Chain.P(1, 3), Chain.P(0, 3) })
+                m.Vertices.Add(p);
+            m.Faces.AddFace(0, 1, 2, 3);
+            GH_Component a = Host.Create("Assemble").Wire("Elem", Host.Create("MeshToShell").Set("Mesh", m))
+                .Wire("Elem", Chain.Beams(Chain.P(0, 0), Chain.P(ResultModels.L, 0)).Set("Id", "B"))
+                .Wire("CroSec", Host.Create("Cross Section", "Shell - Const.").Wire("Material", ResultModels.Steel()))
+                .Wire("CroSec", Chain.Box(20, 10, 1).Wire("Material", ResultModels.Steel()))
+                .Wire("Support", AnalysisModels.Support(AnalysisModels.Fixed, Chain.P(0, 0), Chain.P(0, 2), Chain.P(1, 2), Chain.P(1, 3), Chain.P(0, 3)))
+                .Wire("Load", ResultModels.Load(Chain.P(ResultModels.L, 0), new Vector3d(0, 0, -ResultModels.F)));
+            GH_Component an = Host.Create("Analyze").Wire("Model", a);
+            GH_Component bd = Host.Create("BeamDisp").Wire("Model", an).Set("ts", 1.0);
+            ResultModels.Near(new Vector3d(0, 0, -ResultModels.W), (Vector3d)Branch(bd, "Trans", 1).Single(), 1e-12);
+            Assert.Empty(Branch(bd, "Trans", 0));
+            GH_Component bf = new Component_BeamForces_1_OBSOLETE().Wire("Model", an).Set("NRes", 2);
+            Assert.Equal(-ResultModels.F * ResultModels.L, Convert.ToDouble(Branch(bf, "My", 1).First()), 9);
+            Assert.Empty(Branch(bf, "My", 0));
+        }
+
+        // The items of an output under the paths whose last index is the element's.
+        private static List<object> Branch(GH_Component c, string output, int element)
+        {
+            c.Out(output);
+            IGH_Structure data = c.Params.Output.First(p => p.NickName == output).VolatileData;
+            return data.Paths.Where(p => p.Indices.Last() == element).SelectMany(p => data.get_Branch(p).Cast<IGH_Goo>()).Select(g => g.ScriptVariable()).ToList();
+        }
+
+        [Fact]
+        public void ElementQueryGivesAreaAndVolumeInTheChosenUnits()
+        {
+            // Areas shown in cm2 and volumes in cm3: surface = perimeter 2 (0.2 + 0.1) * L, volume = A L.
+            GH_Component settings = Host.Create("Settings").Set("New Settings", "CustomUnits = m2 > cm2, m3 > cm3");
+            try
+            {
+                settings.Out("All Settings");
+                GH_Component eq = Host.Create("ElemQuery").Wire("Model", ResultModels.Cantilever());
+                Assert.Equal(0.6 * ResultModels.L * 1e4, eq.Nums("Surface").Single(), 9);
+                Assert.Equal(ResultModels.A * ResultModels.L * 1e6, eq.Nums("Volume").Single(), 9);
+            }
+            finally
+            {
+                settings.Set("New Settings", "").Out("All Settings");
+            }
         }
 
         [Fact]
