@@ -668,9 +668,9 @@ namespace Quadaria.GHopper.Results
             double segment_length = default_max_sec_len;
             DA.GetData(6, ref segment_length);
             // The segment length is entered in the user's length unit and converted to the base
-            // unit before solving. A negative count value passes through this conversion too,
-            // before the sign check below.
-            segment_length = CuF_m.toBase(segment_length);
+            // unit before solving. A negative value is a segment count and stays unscaled.
+            if (segment_length >= 0)
+                segment_length = CuF_m.toBase(segment_length);
 
             // default maximum alpha angle
             double anglemax = default_dAtol;
