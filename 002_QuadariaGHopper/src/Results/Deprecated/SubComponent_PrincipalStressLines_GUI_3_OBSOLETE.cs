@@ -125,7 +125,7 @@ namespace Quadaria.GHopper.Results.Deprecated
       // segment length
       double dLMETER = default_dLtol;
       DA.GetData(3, ref dLMETER);
-      // The sign test below acts on the converted value.
+      // The sign test below acts on the converted value, the count on the input value.
       double dL = convM.toBase(dLMETER);
 
       // max. angular deviation between segments
@@ -137,7 +137,7 @@ namespace Quadaria.GHopper.Results.Deprecated
       // Truncation toward zero. For example, -2.9 gives 2 segments. The negative dL still reaches
       // the solver.
       if (dL < 0)
-        maxSeg = (int)(-dL);
+        maxSeg = (int)(-dLMETER);
 
       // position on layer '0' at which stress is considered
       double layer_pos = default_layer_pos;
