@@ -125,8 +125,8 @@ namespace Quadaria.GHopper.Results.Deprecated
       // segment length
       double dLMETER = default_dLtol;
       DA.GetData(2, ref dLMETER);
-      // Converted to base units before the sign test below, so the segment count comes from the
-      // converted value.
+      // Converted to base units before the sign test below, but the segment count comes from the
+      // input value.
       double dL = convM.toBase(dLMETER);
 
       // max. angular deviation between segments
@@ -138,7 +138,7 @@ namespace Quadaria.GHopper.Results.Deprecated
       // Truncates toward zero. For example, -3.7 gives 3 segments, and a value between -1 and 0
       // gives 0. dL is passed on still negative.
       if (dL < 0)
-        maxSeg = (int)(-dL);
+        maxSeg = (int)(-dLMETER);
 
       // calculate lines
       Model mod = gh_mod.Value;
