@@ -227,10 +227,10 @@ namespace Quadaria.GHopper.Results
             // arg 4: length of line segments:
             double seg_len = default_seg_len;
             DA.GetData(4, ref seg_len);
-            // The segment length is converted from metres to base units. A negative value keeps
-            // its sign, so the count meaning of a negative Seg-L described in the input help
-            // passes through.
-            seg_len = mconv.toBase(seg_len);
+            // The segment length is converted from metres to base units. A negative value is the
+            // count described in the input help and stays unscaled.
+            if (seg_len >= 0)
+                seg_len = mconv.toBase(seg_len);
 
             // arg 5: input for smoothing
             GH_Boolean smooth_input = new GH_Boolean(default_smooth);
