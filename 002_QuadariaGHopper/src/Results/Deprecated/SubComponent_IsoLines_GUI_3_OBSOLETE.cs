@@ -218,11 +218,12 @@ namespace Quadaria.GHopper.Results.Deprecated
             }
 
             // The segment length is converted from metres to base units; a negative entry stays
-            // negative after scaling and sets the segment count instead of a length.
+            // unscaled and sets the segment count instead of a length.
             double ln_seg_len = default_seg_len;
             DA.GetData(3, ref ln_seg_len);
 
-            ln_seg_len = m_UC.toBase(ln_seg_len);
+            if (ln_seg_len >= 0)
+                ln_seg_len = m_UC.toBase(ln_seg_len);
 
             GH_Boolean _smooth = new GH_Boolean(default_smooth);
             DA.GetData(4, ref _smooth);
