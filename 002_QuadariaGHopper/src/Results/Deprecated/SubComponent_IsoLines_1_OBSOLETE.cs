@@ -209,9 +209,9 @@ namespace Quadaria.GHopper.Results.Deprecated
             double lc_seg_length = default_seg_len;
             DA.GetData(3, ref lc_seg_length);
             // A negative segment length means a segment count of INT(-Seg-L), for example -5 gives
-            // 5 segments. The sign is kept through the conversion only if toBase is a plain scale
-            // factor.
-            lc_seg_length = lc_uconv_m.toBase(lc_seg_length);
+            // 5 segments, so only a length is converted.
+            if (lc_seg_length >= 0)
+                lc_seg_length = lc_uconv_m.toBase(lc_seg_length);
 
             GH_Boolean lc_smooth = new GH_Boolean(default_smooth);
             DA.GetData(4, ref lc_smooth);
