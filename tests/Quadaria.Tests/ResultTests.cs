@@ -321,6 +321,33 @@ namespace Quadaria.Tests
         }
 
         [Fact]
+        public void NegativeSegLIsASegmentCountInEveryLengthUnit()
+        {
+            // Lengths in cm: Seg-L = -2 still asks for 2 segments per line (in both senses for the principal and shear
+            // lines), and -3 for 3 iso-lines along a seeding line in the plate's plane.
+            GH_Component settings = Host.Create("Settings").Set("New Settings", "CustomUnits = m > cm");
+            try
+            {
+                settings.Out("All Settings");
+                GH_Component tension = ResultModels.Tension(), bending = ResultModels.Plate(new Vector3d(0, 0, -1), new Vector3d(0, ResultModels.M * ResultModels.PB, 0));
+                Func<GH_Component, GH_Component, string, int> count = (c, model, o) =>
+                    c.Wire("Model", model).Set("Sources", new Point3d(1, 0.25, 0)).Set("Seg-L", -2.0).Out(o).Count;
+                Assert.Equal(2, count(Host.Create("ShellLineResults", "ForceFlow").Set("ForceDirs", new Vector3d(1, 0, 0)), tension, "Lines"));
+                Assert.Equal(4, count(Host.Create("ShellLineResults", "PrincStress"), tension, "Lines1"));
+                Assert.Equal(4, count(Host.Create("ShellLineResults", "PrincMoment"), bending, "Lines1"));
+                Assert.Equal(4, count(Host.Create("ShellLineResults", "TransverseShear"), bending, "Lines"));
+                GH_Component iso = Host.Create("ShellLineResults", "IsoLines").Wire("Model", tension)
+                    .Set("Values|Pts|Lines", new Line(new Point3d(0.2, 0.1, 0), new Point3d(1.8, 0.1, 0))).Set("Seg-L", -3.0);
+                Assert.Equal(3, iso.Out("Value").Count);
+            }
+            finally
+            {
+                // Back to the default units for the other tests.
+                settings.Set("New Settings", "").Out("All Settings");
+            }
+        }
+
+        [Fact]
         public void UtilizationOfShellsIsTheirVonMisesStressOverFy()
         {
             // Uniaxial sigma = 6 m / t^2 on the faces of each of the 16 triangles: sigma / fy.
