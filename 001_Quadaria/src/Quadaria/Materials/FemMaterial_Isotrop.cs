@@ -163,7 +163,7 @@ namespace Quadaria.Materials
 
         public override void addTo(feb.Model femodel)
         {
-            // sqrt(235 MPa / ft), with ft in Pa. Example: ft = 235e6 Pa gives 1. An ft of zero
+            // sqrt(235 MPa / ft), with ft in kN/m2. Example: ft = 235000 kN/m2 gives 1. An ft of zero
             // divides by zero.
             double fy = Math.Sqrt(235000.0 / ft(0));
             // The cast depends on FlowHypothesis and StrengthCriteria having the same numeric
