@@ -132,8 +132,10 @@ namespace Quadaria.GHopper.Exporters
                 }
                 else if ( this._importPath != string.Empty )
                 {
-                    StreamReader stream_wrt = new StreamReader( this._importPath );
-                    mdl_out = ModelSerializer.FromBson(stream_wrt.BaseStream);
+                    using (StreamReader stream_wrt = new StreamReader( this._importPath ))
+                    {
+                        mdl_out = ModelSerializer.FromBson(stream_wrt.BaseStream);
+                    }
                 }
                 else { throw new Exception("There is no data to deserialize."); }
             }
@@ -181,7 +183,7 @@ namespace Quadaria.GHopper.Exporters
                 Params.Input[1].ClearData();
                 // The chosen file name replaces the Path input's volatile data and the solution is
                 // rerun.
-                Params.Input[1].AddVolatileData(paths, 1, new GH_String(dlg.FileName));
+                Params.Input[1].AddVolatileData(paths, 0, new GH_String(dlg.FileName));
                 ExpirePreview(true);
                 ExpireSolution(true);
             }

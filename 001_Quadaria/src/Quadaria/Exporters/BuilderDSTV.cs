@@ -375,8 +375,15 @@ namespace Quadaria.Exporters
         {
           foreach (int lc in lcIndexer.lc_inds(s.LcName))
           {
-            // The indexer throws if the load case was not built. Unlike the point-load path,
-            // nothing checks for this here.
+            // As in buildPointLoad, a load case that was not built is logged and stops the
+            // remaining entries of this support.
+            if (!_loadcase_inst.ContainsKey(lc))
+            {
+              logErrorMsg(
+                $"Error when exporting support: load-case[{lc}] was not found.");
+              return;
+            }
+
             int lc_inst = _loadcase_inst[lc];
 
             if (i >= 3)
@@ -654,8 +661,8 @@ namespace Quadaria.Exporters
               if(getLoadCaseInst(pl_lc, out lc))
                 addInstruction(
                 "ELEMENT_ACTION($,(#" + elem_inst.ToString() + "),#" + lc.ToString() +
-                ",.WCS_ECS.,0.0," + (mel.elementLength(model) * to_mm).ToString() +
-                ",.X.,.TEMPERATURE.," + ptemp.ToString() + "," + ptemp.ToString() + ");");
+                ",.WCS_ECS.,0.0," + (mel.elementLength(model) * to_mm).ToStringInv() +
+                ",.X.,.TEMPERATURE.," + ptemp.ToStringInv() + "," + ptemp.ToStringInv() + ");");
             }
           }
           else

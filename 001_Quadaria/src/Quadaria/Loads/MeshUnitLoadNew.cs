@@ -37,10 +37,9 @@ namespace Quadaria.Loads
                 n_len = 1.0;
             }
             n.Unitize();
-            // n_len still holds the length from before Unitize, so when n is not the substituted
-            // axis this ratio is not the unit X component. When the test holds, global Y is used
-            // as the reference; otherwise global X is.
-            if (Math.Abs(n.X / n_len) >= (1.0 / Utils.verticality_tol))
+            // n now has unit length, so n.X is the unit X component. When the test holds, global Y
+            // is used as the reference; otherwise global X is.
+            if (Math.Abs(n.X) >= (1.0 / Utils.verticality_tol))
             {
                 v[0].Y = 1.0; // support direction
             }
@@ -49,6 +48,7 @@ namespace Quadaria.Loads
                 v[0].X = 1.0;
             }
             v[1] = Vector3.CrossProduct(n, v[0]); // support axis
+            v[1].Unitize();
             // Recomputing v[0] from v[1] and n makes the first two axes perpendicular to n.
             v[0] = Vector3.CrossProduct(v[1], n);
             v[2] = -n;
