@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using Newtonsoft.Json;
 using Quadaria.Elements;
 using Quadaria.Geometry;
 using Quadaria.GHopper.Geometry;
@@ -75,11 +76,6 @@ namespace Quadaria.GHopper.Geometry
       else
         return this.IsInside(elem.node_inds);
     }
-  }
-
-  internal class JsonIgnoreAttribute : Attribute
-  {
-    public JsonIgnoreAttribute(){ }
   }
 
   /// <summary>
