@@ -57,7 +57,7 @@ namespace Quadaria.GHopper.Geometry
         Rhino.Geometry.Curve rcurve = new LineCurve(model_.nodes[elem.node_inds[0]].pos.Convert(), model_.nodes[elem.node_inds[1]].pos.Convert());
         foreach (Brep brep in breps_)
         {
-          var res = Rhino.Geometry.Intersect.Intersection.CurveBrep(rcurve, brep, 1e-8, out Rhino.Geometry.Curve[] curve, out Point3d[] points);
+          Rhino.Geometry.Intersect.Intersection.CurveBrep(rcurve, brep, 1e-8, out Rhino.Geometry.Curve[] curve, out Point3d[] points);
           if (points.Length > 0)
             return true;
         }
