@@ -210,7 +210,7 @@ namespace Quadaria.Loads
       // X, Y, Z order.
       feb.InitialStrain iStrainLoad = new feb.InitialStrain(new feb.Vec3d(Eps0.X, Eps0.Y, Eps0.Z), new feb.Vec3d(Kappa0.X, Kappa0.Y, Kappa0.Z))
       {
-        // Prevent a bug in feb (see feb.cs GC.# #2)
+        // Prevent a bug in feb
         swigCMemOwn = false
       };
 

@@ -177,7 +177,7 @@ namespace Quadaria.Loads
         feb.InitialStrain feTLoad = new feb.InitialStrain(alpha_uv,
           new feb.Vec3d(alpha_kappa.X, alpha_kappa.Y, alpha_kappa.Z))
         {
-            // Prevent a bug in feb (see feb.cs GC.# #2)
+            // Prevent a bug in feb
             swigCMemOwn = false
         };
 
