@@ -25,7 +25,7 @@ namespace Quadaria.GHopper.Utilities
 
         /// <summary>
         /// Parameter curve will be converted into a series of lines of
-        /// given maximum angle changes and minimum edge length.
+        /// given maximum angle changes and maximum edge length.
         /// </summary>
         /// <param name="curve">   The curve to be converted. </param>
         /// <param name="maxAngleRadians">
@@ -36,16 +36,16 @@ namespace Quadaria.GHopper.Utilities
         /// polyline. Must be larger than RhinoMath.Sqrt(Rhino.RhinoMath.ZeroTolerance)
         ///  Default = 0.1 
         /// </param>
-        /// <param name="minEdgeLength">
-        /// For non-linear curves: Minimum segment length.
-        /// Must be larger than Rhino.RhinoMath.ZeroTolerance
+        /// <param name="maxEdgeLength">
+        /// For non-linear curves: Maximum segment length.
+        /// If 0, the segment length is not limited.
         /// </param>        
         /// <returns>converted Quadaria.Geometry.Line3 items</returns>
         public static IEnumerable<Line3> GetLineInput(
             Curve curve, 
             double maxAngleRadians, 
             double tolerance, 
-            double minEdgeLength)
+            double maxEdgeLength)
         {
             List<Line3> result = new List<Line3>();
             Polyline po;
@@ -60,15 +60,15 @@ namespace Quadaria.GHopper.Utilities
             }
             else if (!curve.IsLinear())
             {
-                // The third value 0.1 is the tolerance for the angle test, the two zeros after it
-                // leave the aspect ratio unconstrained, and the zero before minEdgeLength leaves
-                // the maximum edge length unbounded. The final true keeps the curve's start and
-                // end points in the polyline.
+                // The value 0.1 is the maximum chord length ratio, the zero after it leaves the
+                // aspect ratio unconstrained, and the zero before maxEdgeLength leaves the minimum
+                // edge length unbounded. The final true keeps the curve's start and end points in
+                // the polyline.
                 PolylineCurve pc = curve.ToPolyline(0, 0, 
                                                     maxAngleRadians, 
                                                     0.1, 0.0, 
                                                     tolerance, 0.0, 
-                                                    minEdgeLength, 
+                                                    maxEdgeLength, 
                                                     true);
                 // A polyline of n points gives n-1 segments; a polyline with fewer than two points
                 // adds nothing.
