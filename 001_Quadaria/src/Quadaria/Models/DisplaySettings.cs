@@ -276,8 +276,7 @@ namespace Quadaria.Models
     public object Clone()
     {
       // A memberwise copy is enough because every field of ShellDisplay is a value type.
-      var tmp = (ShellDisplay) MemberwiseClone();
-      return tmp;
+      return MemberwiseClone();
     }
   }
 }
