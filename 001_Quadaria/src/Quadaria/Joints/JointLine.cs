@@ -154,7 +154,7 @@ namespace Quadaria.Joints {
                                    factorB, factorB, factorB};
 
             ret += "JointDofs:";
-            for(int i = 0; i < 6; i++) {
+            for(int i = 0; i < dofs; i++) {
                 ret = ret + " " + qall[i];
                 if( c[i] == null){
                     ret += "fixed";

@@ -448,7 +448,7 @@ namespace Quadaria.Utilities {
 
 			// Mass that weighs one force unit: forceUnitInKN × 1000 N divided by g, then turned
 			// into internal mass units.
-			double conv_1gInMass_to_ui = forceUnitInKN * 1000.0 / conv_g_to_ui * unit_conv_kg_to_volWt;
+			double conv_1gInMass_to_ui = forceUnitInN / conv_g_to_ui * unit_conv_kg_to_volWt;
 			Add(conv_1gInMass_to_ui, "ForceToMass");
 		}
 
