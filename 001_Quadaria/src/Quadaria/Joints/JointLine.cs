@@ -160,7 +160,7 @@ namespace Quadaria.Joints {
                     ret += "fixed";
                     continue;
                 }
-                ret += String.Format("{0:0.##}", ((double?)(c[i]*factors[i]))) + units[i] ;
+                ret += String.Format("{0:0.##}", c[i]*factors[i]) + units[i] ;
             }
             ret += "; ";
             string elemIds = "'" + String.Join("','", elem_ids_.ToArray()) + "'";
