@@ -423,11 +423,10 @@ namespace Quadaria.GHopper.Algorithms
         return;
       }
 
-      // Seeded with literal values equal to default_n_load_steps and default_n_load_inc.
-      var nLoadSteps = new GH_Integer(1);
+      var nLoadSteps = new GH_Integer(default_n_load_steps);
       DA.GetData(1, ref nLoadSteps);
 
-      var nLoadIncs = new GH_Integer(5);
+      var nLoadIncs = new GH_Integer(default_n_load_inc);
       DA.GetData(2, ref nLoadIncs);
 
       var maxEquiIter = new GH_Integer(default_max_equi_iter);

@@ -123,7 +123,7 @@ namespace Quadaria.GHopper.Loads.Beam
 
             // Coinciding start and end, e.g. t0 = t1 = 0.5, give a block of zero length, so
             // nothing is output and no message is set.
-            if (Math.Abs(t0 - t1_p) < 1.0E-10)
+            if (Math.Abs(t0 - t1_p) < TOLERANCE)
             {
                 return;
             }

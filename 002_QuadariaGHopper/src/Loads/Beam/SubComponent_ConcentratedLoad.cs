@@ -22,7 +22,7 @@ namespace Quadaria.GHopper.Loads.Beam
     public class SubComponent_ConcentratedLoad : SubComponent<Component_BeamLoads>
     {
         /// <summary>
-        /// Not read anywhere here; the registered t input carries its own default of 0.5.
+        /// Default of the registered t input.
         /// </summary>
         private const double DefaultT = 0.5;
         private LoadOrientation _loadOrientation;
@@ -74,7 +74,7 @@ namespace Quadaria.GHopper.Loads.Beam
                 "t",
                 "t-value (0<t<1) of the position of the concentrated load along the element's x-axis.",
                 GH_ParamAccess.item,
-                new GH_Number(0.5));
+                new GH_Number(DefaultT));
             unit.Inputs[++inCounter].Parameter.Optional = true;
 
             Setup(unit);

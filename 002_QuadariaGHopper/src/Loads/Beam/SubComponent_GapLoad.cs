@@ -23,7 +23,7 @@ namespace Quadaria.GHopper.Loads.Beam
     public class SubComponent_GapLoad : SubComponent<Component_BeamLoads>
     {
         /// <summary>
-        /// Neither default is read here; the t input carries its own default of 0.5.
+        /// DefaultT is the default of the registered t input; DefaultParamOnCurve is not read here.
         /// </summary>
         private const double DefaultT = 0.5;
         private const double DefaultParamOnCurve = 0.0;
@@ -77,7 +77,7 @@ namespace Quadaria.GHopper.Loads.Beam
                 "t",
                 "t-value (0<t<1) of the position of the concentrated load along the element's x-axis.",
                 GH_ParamAccess.item,
-                new GH_Number(0.5));
+                new GH_Number(DefaultT));
             unit.Inputs[++inCounter].Parameter.Optional = true;
 
             Setup(unit);
