@@ -21,14 +21,13 @@ namespace Quadaria.Factories
             string family = "RO", string name = "RO114.3/4", string country = "Germany",
             Color? color = null)
         {
-            var cr = new CroSec_Box(
+            return new CroSec_Box(
                 family,
                 name, country,
                 color,
                 material, height, ufWidth,
                 lfWidth, ufThick, lfThick, wThick, rFillet,
                 r1Fillet);
-            return cr;
         }
 
         /// <summary>
@@ -41,8 +40,7 @@ namespace Quadaria.Factories
         {
             // The trapezoid constructor takes the lower flange width before the upper one, the
             // reverse of this method's parameter order.
-            var cr = new CroSec_Trapezoid(family, name, country, color, material, height, lfWidth, ufWidth);
-            return cr;
+            return new CroSec_Trapezoid(family, name, country, color, material, height, lfWidth, ufWidth);
         }
 
         public CroSec_Circle CircularHollow(
@@ -50,8 +48,7 @@ namespace Quadaria.Factories
             string family = "RO", string name = "RO114.3/4", string country = "Germany",
             Color? color = null)
         {
-            var cr = new CroSec_Circle(family, name, country, color, material, diameter, thickness);
-            return cr;
+            return new CroSec_Circle(family, name, country, color, material, diameter, thickness);
         }
 
         public CroSecTable ReadCrossSectionTable(string path, out string info)
