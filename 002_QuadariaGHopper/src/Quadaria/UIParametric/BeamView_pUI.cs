@@ -241,12 +241,12 @@ namespace Quadaria.UIParametric
       bool numbers = false;
       double scaleForce = 0.0;
       double scaleMoment = 0.0;
-      bool displayNx = false;
-      bool displayVy = false;
-      bool displayVz = false;
       bool displayMx = false;
       bool displayMy = false;
       bool displayMz = false;
+      bool displayNx = false;
+      bool displayVy = false;
+      bool displayVz = false;
       int beamViewChoice = 0;
       int faceCount = 0;
 
@@ -274,40 +274,40 @@ namespace Quadaria.UIParametric
         _preferences.ScalingFactorMoment = scaleMoment;
       }
 
-      // Display Nx
-      if (da.GetData(5, ref displayNx))
-      {
-        _preferences.DisplayCrossSectionForces[3] = displayNx;
-      }
-
-      // Display Vy
-      if (da.GetData(6, ref displayVy))
-      {
-        _preferences.DisplayCrossSectionForces[4] = displayVy;
-      }
-
-      // Display Vz
-      if (da.GetData(7, ref displayVz))
-      {
-        _preferences.DisplayCrossSectionForces[5] = displayVz;
-      }
-
       // Display Mx
-      if (da.GetData(8, ref displayMx))
+      if (da.GetData(5, ref displayMx))
       {
-        _preferences.DisplayCrossSectionForces[0] = displayMx;
+        _preferences.DisplayCrossSectionForces[3] = displayMx;
       }
 
       // Display My
-      if (da.GetData(9, ref displayMy))
+      if (da.GetData(6, ref displayMy))
       {
-        _preferences.DisplayCrossSectionForces[1] = displayMy;
+        _preferences.DisplayCrossSectionForces[4] = displayMy;
       }
 
       // Display Mz
-      if (da.GetData(10, ref displayMz))
+      if (da.GetData(7, ref displayMz))
       {
-        _preferences.DisplayCrossSectionForces[2] = displayMz;
+        _preferences.DisplayCrossSectionForces[5] = displayMz;
+      }
+
+      // Display Nx
+      if (da.GetData(8, ref displayNx))
+      {
+        _preferences.DisplayCrossSectionForces[0] = displayNx;
+      }
+
+      // Display Vy
+      if (da.GetData(9, ref displayVy))
+      {
+        _preferences.DisplayCrossSectionForces[1] = displayVy;
+      }
+
+      // Display Vz
+      if (da.GetData(10, ref displayVz))
+      {
+        _preferences.DisplayCrossSectionForces[2] = displayVz;
       }
 
         // Beam View
