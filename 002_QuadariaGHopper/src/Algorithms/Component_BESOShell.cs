@@ -267,8 +267,8 @@ namespace Quadaria.GHopper.Algorithms
 
             // calculation
             List<Quadaria.Models.Model> models;
-            List<double> vvecNodes;
-            List<double> C;
+            List<double> c_hist;
+            List<double> v_hist;
             try
             {
                 // The solver hands back a new model through the out argument; the local variable
@@ -286,7 +286,7 @@ namespace Quadaria.GHopper.Algorithms
                     rexp.Value,
                     killthickfactor.Value,
                     lcases_str,
-                    ref info, out model, out models, out vvecNodes, out C);
+                    ref info, out model, out models, out c_hist, out v_hist);
             }
             catch (Exception ex)
             {
@@ -300,18 +300,18 @@ namespace Quadaria.GHopper.Algorithms
             foreach (var m in models)
                 models_gh.Add(new GH_Model(m));
 
-            List<GH_Number> vvec = new List<GH_Number>();
-            foreach(var v in vvecNodes)
-                vvec.Add( new GH_Number(v));
+            List<GH_Number> c_hist_gh = new List<GH_Number>();
+            foreach(var c in c_hist)
+                c_hist_gh.Add( new GH_Number(c));
 
-            List<GH_Number> cobj = new List<GH_Number>();
-            foreach (var c in C)
-                cobj.Add(new GH_Number(c));
+            List<GH_Number> v_hist_gh = new List<GH_Number>();
+            foreach (var v in v_hist)
+                v_hist_gh.Add(new GH_Number(v));
 
             DA.SetData(0, new GH_Model(model));
             DA.SetDataList(1, models_gh);
-            DA.SetDataList(2, vvec);
-            DA.SetDataList(3, cobj);
+            DA.SetDataList(2, c_hist_gh);
+            DA.SetDataList(3, v_hist_gh);
             DA.SetData(4, new GH_String(info));
         }
     }
