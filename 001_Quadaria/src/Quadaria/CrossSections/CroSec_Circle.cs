@@ -39,18 +39,18 @@ namespace Quadaria.CrossSections
             string _country,
             Drawing.Color? _color,
             Materials.FemMaterial material,
-            double __height,
+            double _height,
             double _thick
         )
             : base(_family, _name, _country, _color, material)
         {
             UnitConversion cm = UnitsConversionFactory.Conv().cm();
-            if (__height >= 0.0)
-                height_ = cm.toBase(__height);
+            if (_height >= 0.0)
+                height_ = cm.toBase(_height);
             // The inputs are in centimetres. A wall that is not positive, or reaches half the
             // diameter, makes the section a solid bar with thick = height/2. That test compares
             // the unconverted values, and the result is checked against the converted height.
-            if (_thick > 0.0 && _thick < __height / 2.0)
+            if (_thick > 0.0 && _thick < _height / 2.0)
                 thick_ = cm.toBase(_thick);
             else
                 this.thick_ = this.height / 2.0;

@@ -151,14 +151,14 @@ namespace Quadaria.CrossSections {
     public CroSec_I(string _family, string _name, string _country, Color? _color,
                     FemMaterial _material) : base(_family, _name, _country, _color, _material) { }
     public CroSec_I(string _family, string _name, string _country, Color? _color, FemMaterial _material,
-                    double __height, double _uf_width, double _lf_width, double _uf_thick, double _lf_thick, double _w_thick,
+                    double _height, double _uf_width, double _lf_width, double _uf_thick, double _lf_thick, double _w_thick,
                     double _r_fillet = 0, double _r1_fillet = 0,
                     double _f_inclination = 0) : base(_family, _name, _country, _color, _material) {
       // Inputs are taken in centimeters and stored in base units.
       UnitConversion conv = UnitsConversionFactory.Conv().cm();
       // Height must be strictly positive, other dimensions may be zero; rejected values keep their
       // defaults.
-      if (__height > 0.0) this._height_ = conv.toBase(__height);
+      if (_height > 0.0) this._height_ = conv.toBase(_height);
       if (_uf_width >= 0.0) this.uf_width_ = conv.toBase(_uf_width);
       if (_lf_width >= 0.0) this.lf_width_ = conv.toBase(_lf_width);
       if (_uf_thick >= 0.0) this.uf_thick_ = conv.toBase(_uf_thick);

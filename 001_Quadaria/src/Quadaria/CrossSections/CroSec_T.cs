@@ -53,7 +53,7 @@ namespace Quadaria.CrossSections
                 string _country,
                 Color? _color,
                 FemMaterial _material,
-                double __height,
+                double _height,
                 double _uf_width,
                 double _uf_thick,
                 double _w_thick,
@@ -65,8 +65,8 @@ namespace Quadaria.CrossSections
         {
             UnitConversion convLengthV = UnitsConversionFactory.Conv().cm();
 
-            if (__height > 0.0)
-                _height_ = convLengthV.toBase(__height);
+            if (_height > 0.0)
+                _height_ = convLengthV.toBase(_height);
             if (_uf_width >= 0.0)
                 this.uf_width_ = convLengthV.toBase(_uf_width);
             if (_uf_thick >= 0.0)
