@@ -128,7 +128,7 @@ namespace Quadaria.Results
       Mesh3 mesh = new Mesh3();
 
       // The loop relies on the BeamDofs values being 0 to 5, matching the six-entry arrays above.
-      foreach (int i in (Array) Enum.GetValues(typeof (BeamDofs)))
+      foreach (int i in Enum.GetValues(typeof (BeamDofs)))
       {
         if (model.dp.beam.displayCroSecForces[i])
         {
@@ -181,7 +181,7 @@ namespace Quadaria.Results
             // end was zero.
             num2 = basePointFactor;
           }
-          this._curves.Add(new PolyLine3((IEnumerable<Point3>) point3List));
+          this._curves.Add(new PolyLine3(point3List));
         }
       }
       // No mesh is added when filling is off or nothing was displayed, but the outline curves are
@@ -190,7 +190,7 @@ namespace Quadaria.Results
         return;
       mesh.ComputeNormals();
       mesh.Compact();
-      this._meshes.Add((IMesh) mesh);
+      this._meshes.Add(mesh);
     }
   }
 }

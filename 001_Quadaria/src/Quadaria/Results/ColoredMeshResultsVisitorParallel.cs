@@ -68,10 +68,10 @@ namespace Quadaria.Results
       legendTags = new List<string>(this._legend_colors.Count);
       legendTags.Add(this._l_header);
       for (int index = 0; index < doubleList.Count; ++index)
-        legendTags.Add(string.Empty + string.Format(this._legend_number_fmt, (object) (doubleList[index] * this._l_factor)));
+        legendTags.Add(string.Empty + string.Format(this._legend_number_fmt, doubleList[index] * this._l_factor));
       // A blank tag follows the numeric tags at the end of the legend.
       legendTags.Add(string.Empty);
-      Parallel.ForEach(this.res_items_.Values, (Action<ColoredMeshResultsParallel_Item>)(res_item =>
+      Parallel.ForEach(this.res_items_.Values, res_item =>
       {
         List<IMesh> meshes1 = res_item.meshes;
         List<double> values = res_item.values;
@@ -97,7 +97,7 @@ namespace Quadaria.Results
             iMesh.ComputeNormals();
           }
         }
-      }));
+      });
       // Meshes are added in element order, so the output order is stable despite the parallel
       // coloring.
       foreach (ModelElement resElement in this.res_elements_)
@@ -115,13 +115,13 @@ namespace Quadaria.Results
       // A null or empty id list visits every element in the model.
       if (ids == null || ids.Count == 0)
       {
-        Parallel.ForEach<ModelElement>((IEnumerable<ModelElement>) this._model.elems, (Action<ModelElement>) (elem => elem.Accept((ModelElementVisitor) this)));
-        this.res_elements_ = new List<ModelElement>((IEnumerable<ModelElement>) this._model.elems);
+        Parallel.ForEach<ModelElement>(this._model.elems, elem => elem.Accept(this));
+        this.res_elements_ = new List<ModelElement>(this._model.elems);
       }
       else
       {
-        List<int> source = this._model.element_selector.Select((IReadOnlyList<string>) ids);
-        Parallel.ForEach<int>((IEnumerable<int>) source, (Action<int>) (elem_ind => this._model.elems[elem_ind].Accept((ModelElementVisitor) this)));
+        List<int> source = this._model.element_selector.Select(ids);
+        Parallel.ForEach<int>(source, elem_ind => this._model.elems[elem_ind].Accept(this));
         this.res_elements_ = new List<ModelElement>(source.Count);
         foreach (int index in source)
           this.res_elements_.Add(this._model.elems[index]);

@@ -32,7 +32,7 @@ namespace Quadaria.Results
         lines.Add(line3);
     }
 
-    public override void VisitBeam(ModelBeam beam) => this.VisitElementStraightLine((ModelElementStraightLine) beam);
+    public override void VisitBeam(ModelBeam beam) => this.VisitElementStraightLine(beam);
 
     public void VisitElementStraightLine(ModelElementStraightLine sl_elem)
     {
@@ -58,9 +58,9 @@ namespace Quadaria.Results
       this._meshes.Add(shell.mesh);
     }
 
-    public override void VisitSpring(ModelSpring spring) => this.VisitElementStraightLine((ModelElementStraightLine) spring);
+    public override void VisitSpring(ModelSpring spring) => this.VisitElementStraightLine(spring);
 
-    public override void VisitTruss(ModelTruss truss) => this.VisitElementStraightLine((ModelElementStraightLine) truss);
+    public override void VisitTruss(ModelTruss truss) => this.VisitElementStraightLine(truss);
   }
 
   /// <summary>
@@ -84,9 +84,9 @@ namespace Quadaria.Results
     {
     }
 
-    public override void VisitMembrane(ModelMembrane membrane) => this.VisitSurface((ModelMembrane) membrane);
+    public override void VisitMembrane(ModelMembrane membrane) => this.VisitSurface(membrane);
 
-    public override void VisitShell(ModelShell shell) => this.VisitSurface((ModelMembrane) shell);
+    public override void VisitShell(ModelShell shell) => this.VisitSurface(shell);
 
     public override void VisitTruss(ModelTruss truss)
     {
@@ -131,8 +131,8 @@ namespace Quadaria.Results
         {
           // Halving the mean height gives the offset from the layer middle to one face; for
           // example heights 10 and 12 give 5.5.
-          doubleList1[index] /= (double) (2 * intList[index]);
-          doubleList2[index] /= (double) intList[index];
+          doubleList1[index] /= 2 * intList[index];
+          doubleList2[index] /= intList[index];
         }
       }
       ValueDistributionType valueType = Utils.valueDistributionType(INIReader.Instance().asString("nodal_mesh_results_from_elements", "average"));
@@ -144,7 +144,7 @@ namespace Quadaria.Results
       // direction.
       for (int index1 = -1; index1 < 2; index1 += 2)
       {
-        VectReal vectReal = shmesh.nodalScalarResult(this._model.febmodel, SurfaceResultTag.util_signed, (double)index1, this._lcSuperImp.lcFactors(this._model), layerIndex, distributionType);
+        VectReal vectReal = shmesh.nodalScalarResult(this._model.febmodel, SurfaceResultTag.util_signed, index1, this._lcSuperImp.lcFactors(this._model), layerIndex, distributionType);
         IMesh iMesh1 = iMesh.DuplicateMesh();
         using (IEnumerator<Vector3> enumerator = vector3s.GetEnumerator())
         {
@@ -154,7 +154,7 @@ namespace Quadaria.Results
             enumerator.MoveNext();
             this._res_values.Add(vectReal[index2]);
             Point3 pos_disp = this._model.nodes[surf.node_inds[index2]].pos_disp;
-            double num1 = (double) index1 * doubleList1[index2] + doubleList2[index2];
+            double num1 = index1 * doubleList1[index2] + doubleList2[index2];
             Point3 vertex = pos_disp + num1 * enumerator.Current;
             iMesh1.SetVertex(index2, vertex);
           }

@@ -93,13 +93,13 @@ namespace Quadaria.Results
       BucklingLength bkl_len = new BucklingLength(model.febmodel);
       // Ids and guids are concatenated without removing duplicates; an element named by both is
       // checked twice, and the dictionary keeps one entry for it.
-      IEnumerable<int> elemInds = Enumerable.Concat<int>((IEnumerable<int>) model.ElementInds(retElemIds), (IEnumerable<int>) model.ElementInds(retElemGuids));
+      IEnumerable<int> elemInds = Enumerable.Concat<int>(model.ElementInds(retElemIds), model.ElementInds(retElemGuids));
       UnitsConversionFactory ucf = UnitsConversionFactory.Conv();
       ConcurrentDictionary<ModelElement, UtilizationResults_Item> res_items_parallel = new ConcurrentDictionary<ModelElement, UtilizationResults_Item>();
       // Each element writes only its own key in the concurrent dictionary, so the order of
       // completion does not matter.
-      Parallel.ForEach<int>(elemInds, (Action<int>) (ret_elem_ind =>
-        check_element(model, ret_elem_ind, with_details, elastDesign, cs_force_collection, bkl_len, gamma_m0, gamma_m1, swayFrame, ucf, res_items_parallel)));
+      Parallel.ForEach<int>(elemInds, ret_elem_ind =>
+        check_element(model, ret_elem_ind, with_details, elastDesign, cs_force_collection, bkl_len, gamma_m0, gamma_m1, swayFrame, ucf, res_items_parallel));
       List<UtilizationResults_Item> items = new List<UtilizationResults_Item>(res_items_parallel.Count);
       // The result list follows the order of elemInds, not the order in which the parallel checks
       // finished.
@@ -118,8 +118,8 @@ namespace Quadaria.Results
       model_util = new UtilizationResults_Beam();
       model_util.addItems(items, with_details, limit, out count, out msg);
       // These keep the native-backed collections alive until every check has used them.
-      GC.KeepAlive((object) bkl_len);
-      GC.KeepAlive((object) cs_force_collection);
+      GC.KeepAlive(bkl_len);
+      GC.KeepAlive(cs_force_collection);
     }
 
     /// <summary>
@@ -227,13 +227,13 @@ namespace Quadaria.Results
         items.Add("kzz:" + $"{utilChecker.calc.kzz:0.####}");
         items.Add("kyz:" + $"{utilChecker.calc.kyz:0.####}");
         items.Add("kzy:" + $"{utilChecker.calc.kzy:0.####}");
-        string str = string.Join(";", (IEnumerable<string>) items);
+        string str = string.Join(";", items);
         util.details = str;
       }
       // These keep the native objects alive until all their values have been read.
-      GC.KeepAlive((object) beam);
-      GC.KeepAlive((object) utilChecker);
-      GC.KeepAlive((object) typeSpecificChecker);
+      GC.KeepAlive(beam);
+      GC.KeepAlive(utilChecker);
+      GC.KeepAlive(typeSpecificChecker);
     }
   }
 }

@@ -56,7 +56,7 @@ namespace Quadaria.Results
         cs_force_collection.update();
 
         BucklingLength bkl_len = new BucklingLength(model.febmodel);
-        foreach (int elem_index in Enumerable.Concat<int>((IEnumerable<int>)model.ElementInds(retElemIds), (IEnumerable<int>)model.ElementInds(retElemGuids)))
+        foreach (int elem_index in Enumerable.Concat<int>(model.ElementInds(retElemIds), model.ElementInds(retElemGuids)))
         {
           if (model.elems[elem_index].IsActive)
           {
@@ -68,9 +68,9 @@ namespace Quadaria.Results
             {
               UtilChecker typeSpecificChecker;
               if (modelMembrane.canBuckle)
-                typeSpecificChecker = (UtilChecker)new UtilChecker_EC3_Simple_Elastic(cs_force_collection, bkl_len);
+                typeSpecificChecker = new UtilChecker_EC3_Simple_Elastic(cs_force_collection, bkl_len);
               else
-                typeSpecificChecker = (UtilChecker)new UtilChecker_EC3_Simple_Elastic(cs_force_collection);
+                typeSpecificChecker = new UtilChecker_EC3_Simple_Elastic(cs_force_collection);
               List<double> utilList = new List<double>();
               // A membrane covers the half-open range of finite element indices from fe_ind_begin
               // up to, but not including, fe_ind_end.
@@ -80,17 +80,17 @@ namespace Quadaria.Results
                 ElementCroSec elCrosec = feElement.crosec();
                 double num = typeSpecificChecker.visitForUtilization(feElement, elCrosec);
                 utilList.Add(num);
-                GC.KeepAlive((object) feElement);
-                GC.KeepAlive((object) elCrosec);
+                GC.KeepAlive(feElement);
+                GC.KeepAlive(elCrosec);
               }
               modelUtil.util.Add(utilList);
-              GC.KeepAlive((object) typeSpecificChecker);
+              GC.KeepAlive(typeSpecificChecker);
             }
           }
         }
         // These keep the shared native collections alive until the loop has finished.
-        GC.KeepAlive((object) bkl_len);
-        GC.KeepAlive((object) cs_force_collection);
+        GC.KeepAlive(bkl_len);
+        GC.KeepAlive(cs_force_collection);
       }
     }
   }

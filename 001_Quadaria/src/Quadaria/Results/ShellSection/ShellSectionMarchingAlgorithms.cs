@@ -400,7 +400,7 @@ namespace Quadaria.Results.ShellSection
 
       // Loops ----------
       marchCounter = 0;
-      maxCounter = (int) info.MeshGroup.mesh().numberOfFaces();
+      maxCounter = info.MeshGroup.mesh().numberOfFaces();
 
       while (true)
       {
