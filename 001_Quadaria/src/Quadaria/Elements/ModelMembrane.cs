@@ -432,9 +432,9 @@ namespace Quadaria.Elements
                 // Face corners index node_inds, so node_inds must hold a feb node index for every
                 // mesh vertex.
                 feb.TriMembrane3D tri = new feb.TriMembrane3D(fe_model,
-                                (feb.Vertex) fe_model.node(node_inds[face.A]),
-                                (feb.Vertex) fe_model.node(node_inds[face.B]),
-                                (feb.Vertex) fe_model.node(node_inds[face.C]),
+                                fe_model.node(node_inds[face.A]),
+                                fe_model.node(node_inds[face.B]),
+                                fe_model.node(node_inds[face.C]),
                                 crosec.fe_ind(face_ind), tri_x_axs[face_ind], tri_z_axs[face_ind]);
                 tri.id_num(id_num);
 

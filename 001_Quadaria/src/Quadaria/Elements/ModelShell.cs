@@ -82,9 +82,9 @@ namespace Quadaria.Elements
             int obj_ind_cnt = 0;
             foreach (Face3 face in this.mesh.Faces)
             {
-                feb.TriShell3D fe_elem = new feb.TriShell3D(fe_model, (feb.Vertex)fe_model.node(node_inds[face.A]),
-                                        (feb.Vertex)fe_model.node(node_inds[face.B]),
-                                        (feb.Vertex)fe_model.node(node_inds[face.C]),
+                feb.TriShell3D fe_elem = new feb.TriShell3D(fe_model, fe_model.node(node_inds[face.A]),
+                                        fe_model.node(node_inds[face.B]),
+                                        fe_model.node(node_inds[face.C]),
                                         this.crosec.fe_ind(obj_ind_cnt), vx_rots[obj_ind_cnt], vz_rots[obj_ind_cnt]);
 
                 fe_elem.id_num(id_num);
