@@ -287,7 +287,7 @@ namespace Quadaria.Joints {
                 }
                 // Stored stiffnesses are scaled into the display units; a null entry prints as
                 // "fixed".
-                ret += String.Format("{0:0.##}", ((double?)(c[i]*factors[i]))) + units[i] ;
+                ret += String.Format("{0:0.##}", c[i]*factors[i]) + units[i] ;
             }
 
             string elemIds = "'" + String.Join("','", elem_ids_.ToArray()) + "'";

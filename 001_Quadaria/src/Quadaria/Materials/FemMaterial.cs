@@ -254,7 +254,7 @@ namespace Quadaria.Materials
                 // Only the type column "ISO", in any case, gives an isotropic material; every
                 // other value, including an empty one, gives an orthotropic one.
                 var isTypeISO = items[(int)TableEntries.type].ToUpper() == "ISO";
-                FemMaterial new_m = isTypeISO ? (FemMaterial) new FemMaterial_Isotrop() : new FemMaterial_Orthotropic();
+                FemMaterial new_m = isTypeISO ? new FemMaterial_Isotrop() : new FemMaterial_Orthotropic();
 
                 try
                 {
