@@ -78,7 +78,7 @@ namespace Quadaria.GHopper.Geometry
         /// <param name="direction">Direction to interrogate.</param>
         /// <returns>The interval representing the surface domain.</returns>
         public IInterval Domain(int direction)
-            => (IInterval)ToSynoRo.Convert(surface.Domain(direction));
+            => ToSynoRo.Convert(surface.Domain(direction));
 
         /// <summary>
         /// Constructs the isoparametric curve where one parameter 

@@ -211,7 +211,7 @@ namespace Quadaria.GHopper.Materials
 			GH_String gh_flow = new GH_String("MISES");
 			DA.GetData(11, ref gh_flow);
 			FemMaterial.FlowHypothesis flowHypothesis =
-				FemMaterial.FlowHypothesisFromString((string)gh_flow.Value);
+				FemMaterial.FlowHypothesisFromString(gh_flow.Value);
 
 			// construct material
 			FemMaterial mat = null;
@@ -219,8 +219,8 @@ namespace Quadaria.GHopper.Materials
 			// becomes an error message. On error nothing is output.
 			try {
 				mat = new FemMaterial_Isotrop(
-					(string)groupNameUI.Value,
-					(string)mname.Value,
+					groupNameUI.Value,
+					mname.Value,
 					E, G12, G3, gamma,
 					ft, fc,
 					flowHypothesis,

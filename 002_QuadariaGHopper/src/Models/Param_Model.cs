@@ -196,7 +196,7 @@ namespace Quadaria.GHopper.Models
     {
       Model model = data as Model;
       if (model == null)
-        return (GH_Model) null;
+        return null;
       return new GH_Model(model);
     }
        

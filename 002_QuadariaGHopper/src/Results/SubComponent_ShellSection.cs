@@ -76,7 +76,7 @@ namespace Quadaria.GHopper.Results
             load_case_options = ghmodel.Value.lc_combinator.load_ids.ToList();
             // Works on a clone so fe2model does not alter the model held by the upstream
             // component.
-            Model model = ghmodel.Value.Clone() as Model;
+            Model model = ghmodel.Value.Clone();
             model.fe2model();
 
             GHUtils.ReadGenericElemIDInputList(1, DA, out List<string> surfaceIds, out List<Guid> surfaceGuids);

@@ -88,7 +88,7 @@ namespace Quadaria.GHopper.Utilities
                 {
                     foreach (int n in elements[e].node_inds)
                         fixed_node[n] = true;
-                    newElements.Add((ModelElement)elements[e].Clone());
+                    newElements.Add(elements[e].Clone());
                     continue;
                 }
                 int a = elements[e].node_inds[0];
@@ -101,7 +101,7 @@ namespace Quadaria.GHopper.Utilities
                 vertexes[b].Add(beam_sa);
                 // The clones are edited and replaced, leaving the input model's elements
                 // unchanged.
-                newElements.Add((ModelElement)elements[e].Clone());
+                newElements.Add(elements[e].Clone());
             }
             //go through all vertices with two neighbors and straighten them
             int[] id_start = new int[model.nodes.Count];

@@ -177,7 +177,7 @@ namespace Quadaria.GHopper.Utilities {
                     if (i_m is Mesh3 m)
                         out_list.Add(new Grasshopper.Kernel.Types.GH_Mesh(ToRhino.Convert(m)));
                     else if (i_m is GHopper.Geometry.RhinoMesh rm)
-                        out_list.Add(new Grasshopper.Kernel.Types.GH_Mesh(ToRhino.Convert((IReadonlyMesh)rm)));
+                        out_list.Add(new Grasshopper.Kernel.Types.GH_Mesh(ToRhino.Convert(rm)));
                 }
             }
             return out_list;
