@@ -35,7 +35,7 @@ namespace Quadaria.GHopper.Elements
     /// </summary>
     private readonly static double default_ToPolyline_maxAngleRadians = 0.03;
     private readonly static double default_ToPolyline_Tolerance = 0.01;
-    private readonly static double default_ToPolyline_minEdgeLength = 0.25;
+    private readonly static double default_ToPolyline_maxEdgeLength = 0.25;
     private static Rhino.Geometry.Vector3d default_z_axis = new Rhino.Geometry.Vector3d(0, 0, 1);
 
     public Component_LineToBeam()
@@ -213,8 +213,8 @@ namespace Quadaria.GHopper.Elements
           new Grasshopper.Kernel.Types.GH_Number(unit_ToPolyline_Tolerance));
         unit.Inputs[8].Parameter.Optional = true;
 
-        double unit_ToPolyline_minEdgeLength = INIReader.Instance().asDouble("ToPolyline_minEdgeLength", default_ToPolyline_minEdgeLength);
-        // This input feeds toPolylineMinEdgeLength in SolveInstance, the last argument of
+        double unit_ToPolyline_maxEdgeLength = INIReader.Instance().asDouble("ToPolyline_minEdgeLength", default_ToPolyline_maxEdgeLength);
+        // This input feeds toPolylineMaxEdgeLength in SolveInstance, the last argument of
         // GetLineInput.
         unit.RegisterInputParam(
           new Grasshopper.Kernel.Parameters.Param_Number(),
@@ -222,7 +222,7 @@ namespace Quadaria.GHopper.Elements
           "ToPMaxL",
           ("For converting splines into polylines: If maxEdgeLength = 0, the parameter is ignored. This parameter controls the maximum permitted edge length in the base unit for geometry input."),
           GH_ParamAccess.item,
-          new Grasshopper.Kernel.Types.GH_Number(unit_ToPolyline_minEdgeLength));
+          new Grasshopper.Kernel.Types.GH_Number(unit_ToPolyline_maxEdgeLength));
         unit.Inputs[9].Parameter.Optional = true;
       }
 
@@ -244,7 +244,7 @@ namespace Quadaria.GHopper.Elements
 
       menu.RegisterInputPlug(unit.Inputs[7]); // ToPolyline_MaxAngleRadians 
       menu.RegisterInputPlug(unit.Inputs[8]); // ToPolyline_Tolerance
-      menu.RegisterInputPlug(unit.Inputs[9]); // ToPolyline_MinEdgeLength
+      menu.RegisterInputPlug(unit.Inputs[9]); // ToPolyline_MaxEdgeLength
     }
 
     protected override void SolveInstance(IGH_DataAccess DA, 
@@ -307,8 +307,8 @@ namespace Quadaria.GHopper.Elements
       DA.GetData(11, ref toPolylineMaxAngleRadians);
       double toPolylineTolerance = INIReader.Instance().asDouble("ToPolyline_Tolerance", default_ToPolyline_Tolerance);
       DA.GetData(12, ref toPolylineTolerance);
-      double toPolylineMinEdgeLength = INIReader.Instance().asDouble("ToPolyline_minEdgeLength", default_ToPolyline_minEdgeLength);
-      DA.GetData(13, ref toPolylineMinEdgeLength);
+      double toPolylineMaxEdgeLength = INIReader.Instance().asDouble("ToPolyline_minEdgeLength", default_ToPolyline_maxEdgeLength);
+      DA.GetData(13, ref toPolylineMaxEdgeLength);
 
       // The lines list is treated as Lists of Lines
       // and filtered through GetLineInput().
@@ -321,7 +321,7 @@ namespace Quadaria.GHopper.Elements
                                                      (ghCurve => Quadaria.GHopper.Utilities.GHUtils.GetLineInput(ghCurve.Value,
                                                                                                                 toPolylineMaxAngleRadians,
                                                                                                                 toPolylineTolerance,
-                                                                                                                toPolylineMinEdgeLength));
+                                                                                                                toPolylineMaxEdgeLength));
       // Stays null when the buckling-length option is off, which tells solve not to override
       // lengths. The chord length between the curve's end points is used rather than its arc
       // length. A quarter circle of radius 1 gives 1.414, not 1.571.

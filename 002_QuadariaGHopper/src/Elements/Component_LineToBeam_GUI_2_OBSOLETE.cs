@@ -64,7 +64,7 @@ namespace Quadaria.GHopper.Elements
     private static readonly double default_ToPolyline_maxAngleRadians =
       0.03;
     private static readonly double default_ToPolyline_Tolerance = 0.01;
-    private static readonly double default_ToPolyline_minEdgeLength = 0.25;
+    private static readonly double default_ToPolyline_maxEdgeLength = 0.25;
     private static Vector3d default_z_axis = new Vector3d(0, 0, 1);
 
     protected override void RegisterInputParams(
@@ -303,7 +303,7 @@ namespace Quadaria.GHopper.Elements
       double t3 =
         INIReader.Instance().asDouble(
           "ToPolyline_minEdgeLength",
-          default_ToPolyline_minEdgeLength);
+          default_ToPolyline_maxEdgeLength);
      
 
       // This query is lazy: GetLineInput runs only when LineToBeam.solve enumerates li_line.
