@@ -5,6 +5,7 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Types;
 using Quadaria.Models;
+using Quadaria.Utilities;
 using Rhino.Geometry;
 using Xunit;
 
@@ -135,6 +136,23 @@ namespace Quadaria.Tests
                 AnalysisModels.Load(Chain.P(0.5, -1), new Vector3d(0, 0, -1))).Wire("Elem", Chain.Beams(Chain.P(0.5, 0), Chain.P(0.5, -1))).Wire("CroSec", AnalysisModels.Box());
             Assert.Equal(Host.Create("Analyze").Wire("Model", plate).D("Disp").Single(),
                 Host.Create("Analyze").Wire("Model", Host.Create("Simplify").Wire("Model", plate)).D("Disp").Single(), 9);
+        }
+
+        [Fact]
+        public void ImperialStrainsAreShownInMicrostrain()
+        {
+            try
+            {
+                UnitsConversionFactory.Conv();
+                UnitsConversionFactory.initIU();
+                UnitConversion strain = UnitsConversionFactory.Conv().mystrain();
+                Assert.Equal("\u00b5strain", strain.unit);
+                Assert.Equal(1000, strain.toUnit(0.001), 9);
+            }
+            finally
+            {
+                UnitsConversionFactory.ClearSingleton();
+            }
         }
     }
 }
