@@ -153,6 +153,10 @@ namespace Quadaria.Tests
             Assert.Equal(2, nv.D("NFrequ").Count);
             Assert.All(nv.D("NFrequ"), f => AnalysisModels.Near(f1, f, 0.015));
             Assert.All(nv.D("MMass"), mm => AnalysisModels.Near(m * AnalysisModels.L / 4, mm, 0.02));
+            // No iteration allowed: no modes, and no error.
+            GH_Component none = Host.Create("NVibes").Wire("Model", AnalysisModels.Cantilever(new Vector3d(0, 0, -1))).Set("NModes", 2).Set("MaxIter", 0);
+            Assert.Empty(none.D("NFrequ"));
+            Assert.Empty(none.Messages(GH_RuntimeMessageLevel.Error));
         }
     }
 
