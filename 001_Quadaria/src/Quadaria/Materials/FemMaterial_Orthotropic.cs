@@ -239,14 +239,10 @@ namespace Quadaria.Materials {
         }
 
         override public object Clone() {
-            // MemberwiseClone is shallow, so the property arrays are copied; the clone shares its
-            // element id list with this material.
+            // MemberwiseClone is shallow, so Copy gives the clone its own property arrays; the clone
+            // shares its element id list with this material.
             FemMaterial_Orthotropic c = (FemMaterial_Orthotropic)this.MemberwiseClone();
-            c.E_ = (double[])E_.Clone();
-            c.G3_ = (double[])G3_.Clone();
-            c.ft_ = (double[])ft_.Clone();
-            c.fc_ = (double[])fc_.Clone();
-            c.alphaT_ = (double[])alphaT_.Clone();
+            c.Copy(this);
             return c;
         }
 

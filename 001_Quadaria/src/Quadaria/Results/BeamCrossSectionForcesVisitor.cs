@@ -149,7 +149,7 @@ namespace Quadaria.Results
               mesh.AddVertex(point3);
               mesh.AddVertex(state.BasePoint);
               // Zero values take the negative color.
-              if ((double) (i == 5 ? -basePointFactor : basePointFactor) > 0.0)
+              if ((i == 5 ? -basePointFactor : basePointFactor) > 0.0)
               {
                 mesh.AddVertexColor(this._colorsPos[i]);
                 mesh.AddVertexColor(this._colorsPos[i]);
