@@ -1,5 +1,13 @@
 using System;
+using System.IO;
+using System.Linq;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.Text;
+using GH_IO.Serialization;
 using Grasshopper.Kernel;
+using Quadaria.GHopper.Joints;
+using Quadaria.Utilities;
 using Rhino.Geometry;
 using Xunit;
 
@@ -28,6 +36,22 @@ namespace Quadaria.Tests
             // The same hinge given at the end of "B".
             hinge.Set("AtElemIds", "B").Set("Dofs-start").Set("Dofs-end", 4);
             Assert.Equal(-10, root.V("RM").Y, 6);
+        }
+
+        [Fact]
+        public void AJointIsReadBackFromTheDocumentAndNoOtherTypeIsBuilt()
+        {
+            var joint = (Quadaria.Joints.Joint)Host.Create("Beam-Joints").Set("AtElemIds", "A").Set("Dofs-start", 4).Out("Joint").Single();
+            var chunk = new GH_Chunk();
+            new GH_Joint(joint).Write(chunk);
+            var read = new GH_Joint();
+            read.Read(chunk);
+            Assert.Equal(joint.ToString(), read.Value.ToString());
+            // The document's formatter refuses a type from outside the model, a StringBuilder here.
+            var foreign = new MemoryStream();
+            new BinaryFormatter().Serialize(foreign, new StringBuilder("text"));
+            foreign.Position = 0;
+            Assert.Throws<SerializationException>(() => ModelSerializer.GetInstance().Formatter.Deserialize(foreign));
         }
 
         [Fact]

@@ -1,5 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.Text;
+using Quadaria.CrossSections;
 using Quadaria.Elements;
 using Quadaria.Geometry;
 using Quadaria.Loads;
@@ -48,6 +54,22 @@ namespace Quadaria.Tests
             var p = SynoRo.Utilities.CroSecProperties.solve(new List<PolyLine3> { angle });
             Assert.Equal(Math.PI / 4, Math.Abs(p.alpha), 12);
             Assert.Equal(0, p.inertia_princ.Z, 9);
+        }
+
+        [Fact]
+        public void CrossSectionTablesAreReadFromTheOldBinaryFileAndNoOtherTypeIsBuilt()
+        {
+            var k = new SynoRo.Toolkit();
+            List<CroSec> sections = k.CroSec.ReadCrossSectionTable(Path.Combine("CrossSections", "CrossSectionValues.csv"), out _).crosecs;
+            Assert.NotEmpty(sections);
+            string dat = Path.GetTempFileName() + ".dat";
+            using (FileStream file = File.Create(dat))
+                new BinaryFormatter().Serialize(file, sections);
+            Assert.Equal(sections.Select(s => s.name), k.CroSec.ReadCrossSectionTable(dat, out _).crosecs.Select(s => s.name));
+            // A file holding another type, a StringBuilder here, is refused before it is built.
+            using (FileStream file = File.Create(dat))
+                new BinaryFormatter().Serialize(file, new StringBuilder("text"));
+            Assert.Throws<SerializationException>(() => k.CroSec.ReadCrossSectionTable(dat, out _));
         }
     }
 }

@@ -2,7 +2,7 @@ using Quadaria.Utilities;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Runtime.Serialization.Formatters.Binary;
+using System.Runtime.Serialization;
 
 namespace Quadaria.CrossSections
 {
@@ -74,7 +74,7 @@ namespace Quadaria.CrossSections
 
             if (Path.GetExtension(path).ToLower() == ".dat")  // old binary version
             {
-                BinaryFormatter formatter = new BinaryFormatter();
+                IFormatter formatter = ModelSerializer.GetInstance().Formatter;
                 using (FileStream fileStream = File.OpenRead(path))
                 {
                     _crosecs = (List<CroSec>)formatter.Deserialize(fileStream);

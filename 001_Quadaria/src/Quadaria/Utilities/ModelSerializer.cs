@@ -1,4 +1,8 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using Newtonsoft.Json;
@@ -8,8 +12,8 @@ using Quadaria.Models;
 namespace Quadaria.Utilities
 {
     /// <summary>
-    /// Serializes models: the binary formatter for the host's documents, JSON and BSON for export
-    /// and import.
+    /// Serializes models: the binary formatter for the host's documents and old cross-section tables,
+    /// JSON and BSON for export and import.
     /// </summary>
     public class ModelSerializer
     {
@@ -21,7 +25,7 @@ namespace Quadaria.Utilities
             PreserveReferencesHandling = PreserveReferencesHandling.Objects,
         };
 
-        public IFormatter Formatter { get; } = new BinaryFormatter();
+        public IFormatter Formatter { get; } = new BinaryFormatter { Binder = new ModelBinder() };
 
         public static ModelSerializer GetInstance()
         {
@@ -51,6 +55,37 @@ namespace Quadaria.Utilities
         {
             using (BsonReader reader = new BsonReader(stream) { CloseInput = false })
                 return JsonSerializer.Create(settings).Deserialize<Model>(reader);
+        }
+
+        /// <summary>
+        /// Lets the binary formatter build only this library's types and the plain values, arrays,
+        /// tuples and generic collections that hold them, so a document or table from elsewhere can't
+        /// make others.
+        /// </summary>
+        private sealed class ModelBinder : SerializationBinder
+        {
+            private static readonly Type[] plain =
+                { typeof(object), typeof(string), typeof(decimal), typeof(Guid), typeof(DateTime), typeof(Color), typeof(HashSet<>) };
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName);
+                if (type == null || !allowed(type))
+                    throw new SerializationException("The type '" + typeName + "' can not be read.");
+                return type;
+            }
+
+            private static bool allowed(Type type)
+            {
+                if (type.HasElementType)
+                    return allowed(type.GetElementType());
+                if (type.IsGenericType && !type.GetGenericArguments().All(allowed))
+                    return false;
+                return type.Assembly == typeof(ModelBinder).Assembly || type.IsPrimitive || type.IsEnum
+                    || plain.Contains(type.IsGenericType ? type.GetGenericTypeDefinition() : type)
+                    || (type.Assembly == typeof(object).Assembly
+                        && (type.Namespace == "System.Collections.Generic" || (type.IsGenericType && type.Namespace == "System")));
+            }
         }
     }
 }
