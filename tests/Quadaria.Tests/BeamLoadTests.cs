@@ -34,6 +34,15 @@ namespace Quadaria.Tests
         }
 
         [Fact]
+        public void ALineLoadIsCopiedWithItsValuesAndPosition()
+        {
+            var line = new feb.LoadTranslationalLine(new feb.Vec3d(0, 0, -1), new feb.VectReal { 2.0, 0.5 }, feb.Load.loadOrientation.global, 1.5);
+            var copy = new feb.LoadTranslationalLine(line);
+            Assert.Equal(1.5, copy.pos());
+            Assert.Equal(new[] { 2.0, 0.5 }, copy.vals());
+        }
+
+        [Fact]
         public void GapsMoveTheTipOfACantilever()
         {
             // Cantilever of 4 m, gaps at mid-length: a shift of 1 cm moves the tip by 1 cm, a kink of 0.01 rad

@@ -43,11 +43,7 @@ namespace feb {
             if (quadariaPINVOKE.SWIGPendingException.Pending) throw quadariaPINVOKE.SWIGPendingException.Retrieve();
         }
 
-        /// <summary>
-        /// Builds a line load from a translational point load, not from a line. C# typing also lets
-        /// a LoadRotationalPoint through.
-        /// </summary>
-        public LoadTranslationalLine(LoadTranslationalPoint arg) : this(quadariaPINVOKE.new_LoadTranslationalLine__SWIG_2(LoadTranslationalPoint.getCPtr(arg)), true) {
+        public LoadTranslationalLine(LoadTranslationalLine arg) : this(quadariaPINVOKE.new_LoadTranslationalLine__SWIG_2(LoadTranslationalLine.getCPtr(arg)), true) {
             if (quadariaPINVOKE.SWIGPendingException.Pending) throw quadariaPINVOKE.SWIGPendingException.Retrieve();
         }
 

@@ -211,7 +211,7 @@ partial class quadariaPINVOKE {
   public static IntPtr LoadTranslationalLine_SWIGUpcast(IntPtr p) { return p; }
   public static void delete_LoadTranslationalLine(HandleRef h) { Free(h); }
   public static IntPtr new_LoadTranslationalLine__SWIG_1(HandleRef q, HandleRef v, int o, double pos) { return Call(() => P(new K.LoadTranslationalLine(O<K.Vec3d>(q), O<List<double>>(v), LO(o), pos))); }
-  public static IntPtr new_LoadTranslationalLine__SWIG_2(HandleRef o) { return Call(() => P(new K.LoadTranslationalLine(O<K.LoadUniformlyDistributed>(o)))); }
+  public static IntPtr new_LoadTranslationalLine__SWIG_2(HandleRef o) { return Call(() => P(new K.LoadTranslationalLine(O<K.LoadTranslationalLine>(o)))); }
   public static IntPtr LoadTranslationalLine_assign(HandleRef h, HandleRef o) { return LAssign(h, o); }
   public static IntPtr LoadTranslationalLine_clone__SWIG_0(HandleRef h, HandleRef map) { return Load_clone__SWIG_0(h, map); }
   public static IntPtr LoadTranslationalLine_clone__SWIG_1(HandleRef h) { return Load_clone__SWIG_1(h); }

@@ -137,12 +137,7 @@ namespace feb.kernel
 
         public LoadTranslationalLine(Vec3d q, List<double> vals, loadOrientation orient, double pos) : base(q, orient) { this.vals = new List<double>(vals); p = pos; }
 
-        // From a point load of the same q and position: a constant line load from there.
-        public LoadTranslationalLine(LoadUniformlyDistributed o)
-        {
-            copy(o);
-            if (o is LoadTranslationalPoint tp) { p = tp.p; vals = new List<double> { 1 }; }
-        }
+        public LoadTranslationalLine(LoadTranslationalLine o) { copy(o); }
 
         public override void copy(Load o)
         {
