@@ -37,7 +37,7 @@ namespace Quadaria.GHopper.Results
         protected MenuCheckBox _displayCheck_LocalAxes;
         protected MenuSlider _displaySlider_LocalAxesScale;
 
-        protected abstract void AdditionalSetup(MenuPanel menuPanel, int ind);
+        protected abstract void AdditionalSetup(MenuPanel menuPanel, ref int ind);
         protected abstract EvaluationUnit CreateEvaluationUnit();
         protected abstract void ComputeState(IGH_DataAccess DA, ref string msg, ref GH_RuntimeMessageLevel level,
             Model model, List<string> surfaceIds, List<Guid> surfaceGuids, string lcName,
@@ -205,9 +205,8 @@ namespace Quadaria.GHopper.Results
             displayPanel.AddControl(_displayStatic_NumbersHeight);
             displayPanel.AddControl(_displaySlider_NumbersHeight);
 
-            // Subclasses get the current counter value, so any ids they add must continue from i.
-            // The ids that follow here would otherwise collide with them.
-            AdditionalSetup(displayPanel, i);
+            // Subclasses continue the counter, and the ids that follow here go on after theirs.
+            AdditionalSetup(displayPanel, ref i);
 
             var axesMenu = new GH_ExtendableMenu(++i, "displayAxesExtMenu")
             {

@@ -92,7 +92,7 @@ namespace Quadaria.GHopper.Results
       return tunit;
     }
 
-    protected override void AdditionalSetup(MenuPanel displayResultsMenuPanel, int ind)
+    protected override void AdditionalSetup(MenuPanel displayResultsMenuPanel, ref int ind)
     {
 
       UnitConversion    conv = UnitsConversionFactory.Conv().cm();

@@ -149,7 +149,7 @@ namespace Quadaria.GHopper.Results
     /// The second argument is the running number of ui controlls. When the method returns 
     /// this number should point to the last ui controlll created and added.
     /// </summary>
-    protected override void AdditionalSetup(MenuPanel displayResultsMenuPanel, int ind)
+    protected override void AdditionalSetup(MenuPanel displayResultsMenuPanel, ref int ind)
     {
       UnitsConversionFactory unitsConversionFactory = UnitsConversionFactory.Conv();
       UnitConversion unitCF = unitsConversionFactory.kN_m();

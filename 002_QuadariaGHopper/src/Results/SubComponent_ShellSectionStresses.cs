@@ -78,7 +78,7 @@ namespace Quadaria.GHopper.Results
 		/// gives every widget its own index after the one passed in. The panel order below is the
 		/// order the user sees.
 		/// </summary>
-		protected override void AdditionalSetup(Quadaria.GHopper.Utilities.UIWidgets.MenuPanel displayResultsMenuPanel, int ind)
+		protected override void AdditionalSetup(Quadaria.GHopper.Utilities.UIWidgets.MenuPanel displayResultsMenuPanel, ref int ind)
 		{
 			Quadaria.Utilities.UnitsConversionFactory unitsConversionFactory = Quadaria.Utilities.UnitsConversionFactory.Conv();
 			Quadaria.Utilities.UnitConversion stressUnitConv = unitsConversionFactory.kN_cm2();
