@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using Grasshopper.Kernel;
+using Quadaria.CrossSections;
 using Quadaria.Elements;
 using Quadaria.GHopper.CrossSections.Deprecated;
 using Quadaria.GHopper.Materials;
@@ -65,6 +66,20 @@ namespace Quadaria.Tests
             iso.Set("G12", 600.0);
             Assert.Single(iso.Out("Mat"));
             Assert.Contains(iso.Messages(GH_RuntimeMessageLevel.Warning), w => w.Contains("G must be larger than E/3 and smaller than E/2"));
+        }
+
+        [Fact]
+        public void OlderModifyShellCrossSectionSetsTheHeightsOnTheSectionOrByItsName()
+        {
+            // Shells "Deck" of the default steel, 1 cm on 2 m2 (157 kg), become 2 cm thick (314 kg).
+            GH_Component deck = Host.Create("Cross Section", "Shell - Const.").Set("Height", 1.0).Set("Name", "Deck");
+            GH_Component modify = new Component_CroSec_ShellModify_0_OBSOLETE().Wire("CroSec", deck).Set("Heights", 2.0, 3.0);
+            Assert.Equal(new[] { 0.02, 0.03 }, ((CroSec_Shell)modify.Out("CroSec").Single()).heights());
+            GH_Component mesh = Host.Create("MeshToShell").Set("Mesh", TwoQuads());
+            Assert.Equal(314, Chain.Mass(Host.Create("Assemble").Wire("Elem", mesh).Wire("CroSec", modify.Set("Heights", 2.0))), 9);
+            // Without a section it modifies the section of that name when the model is assembled.
+            GH_Component byName = new Component_CroSec_ShellModify_0_OBSOLETE().Set("Name", "Deck").Set("Heights", 2.0);
+            Assert.Equal(314, Chain.Mass(Host.Create("Assemble").Wire("Elem", mesh).Wire("CroSec", deck).Wire("CroSec", byName)), 9);
         }
 
         [Fact]

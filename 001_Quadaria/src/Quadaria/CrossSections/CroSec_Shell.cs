@@ -246,10 +246,10 @@ namespace Quadaria.CrossSections
         public void modifyHeights(CroSec_Shell other)
         {
             ElemCrosecs = new InfiniteList<CroSec_Shell_ElemData>(ElemCrosecs);
-            for (int i = 0; i < ElemCrosecs.Items.Count; ++i)
+            for (int i = 0; i < Math.Max(ElemCrosecs.Items.Count, other.ElemCrosecs.Items.Count); ++i)
             {
-                ElemCrosecs.Items[i] = ElemCrosecs.Items[i].deepClone();
-                ElemCrosecs.Items[i].layers[0].height = other.ElemCrosecs[i].layers[0].height;
+                ElemCrosecs[i] = ElemCrosecs[i].deepClone();
+                ElemCrosecs[i].layers[0].height = other.ElemCrosecs[i].layers[0].height;
             }
             calculateProperties();
             renewGuid();
@@ -262,7 +262,7 @@ namespace Quadaria.CrossSections
             int i = 0;
             foreach (double h in heights)
             {
-                ElemCrosecs.Items[i] = ElemCrosecs.Items[i].deepClone();
+                ElemCrosecs[i] = ElemCrosecs[i].deepClone();
                 ElemCrosecs[i].layers[0].height = h;
                 ++i;
             }

@@ -1,6 +1,7 @@
 using Quadaria.Materials;
 using Quadaria.Utilities;
 using System;
+using System.Collections.Generic;
 using System.Runtime.Serialization;
 
 namespace Quadaria.CrossSections
@@ -14,7 +15,7 @@ namespace Quadaria.CrossSections
     [DataContract()]  // needed for using JSON
     public class CroSec_ShellModifier: CroSec_Shell, ISerializable
     {
-        [DataMember()] private readonly bool mod_heights_;
+        [DataMember()] private bool mod_heights_;
         [DataMember()] private bool mod_family_;
         [DataMember()] private bool mod_shell_ids_;
 
@@ -25,6 +26,7 @@ namespace Quadaria.CrossSections
         public CroSec_ShellModifier() : base()
         {
             name = string.Empty;
+            ElemCrosecs = new InfiniteList<CroSec_Shell_ElemData>(new CroSec_Shell_ElemData(-1.0, 0.0, null));
         }
 
         protected CroSec_ShellModifier(SerializationInfo info, StreamingContext context)
@@ -45,6 +47,12 @@ namespace Quadaria.CrossSections
         {
             base.AddElemId(id);
             mod_shell_ids_ = true;
+        }
+
+        public override void modifyHeights(List<double> heights)
+        {
+            base.modifyHeights(heights);
+            mod_heights_ = true;
         }
 
         public override CroSec Clone()

@@ -34,6 +34,7 @@ namespace Quadaria.Models
         private readonly List<JointAgent> _jointAgents = new List<JointAgent>();
         private readonly List<JointLine> _jointLines = new List<JointLine>();
         private readonly List<CroSec_BeamModifier> _crosecBeamAgents = new List<CroSec_BeamModifier>();
+        private readonly List<CroSec_ShellModifier> _crosecShellAgents = new List<CroSec_ShellModifier>();
         private readonly Dictionary<Guid, int> _matGuid2Ind = new Dictionary<Guid, int>();
         private readonly List<FemMaterial> _materials = new List<FemMaterial>();
         private readonly IdIndexer _idMap = new IdIndexer();
@@ -308,6 +309,8 @@ namespace Quadaria.Models
                 if (in_crosec != null)
                     if (in_crosec is CroSec_BeamModifier in_crosec_bagent)
                         _crosecBeamAgents.Add(in_crosec_bagent);
+                    else if (in_crosec is CroSec_ShellModifier in_crosec_sagent)
+                        _crosecShellAgents.Add(in_crosec_sagent);
                     else _crosecs.Add(in_crosec);
         }
 
@@ -439,6 +442,32 @@ namespace Quadaria.Models
                         }
                         // The element is cloned before its section is replaced so other references
                         // to the old element stay unchanged.
+                        in_elems[ielem] = in_elems[ielem].Clone();
+                        in_elems[ielem].crosec = modifiedCrosec;
+                    }
+                }
+            }
+
+            // apply the shell cross-section agents in the same way
+            if (_crosecShellAgents.Count > 0)
+            {
+                IdMapper id2ind_shells = new IdMapper();
+                for (int i = 0; i < in_elems.Count; ++i)
+                    if (in_elems[i].crosec is CroSec_Shell)
+                    {
+                        id2ind_shells.Enlist(string.Empty, i);
+                        id2ind_shells.Enlist(in_elems[i].crosec.name, i);
+                    }
+                foreach (CroSec_ShellModifier sAgent in _crosecShellAgents)
+                {
+                    Dictionary<Guid, CroSec_Shell> crosecGuidToModified = new Dictionary<Guid, CroSec_Shell>();
+                    foreach (int ielem in id2ind_shells.Select(sAgent.name))
+                    {
+                        if (!crosecGuidToModified.TryGetValue(in_elems[ielem].crosec.guid, out CroSec_Shell modifiedCrosec))
+                        {
+                            modifiedCrosec = sAgent.modify(in_elems[ielem].crosec as CroSec_Shell);
+                            crosecGuidToModified[in_elems[ielem].crosec.guid] = modifiedCrosec;
+                        }
                         in_elems[ielem] = in_elems[ielem].Clone();
                         in_elems[ielem].crosec = modifiedCrosec;
                     }

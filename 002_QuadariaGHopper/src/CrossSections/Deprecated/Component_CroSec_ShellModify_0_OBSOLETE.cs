@@ -62,38 +62,38 @@ namespace Quadaria.GHopper.CrossSections.Deprecated
       GH_CrossSection ghCroSec = null;
       if (!DA.GetData<GH_CrossSection>(0, ref ghCroSec))
         ghCroSec = new GH_CrossSection((CroSec) new CroSec_ShellModifier());
-      CroSec_Beam croSec = ghCroSec.Value as CroSec_Beam;
-      // A value that is not a CroSec_Beam leaves the output empty and raises no message.
+      CroSec_Shell croSec = ghCroSec.Value as CroSec_Shell;
+      // A value that is not a CroSec_Shell leaves the output empty and raises no message.
       if (croSec == null)
         return;
-      CroSec_Beam croSecBeam = (CroSec_Beam) croSec.Clone();
+      CroSec_Shell croSecShell = (CroSec_Shell) croSec.Clone();
       GH_String data1 = null;
       if (DA.GetData<GH_String>(1, ref data1))
-        croSecBeam.name = (string) data1.Value;
+        croSecShell.name = (string) data1.Value;
       if (DA.GetData<GH_String>(2, ref data1))
-        croSecBeam.family = (string) data1.Value;
+        croSecShell.family = (string) data1.Value;
       List<GH_String> data2 = new List<GH_String>();
       // Supplied ids replace the existing ones. cloneElemIds runs before clearElemIds, and that
       // order must be kept.
       if (DA.GetDataList<GH_String>(3, data2))
       {
-        croSecBeam.cloneElemIds();
-        croSecBeam.clearElemIds();
+        croSecShell.cloneElemIds();
+        croSecShell.clearElemIds();
         foreach (GH_String ghString in data2)
-          croSecBeam.AddElemId((string) ghString.Value);
+          croSecShell.AddElemId((string) ghString.Value);
       }
-      GH_Vector data3 = (GH_Vector) null;
-      // Index 4 is read as a vector for eccentricity, converted from centimetres to base units.
-      if (DA.GetData<GH_Vector>(4, ref data3))
-        croSecBeam.ecce_loc = cm.toBase(ToSynoRo.Convert(data3.Value));
+      List<double> heights = new List<double>();
+      // Index 4 holds one height per face, converted from centimetres to base units.
+      if (DA.GetDataList<double>(4, heights))
+        croSecShell.modifyHeights(heights.ConvertAll(cm.toBase));
       double height = 0.0;
       // Heights and thickness are applied without a >0 check, after conversion from centimetres.
       if (this.Params.Input.Count > 5 && DA.GetData<double>(5, ref height))
-        croSecBeam.modifyHeight(cm.toBase(height));
+        croSecShell.modifyHeight(cm.toBase(height));
       double thick = 0.0;
       if (this.Params.Input.Count > 6 && DA.GetData<double>(6, ref thick))
-        croSecBeam.modifyThickness(cm.toBase(thick));
-      DA.SetData(0, (object) new GH_CrossSection((CroSec) croSecBeam));
+        croSecShell.modifyThickness(cm.toBase(thick));
+      DA.SetData(0, (object) new GH_CrossSection((CroSec) croSecShell));
     }
   }
 }

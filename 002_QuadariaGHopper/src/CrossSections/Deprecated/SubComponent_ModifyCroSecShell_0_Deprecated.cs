@@ -15,7 +15,7 @@ namespace Quadaria.GHopper.CrossSections.Deprecated
 {
   /// <summary>
   /// Hidden shell sub-component that copies a cross section and overwrites name, family, element
-  /// ids and height.
+  /// ids and heights.
   /// </summary>
   public class SubComponent_ModifyCroSecShell_0_Deprecated : SubComponent
   {
@@ -48,7 +48,7 @@ namespace Quadaria.GHopper.CrossSections.Deprecated
 
     /// <summary>
     /// Without an input cross section it starts from a CroSec_ShellModifier. Only values that are
-    /// CroSec_Beam pass the cast below; otherwise nothing is output.
+    /// CroSec_Shell pass the cast below; otherwise nothing is output.
     /// </summary>
     public override void SolveInstance(
       IGH_DataAccess DA,
@@ -61,32 +61,31 @@ namespace Quadaria.GHopper.CrossSections.Deprecated
       GH_CrossSection ghCroSec = null;
       if (!DA.GetData<GH_CrossSection>(0, ref ghCroSec))
         ghCroSec = new GH_CrossSection((CroSec) new CroSec_ShellModifier());
-      CroSec_Beam croSec = ghCroSec.Value as CroSec_Beam;
+      CroSec_Shell croSec = ghCroSec.Value as CroSec_Shell;
       if (croSec == null)
         return;
       // The cross section is modified as a clone so the upstream instance is left unchanged.
-      CroSec_Beam croSecBeam = (CroSec_Beam) croSec.Clone();
+      CroSec_Shell croSecShell = (CroSec_Shell) croSec.Clone();
       GH_String data1 = null;
       if (DA.GetData<GH_String>(1, ref data1))
-        croSecBeam.name = (string) data1.Value;
+        croSecShell.name = (string) data1.Value;
       if (DA.GetData<GH_String>(2, ref data1))
-        croSecBeam.family = (string) data1.Value;
+        croSecShell.family = (string) data1.Value;
       List<GH_String> data2 = new List<GH_String>();
       // A supplied id list replaces the existing ids entirely. The clone step comes before
       // clearing, and that order must be kept.
       if (DA.GetDataList<GH_String>(3, data2))
       {
-        croSecBeam.cloneElemIds();
-        croSecBeam.clearElemIds();
+        croSecShell.cloneElemIds();
+        croSecShell.clearElemIds();
         foreach (GH_String ghString in data2)
-          croSecBeam.AddElemId((string) ghString.Value);
+          croSecShell.AddElemId((string) ghString.Value);
       }
-      double height = 0.0;
-      // Input 4 is registered with list access but is read here as a single item and passed to
-      // modifyHeight after conversion from centimetres.
-      if (DA.GetData<double>(4, ref height))
-        croSecBeam.modifyHeight(cm.toBase(height));
-      DA.SetData(0, (object) new GH_CrossSection((CroSec) croSecBeam));
+      List<double> heights = new List<double>();
+      // Input 4 holds one height per face, converted from centimetres.
+      if (DA.GetDataList<double>(4, heights))
+        croSecShell.modifyHeights(heights.ConvertAll(cm.toBase));
+      DA.SetData(0, (object) new GH_CrossSection((CroSec) croSecShell));
     }
   }
 }
