@@ -318,6 +318,10 @@ namespace Quadaria.Tests
             double x = 1 / (1 + eps), y = 0.25 / (1 - ResultModels.Nu * eps);
             double iu = 100 * eps * Math.Sqrt(x * x + Math.Pow(ResultModels.Nu * y, 2));
             Assert.Equal(iu, iso.Nums("Value").Single(), 1e-6 * iu);
+            // A model without its analysis model has no mesh, not even for the thickness alone.
+            Exception e = Assert.Throws<Exception>(() => Quadaria.Results.IsoLines.Solve(new Quadaria.Models.Model(), 0, new List<feb.SurfaceResultTag> { feb.SurfaceResultTag.thickness },
+                new List<Quadaria.Geometry.Line3>(), new List<double>(), 0, false, new Quadaria.Loads.Combinations.LCSuperPosition("0"), out _, out _));
+            Assert.StartsWith("There are no calculated results", e.Message);
         }
 
         [Fact]

@@ -132,20 +132,18 @@ namespace Quadaria.Results
       out List<List<List<double>>> iso_values_results
     )
     {
-      // Missing results are accepted only when every requested tag is thickness. Any other tag
-      // throws.
+      // Missing results are accepted only when every requested tag is thickness, on a model that
+      // has its analysis model. Any other tag, or no analysis model, throws.
       if (model.febmodel == null || !model.febmodel.displacementsReady())
       {
         foreach (SurfaceResultTag srt in _res_tags)
         {
-          if (srt != SurfaceResultTag.thickness)
+          if (model.febmodel == null || srt != SurfaceResultTag.thickness)
             throw new Exception("There are no calculated results available for the model." +
                                 " Did you forget to calculate the model?");
         }
       }
 
-      // If febmodel is null and every tag is thickness, the check above passes and the call below
-      // throws.
       ShellMesh sh_mesh = new ShellMesh();
       // add all the triangle meshes to the shell mesh
       for (int ti = 0; ti < model.febmodel.numberOfTriMeshes(); ++ti)
